@@ -1,0 +1,15 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+
+using System.Windows.Interop;
+using System.Windows.Media.Effects;
+
+using Microsoft.Win32;
+
+using LibCSharp;
+using PowerPointLabs;
+
+namespace ValdeFen
+{
+}
