@@ -9,11 +9,7 @@ using System.Windows.Interop;
 using Microsoft.Office.Interop.PowerPoint;
 using Microsoft.Win32;
 using ValdeFen;
-using SM2.Util;
-using SM2.Data.Entity;
 using System.Windows.Controls.Primitives;
-using PenTouch.Pen;
-using ValdeFen.Service;
 
 namespace ValdeFen {
     /// <summary>

@@ -18,16 +18,11 @@ using Microsoft.Win32;
 using System.IO;
 using System.Windows.Markup;
 
-using ValdeFen.Model;
-using ValdeFen.Helper;
-using Utility = PenTouchCommon.Utility;
-using Utils = PenTouchCommon.Utility;
+using Utility = PenTouchCommon.Utils;
+using Utils = PenTouchCommon.Utils;
 using PenTouchCommon;
 
-using app_file_res;
 
-using CIGDataAccLayerLib;
-using Dblog;
 
 using HWPCONTROLLib;
 using Localize = Localization.LocalizationManager;
@@ -38,7 +33,6 @@ using Word = Microsoft.Office.Interop.Word;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 
 using MyCtrlLib;
-using windowFilePreviewSpace;
 
 using PDFLibNet;
 

@@ -7,17 +7,13 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Xml.Linq;
-using MessageBox = PenTouchA03.MessageBox;
 using System.ComponentModel;
 using System.Windows.Resources;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
 using System.Windows.Input;
 using System.Windows.Markup;
-using OFC2007;
-using PowerInkLib;
 using Microsoft.Win32;
-using PptSlide;
 
 namespace ValdeFen
 {

@@ -1,8 +1,4 @@
-using MyInk.Css3.Selector;
 using PenTouchCommon;
-using PenTouchLite;
-using PenTouchLite.obj;
-using ScreenBoardLib;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -19,10 +19,7 @@ using System.Diagnostics;
 using System.Timers;
 using Microsoft.Office.Interop.PowerPoint;
 using MyCtrlLib;
-using PenTouchColWith1;
-using PowerInkLib;
 using PenTouchCommon;
-using DalteVex;
 using System.Runtime.InteropServices;
 using ValdeFen;
 

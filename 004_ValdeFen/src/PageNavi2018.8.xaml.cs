@@ -11,10 +11,8 @@ using System.Windows.Ink;
 using System.Windows.Interop;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
-using PowerInkCtrlLib;
 
 using System.Diagnostics;
-using pptLib;
 
 namespace ValdeFen {
     public partial class PageNavi2018 : UserControl, System.ComponentModel.INotifyPropertyChanged, IPageNaviPopup, IContentsLibControl {

@@ -17,24 +17,17 @@ namespace ValdeFen
     using Office = Microsoft.Office.Core;
     using System.Windows.Threading;
     using System.Printing;
-    using PenTouch11.PageArrange;
     using System.Windows.Ink;
 
-    using PowerInkLib;           // for 펜 라이브러리.
-    using ContentsLib;
 
     using MyCtrlLib;             // for 클래스 라이브러리.
     using System.Windows.Resources;
     using Microsoft.Office.Interop.PowerPoint;
-    using PenTouch.Plugin;
-    using PenTouch;
 
     using System.Windows.Controls.Primitives;
 
-    using PowerInkK.VideoRecorder;
 
 
-    using PenTouch.SharedObject;
 
     using System.Net.Mail;
 

@@ -1,13 +1,7 @@
 namespace ValdeFen
 {
-    using DocReport;
     using Localization;
-    using Myscript.Interactive;
-    using PenTouch;
     using PenTouchCommon;
-    using PenTouchLib;
-    using PenTouchLib.Misc;
-    using ScreenBoardLib;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -24,7 +18,6 @@ namespace ValdeFen
     using System.Windows.Threading;
     using System.Xml;
     using System.Xml.Linq;
-    using ToolsLib;
 
     public partial class PageNavi2018 : UserControl, INotifyPropertyChanged, IPageNaviPopup, IContentsLibControl
     {

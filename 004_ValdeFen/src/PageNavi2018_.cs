@@ -21,8 +21,6 @@ using System.Linq;
 using PenTouchCommon;
 using System.Windows.Xps;
 using System.Windows.Xps.Packaging;
-using SQLiteWrapper;
-using SQLiteWrapper.tables;
 
 using Microsoft.Win32;
 using System.Windows.Threading;
