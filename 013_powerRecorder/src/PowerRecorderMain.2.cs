@@ -14,11 +14,9 @@ using System.ComponentModel;
 using System.Drawing.Drawing2D;
 using System.Runtime.CompilerServices;
 using System.Diagnostics.CodeAnalysis;
-using zDialog;
 using OhSoft.SDK;
 using OhSoft.SDK.ScreenCamcoder;
 using WPFBorder;
-using ObsoluteResource;
 using System.Management;
 namespace powerRecorder
 {
@@ -182,6 +180,7 @@ namespace powerRecorder
 
             WpfBorderWindow thisWon = new WpfBorderWindow();
             ctrlHost.Child = thisWon;
+            thisWon.OnButtonClick += wpf_OnButtonClick;
 
             // The region window comes from the hosted WPF border, so it has to exist before the
             // ratios are copied to it and its events are wired.
@@ -311,6 +310,7 @@ namespace powerRecorder
             this.ResizeBegin += PowerRecorderMain_ResizeBegin;
             this.ResizeEnd += PowerRecorderMain_ResizeEnd;
             this.Shown += PowerRecorderMain_Shown;
+            this.SizeChanged += PowerRecorderMain_SizeChanged;
 
             this.StyleChanged += PowerRecorderMain_StyleChanged;
 
@@ -435,7 +435,7 @@ namespace powerRecorder
                 {
                     if (this.chkCursorTrace_Checked)
                     {
-                        if (this.RecordSizeWidth <= this.rectWND.Right - this.rectWND.Left || this.RecordSizeHeight <= this.rectWND.Bottom - this.rectWND.Top)
+                        if (this.RecordSizeWidth <= rectWND.Right - rectWND.Left || this.RecordSizeHeight <= rectWND.Bottom - rectWND.Top)
                         {
                             if (this.RecordSizeWidth < vScreen.Width || this.RecordSizeHeight < vScreen.Height)
                             {
