@@ -293,7 +293,7 @@ namespace ContentsLibrary
 
         private void items_Drop(object sender, DragEventArgs e)
         {
-            FileInfo[] draggedFiles = (FileInfo[])e.Data.GetData(DataFormats.FileDrop);
+            FileInfo[] draggedFiles = Array.ConvertAll((string[])e.Data.GetData(DataFormats.FileDrop), s => new FileInfo(s));
             try
             {
                 foreach (FileInfo f in draggedFiles)

@@ -9,8 +9,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 
-using System.Runtime.InteropServices.Automation;
-using System.Windows.Browser;
 using System.Windows.Media.Imaging;
 using System.IO;
 using System.Text;
@@ -95,7 +93,7 @@ namespace ContentsLibrary
                 ReadConfigFile();
 
                 LibExpender.Visibility = Visibility.Visible;
-                flotwin = new ChildWindow1();
+                PopupChildWindow();
 
                 // The counter is static, so it is reset here to restart item names at Image0.
                 ImageTotalCount = 0;
@@ -195,7 +193,7 @@ namespace ContentsLibrary
             {
                 // Only the first dropped file is used. Any further files in the same drop are
                 // ignored.
-                FileInfo file = ((FileInfo[])e.Data.GetData(DataFormats.FileDrop)).FirstOrDefault();
+                FileInfo file = Array.ConvertAll((string[])e.Data.GetData(DataFormats.FileDrop), s => new FileInfo(s)).FirstOrDefault();
                 this.NewFileEx(file);
             }
         }
@@ -609,9 +607,9 @@ namespace ContentsLibrary
 
         public void Item_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            // The item is only placed when the release reports LayoutRoot as its original source,
+            // The item is only placed when it is released over LayoutRoot itself, outside the library window,
             // that is, when it lands on the canvas. LiquidTag holds the file path.
-            if (e.OriginalSource.Equals(LayoutRoot))
+            if (LayoutRoot.InputHitTest(e.GetPosition(LayoutRoot)) == LayoutRoot && flotwin.InputHitTest(e.GetPosition(flotwin)) == null)
             {
                 FileItem item = sender as FileItem;
                 item.MouseLeftButtonUp -= Item_MouseLeftButtonUp;

@@ -1,7 +1,7 @@
 using System;
 using DirectShowLib;
 using OpenCvSharp;
-using OpenCvSharp.Extensions;
+using FormatType = DirectShowLib.FormatType;
 using System.Runtime.InteropServices;
 
 namespace MyCtrlLib

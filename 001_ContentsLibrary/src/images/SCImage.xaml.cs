@@ -14,7 +14,6 @@ using ImageTools.IO.Gif;
 using ImageTools.IO.Jpeg;
 using ImageTools.IO.Bmp;
 using System.IO.IsolatedStorage;
-using System.Windows.Browser;
 
 namespace ContentsLibrary.images
 {

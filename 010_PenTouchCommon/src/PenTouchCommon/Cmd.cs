@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Resources;
 using System.Windows.Controls;
 
-using PEN = PowerInkLib.PEN;
 
 
 namespace PenTouchCommon

@@ -9,8 +9,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Markup;
 using System.Windows;
 using Microsoft.Win32.SafeHandles;
-using MyCtrlLib;
-using PowerInkLib;
 
 namespace PenTouchCommon
 {
@@ -21,7 +19,7 @@ namespace PenTouchCommon
     /// 
     /// 
     /// </summary>
-    public class Utils
+    public partial class Utils
     {
         #region 定数宣言
         [DllImport("shell32.dll", CharSet = CharSet.Auto)]

@@ -1,0 +1,91 @@
+using System;
+using ValdeFen;
+
+namespace PenTouchCommon
+{
+    public partial class RegHelperCom
+    {
+        /// <summary>
+        /// The product (edition) the installation runs as; it picks the menus, palettes and
+        /// features. PM_ANONYMOUS is an installation that names no product.
+        /// </summary>
+        public enum enumProductMode
+        {
+            PM_ANONYMOUS = 0,
+            Basic,
+            Pen2013,
+            PenLite,
+            PenLited2012,
+            PenLited2015,
+            PenLited2016,
+            PenPower,
+            Penclass,
+            PenEdgeUD,
+            EDGE,
+            EdgePen,
+            A03,
+            ElteRa2016,
+            ElteRaA01,
+            ePT2016,
+            ePTL,
+            ePTS2016,
+            eSB2016,
+            eScribo2016,
+            PenTouch_A01,
+            PenTouch_B01,
+            PenTouch_W01,
+            PowerIWB,
+            PowerIWB_Basic,
+            PowerScribo,
+            PowerScribo360,
+            PowerScriboHWP,
+            PowerScribo_Basic,
+            PowerOffice,
+            PowerMeetingV2016Enterprise,
+            PPSViewer,
+            PRODUCT_MODE_POWERFOOTPEN,
+            PRODUCTMODE_D007,
+            PRODUCTMODE_D008,
+            Quadavio,
+            SBMODE,
+            ValdeFen2017,
+            ValdeFen2018,
+            WritingSoftware2016,
+            WritingSoftwareClass,
+            WritingSoftwareV2016Lite,
+            WritingSoftwareV2017Standard,
+            dolPing,
+            pdMode,
+            whitePen,
+            whitePenH
+        }
+
+        /// <summary>
+        /// The product mode of this installation: the registry value ProductMode (its name, e.g.
+        /// "ValdeFen2018"); a missing or unknown name gives PM_ANONYMOUS.
+        /// </summary>
+        public static enumProductMode getProductMode()
+        {
+            enumProductMode mode;
+            string name = Convert.ToString(PowerInkConfig.ReadOrInit("ProductMode", enumProductMode.PM_ANONYMOUS.ToString()));
+            if (Enum.TryParse(name, false, out mode) && Enum.IsDefined(typeof(enumProductMode), mode))
+                return mode;
+            return enumProductMode.PM_ANONYMOUS;
+        }
+
+        /// <summary>Whether the screen board is shown (mirrored from the program's settings).</summary>
+        public bool IsScreenBoardVisible { get; set; }
+
+        /// <summary>Whether the screen navigator popup is shown.</summary>
+        public bool IsScreenNaviVisible { get; set; }
+
+        /// <summary>Whether the visual eraser is shown.</summary>
+        public bool IsVisualEraserVisible { get; set; }
+
+        /// <summary>The browser the WebRTC meeting opens in (mirrored from the program's settings).</summary>
+        public string WebRTCBrowserPath { get; set; } = "";
+
+        /// <summary>The address of the WebRTC meeting.</summary>
+        public string UserWebRTC_URL { get; set; } = "";
+    }
+}
