@@ -1,0 +1,161 @@
+using System;
+using System.IO;
+using System.IO.Pipes;
+using System.Text;
+using System.Threading;
+using ValdeFen;
+using Xunit;
+
+namespace Tests.PageNavi
+{
+    public class PipeStreamStringTests
+    {
+        [Fact]
+        public void StringFrameRoundTrip()
+        {
+            MemoryStream ms = new MemoryStream();
+            PipeStreamString w = new PipeStreamString(ms);
+            Assert.Equal(2 + 10, w.WriteString("Hello"));
+            Assert.Equal(new byte[] { 0x00, 0x0A, (byte)'H', 0x00 }, ms.ToArray().AsSpanPrefix(4));
+            ms.Position = 0;
+            Assert.Equal("Hello", new PipeStreamString(ms).ReadString());
+        }
+
+        [Fact]
+        public void EmptyStringIsAZeroLengthFrame()
+        {
+            MemoryStream ms = new MemoryStream();
+            Assert.Equal(2, new PipeStreamString(ms).WriteString(""));
+            Assert.Equal(new byte[] { 0, 0 }, ms.ToArray());
+            ms.Position = 0;
+            Assert.Equal("", new PipeStreamString(ms).ReadString());
+        }
+
+        [Fact]
+        public void TooLongPayloadSaturatesTheLengthHeader()
+        {
+            MemoryStream ms = new MemoryStream();
+            string longText = new string('x', 40000);
+            // 80000 bytes of UTF-16: the header says 65535 but the whole payload is written.
+            Assert.Equal(80002, new PipeStreamString(ms).WriteString(longText));
+            byte[] all = ms.ToArray();
+            Assert.Equal(0xFF, all[0]);
+            Assert.Equal(0xFF, all[1]);
+            Assert.Equal(80002, all.Length);
+        }
+
+        [Fact]
+        public void ByteFramesAndEndOfStream()
+        {
+            MemoryStream ms = new MemoryStream();
+            PipeStreamString p = new PipeStreamString(ms);
+            Assert.Equal(3, p.WriteByte(1));
+            Assert.Equal(5, p.WriteBytes(new byte[] { 7, 8, 9 }));
+            ms.Position = 0;
+            Assert.Equal(new byte[] { 1 }, p.ReadBytes());
+            Assert.Equal(new byte[] { 7, 8, 9 }, p.ReadBytes());
+            Assert.Null(p.ReadBytes());
+        }
+    }
+
+    internal static class SpanHelp
+    {
+        public static byte[] AsSpanPrefix(this byte[] a, int n)
+        {
+            byte[] r = new byte[n];
+            Array.Copy(a, r, n);
+            return r;
+        }
+    }
+
+    public class PipeServerTests
+    {
+        /// <summary>Writes one PenStation line the way PenStation does (a UTF-16 byte frame) and reads the answer frame.</summary>
+        private static byte[] Send(PipeStreamString client, string line)
+        {
+            client.WriteBytes(Encoding.Unicode.GetBytes(line));
+            return client.ReadBytes();
+        }
+
+        [Fact]
+        public void ReceivesUsersAndStrokesFromPenStation()
+        {
+            PipeServer server = new PipeServer();
+            PipeServer.PenStroke got = null;
+            server.StrokeReceived += s => got = s;
+
+            using (AnonymousPipeServerStream toServer = new AnonymousPipeServerStream(PipeDirection.Out))
+            using (AnonymousPipeClientStream serverIn = new AnonymousPipeClientStream(PipeDirection.In, toServer.ClientSafePipeHandle))
+            using (AnonymousPipeServerStream toClient = new AnonymousPipeServerStream(PipeDirection.Out))
+            using (AnonymousPipeClientStream clientIn = new AnonymousPipeClientStream(PipeDirection.In, toClient.ClientSafePipeHandle))
+            {
+                Thread t = new Thread(() => server.Serve(new DuplexStream(serverIn, toClient)));
+                t.Start();
+                PipeStreamString client = new PipeStreamString(new DuplexStream(clientIn, toServer));
+
+                Assert.Equal(new byte[] { 1 }, Send(client, "USERS,1"));
+                Assert.Equal(new byte[] { 1 }, Send(client, "USER,3,20,1,0,0,1,#FFFF0000,2.5,2.5,0,Kim, Min"));
+                Send(client, "D,3,100");
+                Send(client, "M,3,101,7.1.2.9,10,20");
+                Send(client, "M,3,102,7.1.2.9,11.5,21");
+                Send(client, "U,3,103");
+                toServer.Dispose();
+                Assert.True(t.Join(5000));
+            }
+
+            Assert.Equal("Kim, Min", PipeServer.arr_user_name[3]);
+            Assert.Equal(2.5, server.GetUser(3).TipWidth);
+            Assert.Equal(20, server.GetUser(3).SortOrder);
+            Assert.NotNull(got);
+            Assert.Equal(3, got.Tid);
+            Assert.Equal("7.1.2.9", got.Page);
+            Assert.Equal(2, got.Points.Count);
+            Assert.Equal(11.5, got.Points[1].X);
+        }
+
+        [Fact]
+        public void StrayAndMalformedLinesAreSkipped()
+        {
+            PipeServer server = new PipeServer();
+            int strokes = 0;
+            server.StrokeReceived += s => strokes++;
+            server.HandleMessage("M,5,1,p,1,1");      // no pen down before
+            server.HandleMessage("U,5,2");
+            server.HandleMessage("D,5,3");
+            server.HandleMessage("U,5,4");            // a stroke without points
+            server.HandleMessage("USER,x,1");         // too short, bad tid
+            server.HandleMessage("D,6,1");
+            server.HandleMessage("M,6,2,p,a,b");      // bad coordinates
+            server.HandleMessage("U,6,3");
+            server.HandleMessage("HELLO");
+            Assert.Equal(0, strokes);
+            Assert.Null(server.GetUser(5));
+        }
+
+        [Fact]
+        public void PagesAreNumberedInTheOrderTheyAppear()
+        {
+            int a = PipeServer.getPageNo(900001);
+            int b = PipeServer.getPageNo(900002);
+            Assert.Equal(a + 1, b);
+            Assert.Equal(a, PipeServer.getPageNo(900001));
+        }
+    }
+
+    /// <summary>One stream made of a read end and a write end, as a connected pipe is.</summary>
+    internal class DuplexStream : Stream
+    {
+        private readonly Stream rd, wr;
+        public DuplexStream(Stream rd, Stream wr) { this.rd = rd; this.wr = wr; }
+        public override bool CanRead => true;
+        public override bool CanSeek => false;
+        public override bool CanWrite => true;
+        public override long Length => throw new NotSupportedException();
+        public override long Position { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
+        public override void Flush() => wr.Flush();
+        public override int Read(byte[] buffer, int offset, int count) => rd.Read(buffer, offset, count);
+        public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
+        public override void SetLength(long value) => throw new NotSupportedException();
+        public override void Write(byte[] buffer, int offset, int count) => wr.Write(buffer, offset, count);
+    }
+}
