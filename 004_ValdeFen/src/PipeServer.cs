@@ -47,7 +47,7 @@ namespace ValdeFen
             public string Page;
             public ulong StartTime;
             public ulong EndTime;
-            public List<System.Windows.Point> Points = new List<System.Windows.Point>();
+            public List<(double X, double Y)> Points = new List<(double X, double Y)>();
         }
 
         public static PipeServer Instance;
@@ -238,7 +238,7 @@ namespace ValdeFen
                 if (!openStrokes.TryGetValue(tid, out s))
                     return;
                 s.Page = f[3];
-                s.Points.Add(new System.Windows.Point(x, y));
+                s.Points.Add((x, y));
             }
         }
 

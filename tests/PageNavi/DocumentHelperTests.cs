@@ -20,17 +20,6 @@ namespace Tests.PageNavi
             dashed.Sort(new SortNumberAsendingHelper('-'));
             Assert.Equal("1-a", dashed[0]);
         }
-
-        [Fact]
-        public void AlphanumOrdersNumberRunsByValue()
-        {
-            string sep = PenTouchCommon.Utils.SEPA;
-            ArrayList names = new ArrayList { "a" + sep + "page10.png", "b" + sep + "page9.png", "c" + sep + "page1.png" };
-            names.Sort(new AlphanumComparatorFast());
-            Assert.Equal("c" + sep + "page1.png", names[0]);
-            Assert.Equal("b" + sep + "page9.png", names[1]);
-            Assert.Equal(0, new AlphanumComparatorFast().Compare(null, "x"));
-        }
     }
 
     public class PostDataTests

@@ -6,6 +6,15 @@ namespace PenTouchCommon
 {
     public partial class Utils
     {
+        /// <summary>The file name of a path, after its last separator ("\\" or "/"); the path itself when it has none.</summary>
+        public static string getFileName(string path)
+        {
+            if (path == null)
+                return "";
+            int pos = path.LastIndexOfAny(new[] { '\\', '/' });
+            return pos < 0 ? path : path.Substring(pos + 1);
+        }
+
         /// <summary>
         /// The sort order PenStation.exe keeps for the pen user tid, read from its settings file
         /// (%AppData%\PenStation\PenStation.ini, UTF-8): one "[pen id]" section per pen with "RowID=" and
