@@ -69,8 +69,6 @@ namespace FenveRia
 
             System.Windows.Point aPoint = new System.Windows.Point(0, 0);
 
-            header_btn.PointToScreen(aPoint);
-            header_lbl.PointToScreen(aPoint);
 
             // The header controls are created before this check, so a null argument still builds
             // them and then throws.

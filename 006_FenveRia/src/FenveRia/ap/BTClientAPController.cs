@@ -336,6 +336,7 @@ namespace FenveRia.ap
 		public BTClientAPController()
 		{
 			this.BindingAllEvents();
+			if (TimerList == null) { TimerList = new DispatcherTimer(); TimerList.Tick += this.TimerList_Tick; }
 		}
 
 		/// <summary>
