@@ -19,7 +19,6 @@ using System.IO;
 using System.Windows.Markup;
 
 using Utility = PenTouchCommon.Utils;
-using Utils = PenTouchCommon.Utils;
 using PenTouchCommon;
 
 

@@ -2,6 +2,7 @@ using LGMultiTouchDriver;
 using Microsoft.Win32;
 using PDFLibNet;
 using PenTouchCommon;
+using Localization;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

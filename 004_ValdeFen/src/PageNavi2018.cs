@@ -2,6 +2,8 @@ namespace ValdeFen
 {
     #region NameSpace
     using System;
+    using Localization = global::Localization;
+    using Utils = PenTouchCommon.Utils;
     using System.ComponentModel;
     using System.Data;
     using System.Diagnostics;

@@ -1,3 +1,4 @@
+using LGMultiTouchDriver;
 using System;
 using System.IO;
 using System.Linq;

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Ink;
 using System.Windows.Media;
-using Utils = PenTouchCommon.Utils;
 
 namespace ValdeFen
 {

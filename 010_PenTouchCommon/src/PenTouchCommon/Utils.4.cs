@@ -1,11 +1,79 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
 
 namespace PenTouchCommon
 {
     public partial class Utils
     {
+        private static readonly Random random = new Random();
+        private static readonly Dictionary<object, List<Stroke>> pipeMemStrokes = new Dictionary<object, List<Stroke>>();
+
+        public static void MessageBoxShow(string msg)
+        {
+            MessageBox.Show(msg, System.Diagnostics.Process.GetCurrentProcess().ProcessName, MessageBoxButton.OK, MessageBoxImage.Information);
+        }
+
+        public static void MessageBoxShowError(Exception e)
+        {
+            MessageBox.Show(e.Message + "\n" + e.StackTrace, System.Diagnostics.Process.GetCurrentProcess().ProcessName, MessageBoxButton.OK, MessageBoxImage.Error);
+        }
+
+        public static MessageBoxResult MessageBoxShowYN(string msg)
+        {
+            return MessageBox.Show(msg, System.Diagnostics.Process.GetCurrentProcess().ProcessName, MessageBoxButton.YesNo, MessageBoxImage.Question);
+        }
+
+        /// <summary>True when the text has a Hangul syllable or jamo.</summary>
+        public static bool IsContainHangul(string s)
+        {
+            foreach (char c in s ?? "")
+            {
+                if ((c >= '\uAC00' && c <= '\uD7A3') || (c >= '\u1100' && c <= '\u11FF') || (c >= '\u3130' && c <= '\u318F'))
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>A random number from min up to, not including, max.</summary>
+        public static int randomInt(int min, int max)
+        {
+            lock (random)
+                return random.Next(min, max);
+        }
+
+        /// <summary>Keeps a stroke that came over the pen-hub pipe for the page page until PipeMemStrokeFlush puts it on the page's canvas.</summary>
+        public static void PipeMemStrokeAdd(object page, Stroke stroke)
+        {
+            lock (pipeMemStrokes)
+            {
+                List<Stroke> list;
+                if (!pipeMemStrokes.TryGetValue(page, out list))
+                    pipeMemStrokes[page] = list = new List<Stroke>();
+                list.Add(stroke);
+            }
+        }
+
+        /// <summary>Adds the strokes kept for page to its canvas and forgets them.</summary>
+        public static void PipeMemStrokeFlush(InkCanvas canvas, object page)
+        {
+            if (canvas == null || page == null)
+                return;
+            List<Stroke> list;
+            lock (pipeMemStrokes)
+            {
+                if (!pipeMemStrokes.TryGetValue(page, out list))
+                    return;
+                pipeMemStrokes.Remove(page);
+            }
+            foreach (Stroke s in list)
+                canvas.Strokes.Add(s);
+        }
+
         /// <summary>The file name of a path, after its last separator ("\\" or "/"); the path itself when it has none.</summary>
         public static string getFileName(string path)
         {
