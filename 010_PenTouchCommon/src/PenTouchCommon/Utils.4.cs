@@ -11,7 +11,11 @@ namespace PenTouchCommon
     public partial class Utils
     {
         private static readonly Random random = new Random();
-        private static readonly Dictionary<object, List<Stroke>> pipeMemStrokes = new Dictionary<object, List<Stroke>>();
+        /// <summary>The pen hub's strokes per page; in a class of its own so that Utils loads without WPF (tests under Mono).</summary>
+        private static class PipeMem
+        {
+            public static readonly Dictionary<object, List<Stroke>> strokes = new Dictionary<object, List<Stroke>>();
+        }
 
         public static void MessageBoxShow(string msg)
         {
@@ -49,11 +53,11 @@ namespace PenTouchCommon
         /// <summary>Keeps a stroke that came over the pen-hub pipe for the page page until PipeMemStrokeFlush puts it on the page's canvas.</summary>
         public static void PipeMemStrokeAdd(object page, Stroke stroke)
         {
-            lock (pipeMemStrokes)
+            lock (PipeMem.strokes)
             {
                 List<Stroke> list;
-                if (!pipeMemStrokes.TryGetValue(page, out list))
-                    pipeMemStrokes[page] = list = new List<Stroke>();
+                if (!PipeMem.strokes.TryGetValue(page, out list))
+                    PipeMem.strokes[page] = list = new List<Stroke>();
                 list.Add(stroke);
             }
         }
@@ -64,11 +68,11 @@ namespace PenTouchCommon
             if (canvas == null || page == null)
                 return;
             List<Stroke> list;
-            lock (pipeMemStrokes)
+            lock (PipeMem.strokes)
             {
-                if (!pipeMemStrokes.TryGetValue(page, out list))
+                if (!PipeMem.strokes.TryGetValue(page, out list))
                     return;
-                pipeMemStrokes.Remove(page);
+                PipeMem.strokes.Remove(page);
             }
             foreach (Stroke s in list)
                 canvas.Strokes.Add(s);
