@@ -213,7 +213,17 @@ namespace ValdeFen
             PowerInkCanvas pc = null;
             if (!string.IsNullOrEmpty(ph.XamlCanvas))
                 pc = XamlReader.Parse(effectErrorPrevent(ph.XamlCanvas)) as PowerInkCanvas;
-            mw.CanvasInitialize(pc ?? new PowerInkCanvas(), ph);
+            pc = pc ?? new PowerInkCanvas();
+            double w = pc.Width, h = pc.Height;
+            mw.CanvasInitialize(pc, ph);
+            // A page longer or wider than the screen (a document merged on one page) keeps its size.
+            if (!double.IsNaN(w) && w > pc.Width)
+                pc.Width = w;
+            if (!double.IsNaN(h) && h > pc.Height)
+                pc.Height = h;
+            mw.canvasInkPresenterSizeSync();
+            // Strokes the pen hub sent for this page while it was not shown.
+            Utils.PipeMemStrokeFlush(pc, ph);
             calcCurrentPage(ph);
             ph.BringIntoView();
         }
@@ -340,6 +350,18 @@ namespace ValdeFen
                 SaveCanvas(mw.CurSli, mw.canvas);
         }
 
+        /// <summary>The page of pen user tid for the pen page pgsq; made (a blank page signed with the user's name) when there is none.</summary>
+        public PageHolder GetPenUserPage(int tid, ulong pgsq)
+        {
+            PageHolder ph = Pages.Children.OfType<PageHolder>().FirstOrDefault(p => p.tid == tid && p.pgsq == pgsq);
+            if (ph == null)
+            {
+                ImportImage("", 0, tid, pgsq);
+                ph = Pages.Children.OfType<PageHolder>().FirstOrDefault(p => p.tid == tid && p.pgsq == pgsq);
+            }
+            return ph;
+        }
+
         public PageHolder getSelectedPageHolder() { return m_selectedPageHolder; }
         public void setSelectedPageHolder(PageHolder ph) { m_selectedPageHolder = ph; }
         public string getPageDocuFileSubFolder() { return PageDocuFileSubFolder; }
@@ -386,7 +408,8 @@ namespace ValdeFen
                         resetIWBFileN(file);
                         break;
                     case ".pdf":
-                        ImportPdf(file, bSkipDocSelDialog);
+                        bSkipPopupForPDF = bSkipDocSelDialog;
+                        ImportPdf(file, false);
                         break;
                     case ".xps":
                         ImportXps(file);

@@ -79,6 +79,24 @@ namespace ValdeFen
             }
         }
 
+        /// <summary>
+        /// The page sequence (pgsq) of a pen page address as PenStation sends it: the number itself when it is
+        /// one, else a stable 64-bit hash of the address (never 0, which means "no pen page").
+        /// </summary>
+        public static ulong PageSequenceOf(string page)
+        {
+            ulong n;
+            if (ulong.TryParse(page, out n) && n != 0)
+                return n;
+            ulong hash = 14695981039346656037UL;
+            foreach (char c in page ?? "")
+            {
+                hash ^= c;
+                hash *= 1099511628211UL;
+            }
+            return hash == 0 ? 1 : hash;
+        }
+
         public PenUser GetUser(int tid)
         {
             lock (users)

@@ -139,6 +139,13 @@ namespace Tests.PageNavi
             int b = PipeServer.getPageNo(900002);
             Assert.Equal(a + 1, b);
             Assert.Equal(a, PipeServer.getPageNo(900001));
+
+            // A pen page address becomes the page sequence pages are kept under: a number stays itself,
+            // an address gets a stable value of its own.
+            Assert.Equal(42UL, PipeServer.PageSequenceOf("42"));
+            Assert.Equal(PipeServer.PageSequenceOf("7.1.2.9"), PipeServer.PageSequenceOf("7.1.2.9"));
+            Assert.NotEqual(PipeServer.PageSequenceOf("7.1.2.9"), PipeServer.PageSequenceOf("7.1.2.8"));
+            Assert.NotEqual(0UL, PipeServer.PageSequenceOf("0"));
         }
     }
 
