@@ -602,22 +602,27 @@ namespace ValdeFen
 
 		private void btnExportToImage_Click(object sender, RoutedEventArgs e)
 		{
+			miExportToJpg_Click(sender, e);
 		}
 
 		public void miExportToXps_Click(object sender, RoutedEventArgs e)
 		{
+			ExportToXpsFile();
 		}
 
 		public void miExportToJpg_Click(object sender, RoutedEventArgs e)
 		{
+			ExportToJpegFolder();
 		}
 
 		private void miExitApp_Click(object sender, RoutedEventArgs e)
 		{
+			System.Windows.Application.Current.MainWindow.Close();
 		}
 
 		private void btnExportToXps_Click(object sender, RoutedEventArgs e)
 		{
+			miExportToXps_Click(sender, e);
 		}
 
 		private void btnStayOpen_Checked(object sender, RoutedEventArgs e)

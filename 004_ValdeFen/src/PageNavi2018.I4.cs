@@ -583,6 +583,46 @@ namespace ValdeFen
             }
         }
 
+        /// <summary>Every page as a JPEG file in a folder the user picks.</summary>
+        private void ExportToJpegFolder()
+        {
+            SomeTools.Utils.FolderBrowserDialogEx dlg = new SomeTools.Utils.FolderBrowserDialogEx();
+            dlg.SelectedPath = PowerInkConfig.DataRootPath + Utils.SEPA + "output";
+            Directory.CreateDirectory(dlg.SelectedPath);
+            if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                ExportToJpegAll(dlg.SelectedPath);
+        }
+
+        /// <summary>Every page, one fixed page each, into an XPS document the user names.</summary>
+        private void ExportToXpsFile()
+        {
+            SaveFileDialog dlg = new SaveFileDialog();
+            dlg.DefaultExt = "*.xps";
+            dlg.Filter = "XPS Document (*.xps)|*.xps";
+            dlg.InitialDirectory = PowerInkConfig.DataRootPath;
+            if (dlg.ShowDialog() != true)
+                return;
+            SaveCurPage();
+            FixedDocument doc = new FixedDocument();
+            foreach (PageHolder ph in Pages.Children.OfType<PageHolder>())
+            {
+                PowerInkCanvas pc = string.IsNullOrEmpty(ph.XamlCanvas) ? null : XamlReader.Parse(effectErrorPrevent(ph.XamlCanvas)) as PowerInkCanvas;
+                if (pc == null)
+                    continue;
+                double w = double.IsNaN(pc.Width) ? PowerInkWindow.SWidth() : pc.Width;
+                double h = double.IsNaN(pc.Height) ? PowerInkWindow.SHeight() : pc.Height;
+                FixedPage page = new FixedPage { Width = w, Height = h };
+                page.Children.Add(pc);
+                PageContent content = new PageContent();
+                ((System.Windows.Markup.IAddChild)content).AddChild(page);
+                doc.Pages.Add(content);
+            }
+            if (File.Exists(dlg.FileName))
+                File.Delete(dlg.FileName);
+            using (XpsDocument xps = new XpsDocument(dlg.FileName, FileAccess.ReadWrite))
+                XpsDocument.CreateXpsDocumentWriter(xps).Write(doc);
+        }
+
         /// <summary>The current page as a JPEG in the mail folder; its path.</summary>
         public string ExportToJpegForMail()
         {
