@@ -18,7 +18,6 @@ using ValdeFen;
 using System.Windows.Resources;
 using Forms=System.Windows.Forms;
 using Mouse = System.Windows.Input.Mouse;
-using Message = MyCtrlLib.Message;
 using Button = System.Windows.Controls.Button;
 
 

@@ -1,10 +1,6 @@
 namespace PenTouchA03
 {
-    using MyTooltip;
-    using Parts;
     using PenTouchCommon;
-    using PT20120815WpfCs.Button;
-    using PT20120815WpfCs.Page;
     using System;
     using System.Collections;
     using System.Windows;

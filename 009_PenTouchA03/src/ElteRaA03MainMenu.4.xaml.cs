@@ -30,7 +30,6 @@ using Screen = System.Windows.Forms.Screen;
 using SystemColors = System.Windows.SystemColors;
 using PenTouchCommon;
 using ValdeFen;
-using MyToolCtrl.Resources;
 
 namespace PenTouchA03
 {

@@ -4,21 +4,14 @@ using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 
-using PowerInkLib;
 using PenTouchCommon;
 using ValdeFen;
 using ValdeFen.Commands;
-using ValdeFen.PenGridControl;
 using System.Windows.Controls.Primitives;
-using PowerInkLib.Ctrls.PalettePickerControl;
 using System.Windows.Threading;
-using PowerInkLib.Ctrls.EquationControl;
 using MyCtrlLib;
 using Microsoft.Win32;
 using System.Windows.Interop;
-using PowerInkLib.Ctrls.SignControl;
-using ValdeFen.Dics;
-using MyCtrlLib.MiusCtrl;
 
 namespace PenTouchA03
 {

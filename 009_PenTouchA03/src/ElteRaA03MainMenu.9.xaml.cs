@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media;
-using PowerInkLib;
 using MyCtrlLib;
 using System.Diagnostics;
 using PenTouchCommon;

@@ -21,7 +21,6 @@ using System.Drawing;
 using System.Collections;
 using System.Windows.Interop;
 using System.Runtime.CompilerServices;
-using ScreenBoard_SHAPE;
 using Microsoft.Win32;
 
 using System.Collections.Concurrent;
@@ -29,12 +28,9 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.InteropServices.ComTypes;
 using System.Reflection.Emit;
 using System.Windows.Media.TextFormatting;
-using static MyCtrlLib.NavController;
 using System.Dynamic;
-using PowerInkLib;
 using static System.Net.Mime.MediaTypeNames;
 using MyCtrlLib;
-using Locales;
 using System.Net.Sockets;
 
 namespace PenTouchA03
@@ -96,7 +92,6 @@ namespace PenTouchA03
         /// thread only. Removing a handler that was never added does nothing. Removing the last one
         /// sets the field back to null, so every raise needs a null check.
         /// </summary>
-        public delegate void RdoCBoardCheckedHandler(int mode);
         private RdoCBoardCheckedHandler rdoCBoardCheckedHandlers;
         public event RdoCBoardCheckedHandler RdoCBoardChecked
         {
@@ -104,7 +99,6 @@ namespace PenTouchA03
             remove { rdoCBoardCheckedHandlers -= value; }
         }
 
-        public delegate void DoWindowModeHandler();
         private DoWindowModeHandler doWindowModeHandlers;
         public event DoWindowModeHandler DoWindowMode
         {
@@ -112,7 +106,6 @@ namespace PenTouchA03
             remove { doWindowModeHandlers -= value; }
         }
 
-        public delegate void DoWriteModeHandler();
         private DoWriteModeHandler doWriteModeHandlers;
         public event DoWriteModeHandler DoWriteMode
         {
@@ -120,7 +113,6 @@ namespace PenTouchA03
             remove { doWriteModeHandlers -= value; }
         }
 
-        public delegate void DoPTModeHandler();
         private DoPTModeHandler doPtModeHandlers;
         public event DoPTModeHandler DoPTMode
         {
@@ -128,7 +120,6 @@ namespace PenTouchA03
             remove { doPtModeHandlers -= value; }
         }
 
-        public delegate void SaveDocumentHandler();
         private SaveDocumentHandler saveDocumentHandlers;
         public event SaveDocumentHandler SaveDocument
         {
@@ -142,7 +133,6 @@ namespace PenTouchA03
         /// invoke F6ShownCallback, and check it for null first because it is null while no handler
         /// is attached.
         /// </summary>
-        public delegate void ClickedF6Handler();
         private ClickedF6Handler F6ShownCallback;
         public event ClickedF6Handler ClickedF6
         {
@@ -154,7 +144,6 @@ namespace PenTouchA03
         /// This works the same way as ClickedF6: ClickedF6Max is raised by invoking
         /// F6MaxedCallback.
         /// </summary>
-        public delegate void ClickedF6MaxHandler();
         private ClickedF6MaxHandler F6MaxedCallback;
         public event ClickedF6MaxHandler ClickedF6Max
         {
@@ -162,7 +151,6 @@ namespace PenTouchA03
             remove { F6MaxedCallback -= value; }
         }
 
-        public delegate void IntEventHandler(int mode);
         /// <summary>
         /// TooltipStart and TooltipEnd use the standard EventHandler signature. Raise them with a
         /// sender, and pass EventArgs.Empty when there is no data.
@@ -186,7 +174,6 @@ namespace PenTouchA03
             remove { latestPenBrushHandlers -= value; }
         }
 
-        public delegate void confModeHandler();
         private confModeHandler m_confMode;
 
         /// <summary>
@@ -195,7 +182,6 @@ namespace PenTouchA03
         /// even after that object's window has closed.
         /// </summary>
         private static Storyboard myStoryboardTmp;
-        public delegate void EventFirstViewHandler();
         private static EventFirstViewHandler eventFirstViewHandlers;
         private static FrameworkElement implementationRoot;
 
@@ -244,7 +230,6 @@ namespace PenTouchA03
 
         private bool onScrollViewerSizeChanged = false;
         private long lockTimeInvokeUClass = 0;
-        private int sendBufferCount = 0;
 
         private bool on12;
         private bool on14;

@@ -61,7 +61,33 @@ namespace ValdeFen
         ArrowDown = 25,
         StarBrush = 26,
 
-        DottedLine = 27
+        DottedLine = 27,
+
+        // Names the edition menus use for the same brushes.
+        Normal = PenBrush, NormalBrush = PenBrush, Pen = PenBrush, Basic = PenBrush, Original = PenBrush, ElteRa = PenBrush,
+        DRAWABLE = PenBrush, SimplePen = PenBrush, Ball = PenBrush, Free = PenBrush,
+        Pressure = PressureBrush, PressurePen = PressureBrush, Original2 = PressureBrush, ElteRa2 = PressureBrush,
+        FOMOPENS = PressureBrush, Calligraphy = PressureBrush,
+        Highlight = HighlightBrush, HighLight = HighlightBrush, Highlighter = HighlightBrush, MarkerBrush = HighlightBrush,
+        MARKER = HighlightBrush, DigitalPen = HighlightBrush,
+        Rectangle = RectangleShapeBrush, ShapeRectangle = RectangleShapeBrush,
+        Ellipse = EllipseShapeBrush, ShapeCircle = EllipseShapeBrush,
+        Triangle = TriangleShapeBrush, ShapeTriangle = TriangleShapeBrush,
+        RightAngleTriangle = RightAngledTriangle, RightTriangle = RightAngledTriangle, ShapeRecTriangle = RightAngledTriangle,
+        Polygon = PolygonBrush, Star = StarBrush, ShapePolygonStar = StarBrush,
+        DiagramRevision = DiagramRevisionBrush,
+        Horizontal = HorizLineShapeBrush, HorizontalLine = HorizLineShapeBrush, HorizonLine1 = HorizLineShapeBrush, ShapeLineHorz = HorizLineShapeBrush,
+        Vertical = VertiLineShapeBrush, VerticalLine = VertiLineShapeBrush,
+        Line = LineShapeBrush, Straight = LineShapeBrush, Strait = LineShapeBrush, StraitTool = LineShapeBrush,
+        ShapeStraight = LineShapeBrush, ShapeLine = LineShapeBrush,
+        Wave = SawToothShapeBrush, WaveTool = SawToothShapeBrush, ShapeWaveLine = SawToothShapeBrush,
+        Indicate = ArrowRight, FreeHandIndicate = ArrowRight, ShapeArrows = ArrowRight,
+        MyDottedLine = DottedLine, ShapeDottedLine = DottedLine,
+        // Brushes the edition menus name that have no member above.
+        HorizonLine2 = 28,
+        DiagramRevision2 = 29,
+        DiagramCreation = 30,
+        SelLine = 31
     };
 
     /// <summary>
