@@ -9,5 +9,7 @@ namespace PenTouchCommon
     /// The numeric values are fixed explicitly, so casts to and from int keep their meaning even if
     /// members are reordered.
     /// </summary>
-    public enum MYBOARD_MODE { BOARD = 0, DESKTOP = 1, PRESENTATION = 2, MY_BOARD = BOARD, WINPEN_MODE = DESKTOP }
+    public enum MYBOARD_MODE { BOARD = 0, DESKTOP = 1, PRESENTATION = 2, MY_BOARD = BOARD, WINPEN_MODE = DESKTOP,
+        PAINT = BOARD, Board = BOARD, WhiteBoard = BOARD, WINDOW = DESKTOP, WINDOWS = DESKTOP, Window = DESKTOP, Windows = DESKTOP, Presentation = PRESENTATION,
+        BACK = 3, CONSTRAINT = 4, DRAWING_1 = 5, DRAWING_2 = 6, PEN_STATION = 7, USRCLS00 = 8, USRCLS01 = 9 }
 }
