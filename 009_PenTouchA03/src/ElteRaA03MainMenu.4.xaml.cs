@@ -400,8 +400,8 @@ namespace PenTouchA03
                 {
                     // The key must exist in this control's resources. A missing key yields null,
                     // and Begin then throws NullReferenceException.
-                    this.myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
-                    this.myStoryboardTmp.Begin(this);
+                    myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
+                    myStoryboardTmp.Begin(this);
                     this.rdoFuncDocument.IsChecked = false;
                     this.rdoFunctionOpen.IsChecked = false;
                     this.rdoUCMainMenu.IsChecked = false;
@@ -412,8 +412,8 @@ namespace PenTouchA03
                 if (this.PenOptionsPanel.Visibility != System.Windows.Visibility.Visible ||
                  this.EraserOptionsPanel.Visibility == System.Windows.Visibility.Visible)
                 {
-                    this.myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
-                    this.myStoryboardTmp.Begin(this);
+                    myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
+                    myStoryboardTmp.Begin(this);
                     this.rdoFuncDocument.IsChecked = false;
                     this.rdoFunctionOpen.IsChecked = false;
                     this.rdoUCMainMenu.IsChecked = false;
@@ -424,8 +424,8 @@ namespace PenTouchA03
                 if (this.PenOptionsPanel.Visibility != System.Windows.Visibility.Visible ||
                  this.EraserOptionsPanel.Visibility == System.Windows.Visibility.Visible)
                 {
-                    this.myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
-                    this.myStoryboardTmp.Begin(this);
+                    myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
+                    myStoryboardTmp.Begin(this);
                     this.rdoFuncDocument.IsChecked = false;
                     this.rdoFunctionOpen.IsChecked = false;
                     this.rdoUCMainMenu.IsChecked = false;
@@ -536,8 +536,8 @@ namespace PenTouchA03
                 if (this.PenOptionsPanel.Visibility != System.Windows.Visibility.Visible ||
                     this.EraserOptionsPanel.Visibility == System.Windows.Visibility.Visible)
                 {
-                    this.myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
-                    this.myStoryboardTmp.Begin(this);
+                    myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
+                    myStoryboardTmp.Begin(this);
                     this.rdoFuncDocument.IsChecked = false;
                     this.rdoFunctionOpen.IsChecked = false;
                     this.rdoUCMainMenu.IsChecked = false;
@@ -571,8 +571,8 @@ namespace PenTouchA03
                 if (this.PenOptionsPanel.Visibility != System.Windows.Visibility.Visible ||
                     this.EraserOptionsPanel.Visibility == System.Windows.Visibility.Visible)
                 {
-                    this.myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
-                    this.myStoryboardTmp.Begin(this);
+                    myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
+                    myStoryboardTmp.Begin(this);
                     this.rdoFuncDocument.IsChecked = false;
                     this.rdoFunctionOpen.IsChecked = false;
                     this.rdoUCMainMenu.IsChecked = false;
@@ -616,8 +616,8 @@ namespace PenTouchA03
                     // become checked.
                     if (this.rdoFuncLineType.IsChecked == true)
                     {
-                        this.myStoryboardTmp = (Storyboard)this.Resources["sbLeft5"];
-                        this.myStoryboardTmp.Begin(this);
+                        myStoryboardTmp = (Storyboard)this.Resources["sbLeft5"];
+                        myStoryboardTmp.Begin(this);
                     }
                     else
                     {
@@ -638,8 +638,8 @@ namespace PenTouchA03
             tmpTimer = null;
             if (this.rdoFuncLineType.IsChecked == true)
             {
-                this.myStoryboardTmp = (Storyboard)this.Resources["sbLeft5"];
-                this.myStoryboardTmp.Begin(this);
+                myStoryboardTmp = (Storyboard)this.Resources["sbLeft5"];
+                myStoryboardTmp.Begin(this);
             }
 
         }

@@ -588,11 +588,11 @@ namespace PenTouchA03
                         // Select mode changes none of these buttons.
                         if (this.rdoUCMainMenu.IsChecked == false)
                         {
-                            this.myStoryboardTmp = (Storyboard)Resources["sbPenNoSelectEdit"];
+                            myStoryboardTmp = (Storyboard)Resources["sbPenNoSelectEdit"];
                             this.rdoFuncPenNormal.IsChecked = false;
                             this.rdoFuncPenPressure.IsChecked = false;
                             this.rdoFuncPenHighlight.IsChecked = false;
-                            this.myStoryboardTmp.Begin(this);
+                            myStoryboardTmp.Begin(this);
                             eraseSelOff();
                             this.rdoFuncDocument.IsChecked = false;
                             // 係数式・化学式を開くチェックリセット

@@ -190,7 +190,7 @@ namespace PenTouchA03
             int cg = c.G;
             int cb = c.B;
             ArrayList arrStrColors = new ArrayList();
-            string currentCulture = Localization.LocalizationManager.CurrentCulture.ToString();
+            string currentCulture = global::Localization.LocalizationManager.CurrentCulture.ToString();
             
             if (currentCulture == "ko-KR")
             {   // RGb space
@@ -580,7 +580,7 @@ namespace PenTouchA03
             if (Process.GetProcessesByName("PenStation").Count() == 0)
             {   // 프로세스 검색 안되면 실행시킴
                 isNew = true;                
-                Utils.ShellExecute(0, "open", sPenStationPath, null, null, 1);
+                PenTouchCommon.Utils.ShellExecute(0, "open", sPenStationPath, null, null, 1);
             }
             if (isNew)
             {

@@ -79,7 +79,7 @@ namespace ValdeFen
         Horizontal = HorizLineShapeBrush, HorizontalLine = HorizLineShapeBrush, HorizonLine1 = HorizLineShapeBrush, ShapeLineHorz = HorizLineShapeBrush,
         Vertical = VertiLineShapeBrush, VerticalLine = VertiLineShapeBrush,
         Line = LineShapeBrush, Straight = LineShapeBrush, Strait = LineShapeBrush, StraitTool = LineShapeBrush,
-        ShapeStraight = LineShapeBrush, ShapeLine = LineShapeBrush,
+        ShapeStraight = LineShapeBrush,
         Wave = SawToothShapeBrush, WaveTool = SawToothShapeBrush, ShapeWaveLine = SawToothShapeBrush,
         Indicate = ArrowRight, FreeHandIndicate = ArrowRight, ShapeArrows = ArrowRight,
         MyDottedLine = DottedLine, ShapeDottedLine = DottedLine,
@@ -87,7 +87,8 @@ namespace ValdeFen
         HorizonLine2 = 28,
         DiagramRevision2 = 29,
         DiagramCreation = 30,
-        SelLine = 31
+        SelLine = 31,
+        ShapeLine = 32
     };
 
     /// <summary>
