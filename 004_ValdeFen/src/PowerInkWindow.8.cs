@@ -1,0 +1,255 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Ink;
+using System.Windows.Media;
+using PenTouch2016;
+using PenTouchA01;
+using PenTouchA03;
+using PenTouchCommon;
+using PenTouchPenLite;
+using ValdeFen.Commands;
+
+namespace ValdeFen
+{
+    /// <summary>
+    /// The edition menus (ElteRa2016, A01 with its palette, A03 with its bottom bar, PenLite): the
+    /// window creates the one of the product mode, shows it above the board and carries out what
+    /// its buttons and events ask of the board.
+    /// </summary>
+    public partial class PowerInkWindow
+    {
+        public ElteRa2016MainMenu mainCenter2016;
+        public ElteRaA01MainMenu mainCenterA01;
+        public ElteRaA01Palette paletteA01;
+        public ElteRaA03MainMenu mainCenterA03;
+        public ElteRaA03BottomMenu mainBottomA03;
+        public ElteRaLiteMainMenu mainCenterLite;
+
+        /// <summary>
+        /// Creates the edition menu of RegHelperCom.getProductMode() (none for other products),
+        /// puts it above the board and joins its events to the board.
+        /// </summary>
+        public void CreateEditionMenus()
+        {
+            RegHelperCom.CurrentScreen = CurrentScreen;
+            RegHelperCom.Instance.CurrentWindowMode = CurrentWindowMode;
+            RegHelperCom.Instance.PropertyChanged += RegHelperCom_PropertyChanged;
+            switch (RegHelperCom.getProductMode())
+            {
+                case RegHelperCom.enumProductMode.ElteRa2016:
+                    mainCenter2016 = new ElteRa2016MainMenu();
+                    mainCenter2016.EvtApplyCustomBgColor += ApplyBoardColor;
+                    mainCenter2016.EvtPreSelectedStrokeAndObjectRemove += ClearSelection;
+                    AddEditionMenu(mainCenter2016);
+                    break;
+                case RegHelperCom.enumProductMode.ElteRaA01:
+                    mainCenterA01 = new ElteRaA01MainMenu();
+                    mainCenterA01.EvtApplyCustomBgColor += ApplyBoardColor;
+                    mainCenterA01.EvtPreSelectedStrokeAndObjectRemove += ClearSelection;
+                    AddEditionMenu(mainCenterA01);
+                    break;
+                case RegHelperCom.enumProductMode.PenTouch_A01:
+                case RegHelperCom.enumProductMode.PenTouch_B01:
+                case RegHelperCom.enumProductMode.PenTouch_W01:
+                    paletteA01 = new ElteRaA01Palette();
+                    paletteA01.CustomColorChanged += c => PenColorCmd.Execute(c, paletteA01);
+                    paletteA01.BgBoardCustomColorChanged += ApplyBoardColor;
+                    AddEditionMenu(paletteA01);
+                    paletteA01.Show();
+                    break;
+                case RegHelperCom.enumProductMode.A03:
+                    mainCenterA03 = new ElteRaA03MainMenu();
+                    mainBottomA03 = new ElteRaA03BottomMenu();
+                    mainCenterA03.DoWindowMode += () => SetEditionBoardMode(MYBOARD_MODE.DESKTOP);
+                    mainCenterA03.DoWriteMode += () => SetEditionBoardMode(MYBOARD_MODE.BOARD);
+                    mainCenterA03.DoPTMode += () => SetEditionBoardMode(MYBOARD_MODE.PRESENTATION);
+                    mainBottomA03.DoWindowMode += () => SetEditionBoardMode(MYBOARD_MODE.DESKTOP);
+                    mainBottomA03.DoWriteMode += () => SetEditionBoardMode(MYBOARD_MODE.BOARD);
+                    mainBottomA03.DoPTMode += () => SetEditionBoardMode(MYBOARD_MODE.PRESENTATION);
+                    mainCenterA03.confMode = () => RegiHelperSrc.Instance.ConfMode;
+                    mainCenterA03.changeACEBoard(RegiHelperSrc.Instance.ConfMode);
+                    mainCenterA03.EvtApplyCustomBgColor += ApplyBoardColor;
+                    mainCenterA03.EvtPreSelectedStrokeAndObjectRemove += ClearSelection;
+                    mainCenterA03.LatestPenBrush += i => mainBottomA03.changePenState();
+                    mainBottomA03.EvtApplyCustomBgColor += ApplyBoardColor;
+                    mainBottomA03.EvtPreSelectedStrokeAndObjectRemove += ClearSelection;
+                    mainBottomA03.LatestPenBrush += i => mainCenterA03.changePenState();
+                    mainBottomA03.DoPenCaligraphy += () => SetPen(MyBrushTypes.Calligraphy);
+                    mainBottomA03.DoPenHighlight += () => SetPen(MyBrushTypes.Highlighter);
+                    mainBottomA03.DoNormalErase += () => RegHelperCom.Instance.EditingMode = InkCanvasEditingMode.EraseByPoint;
+                    mainBottomA03.DoRealErase += () => RegHelperCom.Instance.EditingMode = InkCanvasEditingMode.EraseByPoint;
+                    mainBottomA03.DoStrokeErase += () => RegHelperCom.Instance.EditingMode = InkCanvasEditingMode.EraseByStroke;
+                    mainBottomA03.DoEraseAll += () => canvas.Strokes.Clear();
+                    mainBottomA03.DoColor_a += () => ApplyPresentationColor(1, false);
+                    mainBottomA03.DoColor_b += () => ApplyPresentationColor(1, true);
+                    mainBottomA03.DoColor_c += () => ApplyPresentationColor(2, false);
+                    mainBottomA03.DoColor_d += () => ApplyPresentationColor(2, true);
+                    mainBottomA03.DoMainMenuMove += () => mainCenterA03.slideSide();
+                    mainBottomA03.DoSoftkeyBarMove += () => mainBottomA03.showMinMaxF6();
+                    AddEditionMenu(mainCenterA03);
+                    AddEditionMenu(mainBottomA03);
+                    break;
+                case RegHelperCom.enumProductMode.PenLite:
+                    mainCenterLite = new ElteRaLiteMainMenu();
+                    mainCenterLite.EvtApplyCustomBgColor += ApplyBoardColor;
+                    mainCenterLite.EvtPreSelectedStrokeAndObjectRemove += ClearSelection;
+                    AddEditionMenu(mainCenterLite);
+                    break;
+            }
+            RegHelperCom.Instance.isLoadCompleted = true;
+            SetEditionBoardMode(CurrentWindowMode);
+        }
+
+        /// <summary>Shows a menu above the board and joins its pen, colour, thickness, eraser and board buttons.</summary>
+        private void AddEditionMenu(FrameworkElement menu)
+        {
+            menu.HorizontalAlignment = HorizontalAlignment.Left;
+            menu.VerticalAlignment = VerticalAlignment.Top;
+            LayoutRoot.Children.Add(menu);
+            foreach (KeyValuePair<string, Action> button in MenuButtonActions())
+            {
+                ButtonBase element = menu.FindName(button.Key) as ButtonBase;
+                if (element != null)
+                {
+                    Action action = button.Value;
+                    element.Click += (s, e) => action();
+                }
+            }
+        }
+
+        /// <summary>What the board does for the buttons the edition menus share by name.</summary>
+        private Dictionary<string, Action> MenuButtonActions()
+        {
+            Dictionary<string, Action> actions = new Dictionary<string, Action>
+            {
+                { "rdoFuncSelect", () => RegHelperCom.Instance.EditingMode = InkCanvasEditingMode.Select },
+                { "rdoPenFree", () => SetPen(MyBrushTypes.Free) },
+                { "rdoPenRectangle", () => SetPen(MyBrushTypes.Rectangle) },
+                { "rdoPenEllipse", () => SetPen(MyBrushTypes.Ellipse) },
+                { "rdoPenIndicate", () => SetPen(MyBrushTypes.Indicate) },
+                { "rdoPenHorizontal", () => SetPen(MyBrushTypes.Horizontal) },
+                { "rdoPenStrait", () => SetPen(MyBrushTypes.Strait) },
+                { "rdoPenWave", () => SetPen(MyBrushTypes.Wave) },
+                { "rdoPenDottedLine", () => SetPen(MyBrushTypes.DottedLine) },
+                { "rdoPenTriangle", () => SetPen(MyBrushTypes.Triangle) },
+                { "rdoPenRightAngleTriangle", () => SetPen(MyBrushTypes.RightAngleTriangle) },
+                { "rdoPenPolygon", () => SetPen(MyBrushTypes.Polygon) },
+                { "rdoPenDiagramRevision", () => SetPen(MyBrushTypes.DiagramRevision) },
+                { "rdoColorRed", () => PenColorCmd.Execute(Colors.Red, this) },
+                { "rdoColorYellow", () => PenColorCmd.Execute(Colors.Yellow, this) },
+                { "rdoColorBlue", () => PenColorCmd.Execute(Colors.Blue, this) },
+                { "rdoColorWhite", () => PenColorCmd.Execute(Colors.White, this) },
+                { "rdoColorBlack", () => PenColorCmd.Execute(Colors.Black, this) },
+                { "rdoColor1", () => PenColorCmd.Execute(RegHelperCom.Instance.DynamicColor1, this) },
+                { "rdoColor2", () => PenColorCmd.Execute(RegHelperCom.Instance.DynamicColor2, this) },
+                { "rdoColor3", () => PenColorCmd.Execute(RegHelperCom.Instance.DynamicColor3, this) },
+                { "rdoColor4", () => PenColorCmd.Execute(RegHelperCom.Instance.DynamicColor4, this) },
+                { "rdoColor5", () => PenColorCmd.Execute(RegHelperCom.Instance.DynamicColor5, this) },
+                { "rdoEraserNormalHalf", () => SetEraser(InkCanvasEditingMode.EraseByPoint, 5d) },
+                { "rdoEraserNormal", () => SetEraser(InkCanvasEditingMode.EraseByPoint, 10d) },
+                { "rdoEraserNormalDouble", () => SetEraser(InkCanvasEditingMode.EraseByPoint, 20d) },
+                { "btnEraserGenuine", () => SetEraser(InkCanvasEditingMode.EraseByPoint, 10d) },
+                { "rdoEraserObject", () => SetEraser(InkCanvasEditingMode.EraseByStroke, 10d) },
+                { "rdoEraserSelect", () => RegHelperCom.Instance.EditingMode = InkCanvasEditingMode.Select },
+                { "btnEraserAll", () => canvas.Strokes.Clear() },
+                { "btnBGBoardWhite", () => ApplyBoardColor(Colors.White) },
+                { "btnBGBoardBlue", () => ApplyBoardColor(Colors.Blue) },
+                { "btnBGBoardGreen", () => ApplyBoardColor(Colors.Green) },
+                { "btnBGBoardOrange", () => ApplyBoardColor(Colors.Orange) },
+                { "btnBGBoardBlack", () => ApplyBoardColor(Colors.Black) },
+            };
+            foreach (string undo in new[] { "btnUndo2", "btnUndo2a", "btnUndo22" })
+                actions.Add(undo, () => canvas.Undo());
+            foreach (string redo in new[] { "btnRedo2", "btnRedo2b", "btnRedo22" })
+                actions.Add(redo, () => canvas.Redo());
+            for (int i = 1; i <= 6; i++)
+            {
+                int width = i;
+                actions.Add("rdoThickness" + i, () => SetPenWidth(width));
+            }
+            return actions;
+        }
+
+        /// <summary>Draws with the given brush from now on.</summary>
+        private void SetPen(MyBrushTypes brush)
+        {
+            RegHelperCom.MainPaletteBrushType = brush;
+            RegHelperCom.Instance.EditingMode = InkCanvasEditingMode.Ink;
+        }
+
+        private void SetPenWidth(int width)
+        {
+            RegiHelper.Instance.PenWidthS = width;
+            RegHelperCom.MainPaletteDrawingAttributes.Width = width;
+            RegHelperCom.MainPaletteDrawingAttributes.Height = width;
+            canvas.DefaultDrawingAttributes.Width = width;
+            canvas.DefaultDrawingAttributes.Height = width;
+        }
+
+        private void SetEraser(InkCanvasEditingMode mode, double size)
+        {
+            canvas.EraserShape = new EllipseStylusShape(size, size);
+            RegHelperCom.Instance.EditingMode = mode;
+        }
+
+        private void ApplyBoardColor(Color color)
+        {
+            canvas.Background = new SolidColorBrush(color);
+        }
+
+        private void ClearSelection()
+        {
+            canvas.Select(new StrokeCollection());
+        }
+
+        /// <summary>
+        /// Draws with the colour of presentation slot 1 or 2 of the A03 bottom bar; cross first
+        /// switches the slot to its other colour.
+        /// </summary>
+        private void ApplyPresentationColor(int slot, bool cross)
+        {
+            RegHelperCom reg = RegHelperCom.Instance;
+            if (slot == 1)
+            {
+                if (cross)
+                    reg.UseSoftkeyCrossColor1 = !reg.UseSoftkeyCrossColor1;
+                reg.Notify("DynamicColorPresentation1Brush");
+                PenColorCmd.Execute(reg.DynamicColorPresentation1Brush.Color, this);
+            }
+            else
+            {
+                if (cross)
+                    reg.UseSoftkeyCrossColor2 = !reg.UseSoftkeyCrossColor2;
+                reg.Notify("DynamicColorPresentation2Brush");
+                PenColorCmd.Execute(reg.DynamicColorPresentation2Brush.Color, this);
+            }
+        }
+
+        /// <summary>Board, desktop or presentation mode, for the window and every edition menu.</summary>
+        private void SetEditionBoardMode(MYBOARD_MODE mode)
+        {
+            CurrentWindowMode = mode;
+            RegHelperCom.Instance.CurrentWindowMode = mode;
+            if (mainCenter2016 != null) mainCenter2016.SetBoardMode(mode);
+            if (mainCenterA01 != null) mainCenterA01.SetBoardMode(mode);
+            if (mainCenterA03 != null) mainCenterA03.SetBoardMode(mode);
+            if (mainBottomA03 != null) mainBottomA03.SetBoardMode(mode);
+            if (mainCenterLite != null) mainCenterLite.SetBoardMode(mode);
+        }
+
+        /// <summary>The menus change the pen and the editing mode in RegHelperCom; the board follows.</summary>
+        private void RegHelperCom_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (canvas == null)
+                return;
+            if (e.PropertyName == "EditingMode")
+                canvas.EditingMode = RegHelperCom.Instance.EditingMode;
+            else if (e.PropertyName == "MainPaletteBrushType")
+                canvas.CurrentBrushType = RegHelperCom.MainPaletteBrushType;
+        }
+    }
+}
