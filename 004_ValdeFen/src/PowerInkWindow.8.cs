@@ -56,7 +56,7 @@ namespace ValdeFen
                 case RegHelperCom.enumProductMode.PenTouch_B01:
                 case RegHelperCom.enumProductMode.PenTouch_W01:
                     paletteA01 = new ElteRaA01Palette();
-                    paletteA01.CustomColorChanged += c => PenColorCmd.Execute(c, paletteA01);
+                    paletteA01.CustomColorChanged += SetPenColor;
                     paletteA01.BgBoardCustomColorChanged += ApplyBoardColor;
                     AddEditionMenu(paletteA01);
                     paletteA01.Show();
@@ -102,6 +102,25 @@ namespace ValdeFen
             }
             RegHelperCom.Instance.isLoadCompleted = true;
             SetEditionBoardMode(CurrentWindowMode);
+            SyncEditionMenus();
+        }
+
+        /// <summary>Shows the board's pen colour and thickness on the edition menus.</summary>
+        private void SyncEditionMenus()
+        {
+            Color color = RegHelperCom.MainPaletteDrawingAttributes.Color;
+            int thickness = RegHelperCom.Instance.getPenthicknessIndex();
+            if (mainCenter2016 != null) { mainCenter2016.setColor(color); mainCenter2016.setPenTichkness(thickness); }
+            if (mainCenterA01 != null) { mainCenterA01.setColor(color); mainCenterA01.setPenTichkness(thickness); }
+            if (mainCenterA03 != null) { mainCenterA03.setColor(color); mainCenterA03.setPenTichkness(thickness); }
+            if (mainBottomA03 != null) { mainBottomA03.setColor(color); mainBottomA03.setPenTichkness(thickness); }
+            if (mainCenterLite != null) { mainCenterLite.setColor(color); mainCenterLite.setPenTichkness(thickness); }
+        }
+
+        private void SetPenColor(Color color)
+        {
+            PenColorCmd.Execute(color, this);
+            SyncEditionMenus();
         }
 
         /// <summary>Shows a menu above the board and joins its pen, colour, thickness, eraser and board buttons.</summary>
@@ -139,16 +158,16 @@ namespace ValdeFen
                 { "rdoPenRightAngleTriangle", () => SetPen(MyBrushTypes.RightAngleTriangle) },
                 { "rdoPenPolygon", () => SetPen(MyBrushTypes.Polygon) },
                 { "rdoPenDiagramRevision", () => SetPen(MyBrushTypes.DiagramRevision) },
-                { "rdoColorRed", () => PenColorCmd.Execute(Colors.Red, this) },
-                { "rdoColorYellow", () => PenColorCmd.Execute(Colors.Yellow, this) },
-                { "rdoColorBlue", () => PenColorCmd.Execute(Colors.Blue, this) },
-                { "rdoColorWhite", () => PenColorCmd.Execute(Colors.White, this) },
-                { "rdoColorBlack", () => PenColorCmd.Execute(Colors.Black, this) },
-                { "rdoColor1", () => PenColorCmd.Execute(RegHelperCom.Instance.DynamicColor1, this) },
-                { "rdoColor2", () => PenColorCmd.Execute(RegHelperCom.Instance.DynamicColor2, this) },
-                { "rdoColor3", () => PenColorCmd.Execute(RegHelperCom.Instance.DynamicColor3, this) },
-                { "rdoColor4", () => PenColorCmd.Execute(RegHelperCom.Instance.DynamicColor4, this) },
-                { "rdoColor5", () => PenColorCmd.Execute(RegHelperCom.Instance.DynamicColor5, this) },
+                { "rdoColorRed", () => SetPenColor(Colors.Red) },
+                { "rdoColorYellow", () => SetPenColor(Colors.Yellow) },
+                { "rdoColorBlue", () => SetPenColor(Colors.Blue) },
+                { "rdoColorWhite", () => SetPenColor(Colors.White) },
+                { "rdoColorBlack", () => SetPenColor(Colors.Black) },
+                { "rdoColor1", () => SetPenColor(RegHelperCom.Instance.DynamicColor1) },
+                { "rdoColor2", () => SetPenColor(RegHelperCom.Instance.DynamicColor2) },
+                { "rdoColor3", () => SetPenColor(RegHelperCom.Instance.DynamicColor3) },
+                { "rdoColor4", () => SetPenColor(RegHelperCom.Instance.DynamicColor4) },
+                { "rdoColor5", () => SetPenColor(RegHelperCom.Instance.DynamicColor5) },
                 { "rdoEraserNormalHalf", () => SetEraser(InkCanvasEditingMode.EraseByPoint, 5d) },
                 { "rdoEraserNormal", () => SetEraser(InkCanvasEditingMode.EraseByPoint, 10d) },
                 { "rdoEraserNormalDouble", () => SetEraser(InkCanvasEditingMode.EraseByPoint, 20d) },
@@ -188,6 +207,7 @@ namespace ValdeFen
             RegHelperCom.MainPaletteDrawingAttributes.Height = width;
             canvas.DefaultDrawingAttributes.Width = width;
             canvas.DefaultDrawingAttributes.Height = width;
+            SyncEditionMenus();
         }
 
         private void SetEraser(InkCanvasEditingMode mode, double size)
@@ -218,14 +238,14 @@ namespace ValdeFen
                 if (cross)
                     reg.UseSoftkeyCrossColor1 = !reg.UseSoftkeyCrossColor1;
                 reg.Notify("DynamicColorPresentation1Brush");
-                PenColorCmd.Execute(reg.DynamicColorPresentation1Brush.Color, this);
+                SetPenColor(reg.DynamicColorPresentation1Brush.Color);
             }
             else
             {
                 if (cross)
                     reg.UseSoftkeyCrossColor2 = !reg.UseSoftkeyCrossColor2;
                 reg.Notify("DynamicColorPresentation2Brush");
-                PenColorCmd.Execute(reg.DynamicColorPresentation2Brush.Color, this);
+                SetPenColor(reg.DynamicColorPresentation2Brush.Color);
             }
         }
 
