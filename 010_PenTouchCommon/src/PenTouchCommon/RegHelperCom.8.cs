@@ -4,7 +4,6 @@ using System.IO;
 using System.Security.Principal;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
 using ValdeFen;
@@ -45,9 +44,6 @@ namespace PenTouchCommon
             }
         }
 
-        /// <summary>The pen's drawing attributes (colour, size) the board draws with.</summary>
-        public static DrawingAttributes MainPaletteDrawingAttributes { get; set; } = new DrawingAttributes();
-
         private InkCanvasEditingMode mEditingMode = InkCanvasEditingMode.Ink;
 
         /// <summary>The board's editing mode (ink, erase, select).</summary>
@@ -75,8 +71,6 @@ namespace PenTouchCommon
 
         /// <summary>True only while a custom colour is being applied to the pen.</summary>
         public bool IsOnCustomColor { get; set; }
-
-        public bool MainPaletteIsMultiOn { get; set; }
 
         public bool UseEraseA { get; set; }
 
