@@ -59,6 +59,7 @@ namespace ValdeFen
                     paletteA01.CustomColorChanged += SetPenColor;
                     paletteA01.BgBoardCustomColorChanged += ApplyBoardColor;
                     AddEditionMenu(paletteA01);
+                    paletteA01.SetFirst(true);
                     paletteA01.Show();
                     break;
                 case RegHelperCom.enumProductMode.A03:
