@@ -10,7 +10,7 @@ namespace PenTouchCommon
     /// Startup options taken from the command line. Fields stay writable so other code can reset
     /// them; nothing here validates or parses values.
     /// </summary>
-    public static class Cmd
+    public static partial class Cmd
     {
         // 引数で受け取って、その後は書き換えない変数
         // グローバルに書き換える可能性があるためreadonlyにはしない

@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Ink;
 using ValdeFen;
 
 namespace PenTouchCommon
@@ -66,12 +67,31 @@ namespace PenTouchCommon
         /// </summary>
         public static enumProductMode getProductMode()
         {
-            enumProductMode mode;
             string name = Convert.ToString(PowerInkConfig.ReadOrInit("ProductMode", enumProductMode.PM_ANONYMOUS.ToString()));
-            if (Enum.TryParse(name, false, out mode) && Enum.IsDefined(typeof(enumProductMode), mode))
-                return mode;
+            if (Array.IndexOf(Enum.GetNames(typeof(enumProductMode)), name) > -1)
+                return (enumProductMode)Enum.Parse(typeof(enumProductMode), name);
             return enumProductMode.PM_ANONYMOUS;
         }
+
+        // Kept as object so that the class loads without WPF (the COM port code runs under Mono).
+        static object mainPaletteDrawingAttributes;
+
+        /// <summary>Pen colour and width of the main palette, shared by every menu and palette.</summary>
+        public static DrawingAttributes MainPaletteDrawingAttributes
+        {
+            get
+            {
+                if (mainPaletteDrawingAttributes == null)
+                    mainPaletteDrawingAttributes = new DrawingAttributes();
+                return (DrawingAttributes)mainPaletteDrawingAttributes;
+            }
+        }
+
+        /// <summary>Whether the main palette keeps several pens on at once.</summary>
+        public bool MainPaletteIsMultiOn { get; set; }
+
+        /// <summary>Whether the board is in selection mode (mirrored from the canvas editing mode).</summary>
+        public bool IsSelectingMode { get; set; }
 
         /// <summary>Whether the screen board is shown (mirrored from the program's settings).</summary>
         public bool IsScreenBoardVisible { get; set; }

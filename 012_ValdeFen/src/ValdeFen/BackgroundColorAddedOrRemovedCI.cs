@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Controls;
 
-using IAWinFX;
 using System.Windows.Media;
 
 

@@ -65,7 +65,7 @@ namespace ValdeFen
                 ItemType = ItemTypes.IMAGE;
             else if (AdornedItem is Shape)
                 ItemType = ItemTypes.SHAPE;
-            else if (AdornedItem is XpsViewer)
+            else if (AdornedItem is DocumentViewer)
                 ItemType = ItemTypes.XPS;
             else if (AdornedItem is TextBlock)
                 ItemType = ItemTypes.TEXT;

@@ -14,7 +14,7 @@ namespace ValdeFen
     /// at the head, vary width with curve angle in the middle, taper down at the tail.
     /// DrawingAttributes.Width is used as the full-pressure width.
     /// </summary>
-    public class PressureStroke2 : System.Windows.Ink.Stroke
+    public class PressureStroke : System.Windows.Ink.Stroke
     {
         private const double TOLER = 0.6;
         private bool mbSimpl;
@@ -84,7 +84,7 @@ namespace ValdeFen
             set { mbSimpl = value; }
         }
 
-        public PressureStroke2(System.Windows.Input.StylusPointCollection points)
+        public PressureStroke(System.Windows.Input.StylusPointCollection points)
             : base(points)
         {
             // One shared pen template across all instances; DrawAntiAliasing clones it before

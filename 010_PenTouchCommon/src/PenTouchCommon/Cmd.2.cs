@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+
+namespace PenTouchCommon
+{
+    public static partial class Cmd
+    {
+        /// <summary>
+        /// Takes the start options from the command line (args[0] is the program itself):
+        /// "/open:&lt;file&gt;" or a bare path of an existing file opens it, "/mode:board|desktop|presentation"
+        /// picks the first board mode, "/firstdoc" reopens the last document, "/log" turns logging
+        /// on and "/noupdate" skips the update check. Other arguments are left to their readers.
+        /// </summary>
+        public static void Parse(string[] args)
+        {
+            if (args == null)
+                return;
+            for (int i = 1; i < args.Length; i++)
+            {
+                string arg = args[i].Trim().Trim('"');
+                if (File.Exists(arg))
+                {
+                    CmdOpen = arg;
+                    continue;
+                }
+                if (!arg.StartsWith("/"))
+                    continue;
+                int colon = arg.IndexOf(':');
+                string name = (colon < 0 ? arg.Substring(1) : arg.Substring(1, colon - 1)).ToLowerInvariant();
+                string value = colon < 0 ? "" : arg.Substring(colon + 1).Trim('"');
+                switch (name)
+                {
+                    case "open":
+                        CmdOpen = value;
+                        break;
+                    case "mode":
+                        MYBOARD_MODE mode;
+                        if (Enum.TryParse(value, true, out mode) && Enum.IsDefined(typeof(MYBOARD_MODE), mode))
+                            firstBoardMode = mode;
+                        break;
+                    case "firstdoc":
+                        useFirstDoc = true;
+                        break;
+                    case "log":
+                        CmdLog = true;
+                        break;
+                    case "noupdate":
+                        CmdNoUpdate = true;
+                        break;
+                }
+            }
+        }
+    }
+}

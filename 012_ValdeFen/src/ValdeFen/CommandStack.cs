@@ -1,0 +1,194 @@
+using System.Collections.Generic;
+using System.Windows.Controls;
+using System.Windows.Ink;
+
+namespace ValdeFen
+{
+    /// <summary>
+    /// Undo/redo history of one board canvas. New items go on the undo stack (merged into the top
+    /// one when it accepts them) and clear the redo stack; Undo moves the top item to the redo
+    /// stack and Redo moves it back. Instance is the stack of the canvas being edited.
+    /// </summary>
+    public class CommandStack
+    {
+        public static CommandStack Instance { get; set; }
+
+        public Stack<CommandItem> _undoStack = new Stack<CommandItem>();
+        public Stack<CommandItem> _redoStack = new Stack<CommandItem>();
+
+        /// <summary>The canvas whose background and strokes the items change.</summary>
+        public InkCanvas bindedMainCanvas;
+
+        public StrokeCollection StrokeCollection
+        {
+            get { return bindedMainCanvas == null ? null : bindedMainCanvas.Strokes; }
+        }
+
+        /// <summary>True while an item is undone or redone, so the changes it makes are not recorded again.</summary>
+        public bool IsUndoRedoing { get; private set; }
+
+        public CommandStack(InkCanvas canvas)
+        {
+            bindedMainCanvas = canvas;
+        }
+
+        public bool CanUndo { get { return _undoStack.Count > 0; } }
+
+        public bool CanRedo { get { return _redoStack.Count > 0; } }
+
+        public void Enqueue(CommandItem item)
+        {
+            if (IsUndoRedoing)
+                return;
+            if (_undoStack.Count > 0 && _undoStack.Peek().Merge(item))
+                return;
+            _undoStack.Push(item);
+            _redoStack.Clear();
+        }
+
+        public void Undo()
+        {
+            if (!CanUndo)
+                return;
+            CommandItem item = _undoStack.Pop();
+            _redoStack.Push(item);
+            bool outer = !IsUndoRedoing;
+            IsUndoRedoing = true;
+            try
+            {
+                item.Undo();
+            }
+            finally
+            {
+                if (outer)
+                    IsUndoRedoing = false;
+            }
+        }
+
+        public void Redo()
+        {
+            if (!CanRedo)
+                return;
+            CommandItem item = _redoStack.Pop();
+            _undoStack.Push(item);
+            bool outer = !IsUndoRedoing;
+            IsUndoRedoing = true;
+            try
+            {
+                item.Redo();
+            }
+            finally
+            {
+                if (outer)
+                    IsUndoRedoing = false;
+            }
+        }
+
+        public void Clear()
+        {
+            _undoStack.Clear();
+            _redoStack.Clear();
+        }
+    }
+
+    /// <summary>One undoable change.</summary>
+    public abstract class CommandItem
+    {
+        protected CommandStack _commandStack;
+
+        protected CommandItem(CommandStack commandStack)
+        {
+            _commandStack = commandStack;
+        }
+
+        public abstract void Undo();
+
+        public abstract void Redo();
+
+        /// <summary>Folds a following change into this item; false keeps them apart.</summary>
+        public abstract bool Merge(CommandItem newitem);
+    }
+
+    /// <summary>
+    /// Strokes added to and removed from the canvas by one edit. Changes made in the same editing
+    /// operation (e.g. one eraser drag) merge into one item; items of an erase-all undo and redo
+    /// together with the text boxes removed with them.
+    /// </summary>
+    public class StrokesAddedOrRemovedCI : CommandItem
+    {
+        private InkCanvasEditingMode _editingMode;
+        private StrokeCollection _added;
+        private StrokeCollection _removed;
+        private int _editingOperationCount;
+        public bool _eraseAll;
+
+        public StrokesAddedOrRemovedCI(CommandStack commandStack, InkCanvasEditingMode editingMode, StrokeCollection added, StrokeCollection removed, int editingOperationCount, bool eraseAll = false)
+            : base(commandStack)
+        {
+            _editingMode = editingMode;
+            _added = added;
+            _removed = removed;
+            _editingOperationCount = editingOperationCount;
+            _eraseAll = eraseAll;
+        }
+
+        public override void Undo()
+        {
+            StrokeCollection strokes = _commandStack.StrokeCollection;
+            strokes.Remove(Present(strokes, _added));
+            strokes.Add(Absent(strokes, _removed));
+            if (_eraseAll && _commandStack._undoStack.Count > 0)
+            {
+                CommandItem ci = _commandStack._undoStack.Peek();
+                if (ci is StrokesAddedOrRemovedCI && ((StrokesAddedOrRemovedCI)ci)._eraseAll)
+                    _commandStack.Undo();
+            }
+        }
+
+        public override void Redo()
+        {
+            StrokeCollection strokes = _commandStack.StrokeCollection;
+            strokes.Add(Absent(strokes, _added));
+            strokes.Remove(Present(strokes, _removed));
+        }
+
+        public override bool Merge(CommandItem newitem)
+        {
+            StrokesAddedOrRemovedCI next = newitem as StrokesAddedOrRemovedCI;
+            if (next == null || next._editingMode != _editingMode || next._editingOperationCount != _editingOperationCount || next._eraseAll != _eraseAll)
+                return false;
+            if (_editingMode != InkCanvasEditingMode.EraseByPoint && _editingMode != InkCanvasEditingMode.EraseByStroke)
+                return false;
+            foreach (Stroke s in next._added)
+                _added.Add(s);
+            foreach (Stroke s in next._removed)
+            {
+                // A stroke split by the point eraser and then erased again never existed before
+                // this operation: forget it instead of restoring it.
+                if (_added.Contains(s))
+                    _added.Remove(s);
+                else
+                    _removed.Add(s);
+            }
+            return true;
+        }
+
+        private static StrokeCollection Present(StrokeCollection strokes, StrokeCollection which)
+        {
+            StrokeCollection r = new StrokeCollection();
+            foreach (Stroke s in which)
+                if (strokes.Contains(s))
+                    r.Add(s);
+            return r;
+        }
+
+        private static StrokeCollection Absent(StrokeCollection strokes, StrokeCollection which)
+        {
+            StrokeCollection r = new StrokeCollection();
+            foreach (Stroke s in which)
+                if (!strokes.Contains(s))
+                    r.Add(s);
+            return r;
+        }
+    }
+}

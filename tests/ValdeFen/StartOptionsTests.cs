@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using PenTouchCommon;
+using Xunit;
+
+namespace Tests.ValdeFen
+{
+    /// <summary>
+    /// The command line ValdeFen.exe starts with (App.Args, read by the main window into Cmd).
+    /// Cmd is shared state, so this runs in the collection of the other tests that read it.
+    /// </summary>
+    [Collection("PenTouchCommon COM port")]
+    public class StartOptionsTests : IDisposable
+    {
+        private readonly string file = Path.GetTempFileName();
+
+        public void Dispose()
+        {
+            File.Delete(file);
+            Cmd.CmdOpen = "";
+            Cmd.firstBoardMode = MYBOARD_MODE.DESKTOP;
+            Cmd.useFirstDoc = false;
+            Cmd.CmdLog = false;
+            Cmd.CmdNoUpdate = false;
+        }
+
+        [Fact]
+        public void OptionsSetTheStartState()
+        {
+            Cmd.Parse(new[] { "ValdeFen.exe", "/mode:Board", "/firstdoc", "/LOG", "/noupdate", "/runas:true", "\"" + file + "\"" });
+
+            Assert.Equal(file, Cmd.CmdOpen);
+            Assert.Equal(MYBOARD_MODE.BOARD, Cmd.firstBoardMode);
+            Assert.True(Cmd.useFirstDoc);
+            Assert.True(Cmd.CmdLog);
+            Assert.True(Cmd.CmdNoUpdate);
+        }
+
+        [Fact]
+        public void UnknownValuesAndMissingFilesChangeNothing()
+        {
+            Cmd.Parse(new[] { "/open:first.iwb", "/mode:sideways", "/mode:7", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) });
+
+            // args[0] is the program itself and is never read as an option.
+            Assert.Equal("", Cmd.CmdOpen);
+            Assert.Equal(MYBOARD_MODE.DESKTOP, Cmd.firstBoardMode);
+        }
+    }
+}
