@@ -44,15 +44,16 @@ namespace PenTouchCommon
             }
         }
 
-        private InkCanvasEditingMode mEditingMode = InkCanvasEditingMode.Ink;
+        // Kept as int: a field of a WPF value type would make the class unloadable without WPF.
+        private int mEditingMode = (int)InkCanvasEditingMode.Ink;
 
         /// <summary>The board's editing mode (ink, erase, select).</summary>
         public InkCanvasEditingMode EditingMode
         {
-            get { return mEditingMode; }
+            get { return (InkCanvasEditingMode)mEditingMode; }
             set
             {
-                mEditingMode = value;
+                mEditingMode = (int)value;
                 Notify("EditingMode");
             }
         }
@@ -79,8 +80,15 @@ namespace PenTouchCommon
         /// <summary>Selection without the selection menu.</summary>
         public bool bSimpleSelectMode { get; set; }
 
+        // Held as object: a field of a WPF type would make the class unloadable without WPF.
+        private object mdsGrayScaleEffect0;
+
         /// <summary>The effect that greys out a button that cannot be used.</summary>
-        public Effect dsGrayScaleEffect0 { get; set; }
+        public Effect dsGrayScaleEffect0
+        {
+            get { return (Effect)mdsGrayScaleEffect0; }
+            set { mdsGrayScaleEffect0 = value; }
+        }
 
         /// <summary>Whether a presentation colour slot shows its second colour (4 or 5) instead of its first (1 or 3).</summary>
         public bool UseSoftkeyCrossColor1 { get; set; }
@@ -112,8 +120,14 @@ namespace PenTouchCommon
 
         #region screen
 
-        /// <summary>The screen the main window is on.</summary>
-        public static Screen CurrentScreen { get; set; } = Screen.PrimaryScreen;
+        private static Screen mCurrentScreen;
+
+        /// <summary>The screen the main window is on (the primary screen until the window sets it).</summary>
+        public static Screen CurrentScreen
+        {
+            get { return mCurrentScreen ?? Screen.PrimaryScreen; }
+            set { mCurrentScreen = value; }
+        }
 
         /// <summary>Device pixels per WPF unit, horizontally.</summary>
         public static double ratioX
@@ -153,7 +167,10 @@ namespace PenTouchCommon
             }
         }
 
-        public static readonly Thickness Thickness0 = new Thickness(0d);
+        public static Thickness Thickness0
+        {
+            get { return new Thickness(0d); }
+        }
 
         #endregion
 
