@@ -176,6 +176,7 @@ namespace ValdeFen
                 { "rdoEraserObject", () => SetEraser(InkCanvasEditingMode.EraseByStroke, 10d) },
                 { "rdoEraserSelect", () => RegHelperCom.Instance.EditingMode = InkCanvasEditingMode.Select },
                 { "btnEraserAll", () => canvas.Strokes.Clear() },
+                { "btnFuncScreenBoard", ToggleScreenBoard },
                 { "btnBGBoardWhite", () => ApplyBoardColor(Colors.White) },
                 { "btnBGBoardBlue", () => ApplyBoardColor(Colors.Blue) },
                 { "btnBGBoardGreen", () => ApplyBoardColor(Colors.Green) },
@@ -215,6 +216,12 @@ namespace ValdeFen
         {
             canvas.EraserShape = new EllipseStylusShape(size, size);
             RegHelperCom.Instance.EditingMode = mode;
+        }
+
+        private void ToggleScreenBoard()
+        {
+            screenBoard.Visibility = screenBoard.Visibility == Visibility.Visible ? Visibility.Collapsed : Visibility.Visible;
+            RegiHelperSrc.Instance.screenBoardVisible = screenBoard.Visibility;
         }
 
         private void ApplyBoardColor(Color color)
