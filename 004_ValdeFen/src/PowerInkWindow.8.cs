@@ -60,6 +60,7 @@ namespace ValdeFen
                     paletteA01.BgBoardCustomColorChanged += ApplyBoardColor;
                     AddEditionMenu(paletteA01);
                     paletteA01.SetFirst(true);
+                    paletteA01.changeColorStyle(!RegHelperCom.Instance.DynamicColorMode);
                     paletteA01.Show();
                     break;
                 case RegHelperCom.enumProductMode.A03:
@@ -93,6 +94,8 @@ namespace ValdeFen
                     mainBottomA03.DoSoftkeyBarMove += () => mainBottomA03.showMinMaxF6();
                     AddEditionMenu(mainCenterA03);
                     AddEditionMenu(mainBottomA03);
+                    mainCenterA03.changeColorStyle(!RegHelperCom.Instance.DynamicColorMode);
+                    mainBottomA03.changeColorStyle(!RegHelperCom.Instance.DynamicColorMode);
                     break;
                 case RegHelperCom.enumProductMode.PenLite:
                     mainCenterLite = new ElteRaLiteMainMenu();
