@@ -121,6 +121,12 @@ namespace ValdeFen
             if (mainCenterLite != null) { mainCenterLite.setColor(color); mainCenterLite.setPenTichkness(thickness); }
         }
 
+        /// <summary>In dynamic colour mode the five colour buttons stand for the five user colours.</summary>
+        private static Color DefaultOrDynamicColor(Color defaultColor, Color dynamicColor)
+        {
+            return RegHelperCom.Instance.DynamicColorMode ? dynamicColor : defaultColor;
+        }
+
         private void SetPenColor(Color color)
         {
             PenColorCmd.Execute(color, this);
@@ -162,11 +168,11 @@ namespace ValdeFen
                 { "rdoPenRightAngleTriangle", () => SetPen(MyBrushTypes.RightAngleTriangle) },
                 { "rdoPenPolygon", () => SetPen(MyBrushTypes.Polygon) },
                 { "rdoPenDiagramRevision", () => SetPen(MyBrushTypes.DiagramRevision) },
-                { "rdoColorRed", () => SetPenColor(Colors.Red) },
-                { "rdoColorYellow", () => SetPenColor(Colors.Yellow) },
-                { "rdoColorBlue", () => SetPenColor(Colors.Blue) },
-                { "rdoColorWhite", () => SetPenColor(Colors.White) },
-                { "rdoColorBlack", () => SetPenColor(Colors.Black) },
+                { "rdoColorRed", () => SetPenColor(DefaultOrDynamicColor(Colors.Red, RegHelperCom.Instance.DynamicColor1)) },
+                { "rdoColorYellow", () => SetPenColor(DefaultOrDynamicColor(Colors.Yellow, RegHelperCom.Instance.DynamicColor2)) },
+                { "rdoColorBlue", () => SetPenColor(DefaultOrDynamicColor(Colors.Blue, RegHelperCom.Instance.DynamicColor3)) },
+                { "rdoColorWhite", () => SetPenColor(DefaultOrDynamicColor(Colors.White, RegHelperCom.Instance.DynamicColor4)) },
+                { "rdoColorBlack", () => SetPenColor(DefaultOrDynamicColor(Colors.Black, RegHelperCom.Instance.DynamicColor5)) },
                 { "rdoColor1", () => SetPenColor(RegHelperCom.Instance.DynamicColor1) },
                 { "rdoColor2", () => SetPenColor(RegHelperCom.Instance.DynamicColor2) },
                 { "rdoColor3", () => SetPenColor(RegHelperCom.Instance.DynamicColor3) },
