@@ -196,6 +196,15 @@ namespace ValdeFen
                 actions.Add(undo, () => canvas.Undo());
             foreach (string redo in new[] { "btnRedo2", "btnRedo2b", "btnRedo22" })
                 actions.Add(redo, () => canvas.Redo());
+            actions.Add("btnWindowMode", () => SetEditionBoardMode(MYBOARD_MODE.DESKTOP));
+            actions.Add("btnBoardMode", () => SetEditionBoardMode(MYBOARD_MODE.BOARD));
+            actions.Add("btnPresentaionMode", () => SetEditionBoardMode(MYBOARD_MODE.PRESENTATION));
+            foreach (string n in new[] { "1", "2", "3", "5" })
+            {
+                actions.Add("rdoWindowMode" + n, () => SetEditionBoardMode(MYBOARD_MODE.DESKTOP));
+                actions.Add("rdoBoardMode" + n, () => SetEditionBoardMode(MYBOARD_MODE.BOARD));
+                actions.Add("rdoModePresentation" + n, () => SetEditionBoardMode(MYBOARD_MODE.PRESENTATION));
+            }
             for (int i = 1; i <= 6; i++)
             {
                 int width = i;
