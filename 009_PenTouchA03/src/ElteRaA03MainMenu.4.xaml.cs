@@ -30,7 +30,6 @@ using Screen = System.Windows.Forms.Screen;
 using SystemColors = System.Windows.SystemColors;
 using PenTouchCommon;
 using ValdeFen;
-using MyToolCtrl.Resources;
 
 namespace PenTouchA03
 {
@@ -401,8 +400,8 @@ namespace PenTouchA03
                 {
                     // The key must exist in this control's resources. A missing key yields null,
                     // and Begin then throws NullReferenceException.
-                    this.myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
-                    this.myStoryboardTmp.Begin(this);
+                    myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
+                    myStoryboardTmp.Begin(this);
                     this.rdoFuncDocument.IsChecked = false;
                     this.rdoFunctionOpen.IsChecked = false;
                     this.rdoUCMainMenu.IsChecked = false;
@@ -413,8 +412,8 @@ namespace PenTouchA03
                 if (this.PenOptionsPanel.Visibility != System.Windows.Visibility.Visible ||
                  this.EraserOptionsPanel.Visibility == System.Windows.Visibility.Visible)
                 {
-                    this.myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
-                    this.myStoryboardTmp.Begin(this);
+                    myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
+                    myStoryboardTmp.Begin(this);
                     this.rdoFuncDocument.IsChecked = false;
                     this.rdoFunctionOpen.IsChecked = false;
                     this.rdoUCMainMenu.IsChecked = false;
@@ -425,8 +424,8 @@ namespace PenTouchA03
                 if (this.PenOptionsPanel.Visibility != System.Windows.Visibility.Visible ||
                  this.EraserOptionsPanel.Visibility == System.Windows.Visibility.Visible)
                 {
-                    this.myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
-                    this.myStoryboardTmp.Begin(this);
+                    myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
+                    myStoryboardTmp.Begin(this);
                     this.rdoFuncDocument.IsChecked = false;
                     this.rdoFunctionOpen.IsChecked = false;
                     this.rdoUCMainMenu.IsChecked = false;
@@ -537,8 +536,8 @@ namespace PenTouchA03
                 if (this.PenOptionsPanel.Visibility != System.Windows.Visibility.Visible ||
                     this.EraserOptionsPanel.Visibility == System.Windows.Visibility.Visible)
                 {
-                    this.myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
-                    this.myStoryboardTmp.Begin(this);
+                    myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
+                    myStoryboardTmp.Begin(this);
                     this.rdoFuncDocument.IsChecked = false;
                     this.rdoFunctionOpen.IsChecked = false;
                     this.rdoUCMainMenu.IsChecked = false;
@@ -572,8 +571,8 @@ namespace PenTouchA03
                 if (this.PenOptionsPanel.Visibility != System.Windows.Visibility.Visible ||
                     this.EraserOptionsPanel.Visibility == System.Windows.Visibility.Visible)
                 {
-                    this.myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
-                    this.myStoryboardTmp.Begin(this);
+                    myStoryboardTmp = (Storyboard)this.Resources["sbPenNoSelectEdit"];
+                    myStoryboardTmp.Begin(this);
                     this.rdoFuncDocument.IsChecked = false;
                     this.rdoFunctionOpen.IsChecked = false;
                     this.rdoUCMainMenu.IsChecked = false;
@@ -617,8 +616,8 @@ namespace PenTouchA03
                     // become checked.
                     if (this.rdoFuncLineType.IsChecked == true)
                     {
-                        this.myStoryboardTmp = (Storyboard)this.Resources["sbLeft5"];
-                        this.myStoryboardTmp.Begin(this);
+                        myStoryboardTmp = (Storyboard)this.Resources["sbLeft5"];
+                        myStoryboardTmp.Begin(this);
                     }
                     else
                     {
@@ -639,8 +638,8 @@ namespace PenTouchA03
             tmpTimer = null;
             if (this.rdoFuncLineType.IsChecked == true)
             {
-                this.myStoryboardTmp = (Storyboard)this.Resources["sbLeft5"];
-                this.myStoryboardTmp.Begin(this);
+                myStoryboardTmp = (Storyboard)this.Resources["sbLeft5"];
+                myStoryboardTmp.Begin(this);
             }
 
         }
