@@ -7,6 +7,9 @@ namespace ValdeFen
     {
         private Visibility m_pptNaviAniPopup_Visibility = Visibility.Collapsed;
 
+        /// <summary>The OEM product name ("" for the standard product). Also in issue 6's RegiHelperSrc.6.cs: this line goes when that lands.</summary>
+        public string OemProductTitle { get { return System.Convert.ToString(ReadValue("OemProductTitle", "")); } }
+
         /// <summary>The PowerPoint slide show navigator is shown (not kept in the registry: it follows the running show).</summary>
         public Visibility pptNaviAniPopup_Visibility
         {

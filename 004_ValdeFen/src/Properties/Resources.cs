@@ -3,7 +3,7 @@ namespace ValdeFen.Properties
     /// <summary>
     /// Resources compiled into the program.
     /// </summary>
-    internal static class Resources
+    internal static partial class Resources
     {
         /// <summary>
         /// Grayscale2.ps, the pixel shader (ps_2_0 bytecode) of Effect.GrayscaleEffect: the
