@@ -20,6 +20,16 @@ namespace Tests.PageNavi
             dashed.Sort(new SortNumberAsendingHelper('-'));
             Assert.Equal("1-a", dashed[0]);
         }
+
+        [Fact]
+        public void AlphanumOrdersNumberRunsByValue()
+        {
+            string sep = PenTouchCommon.Utils.SEPA;
+            ArrayList names = new ArrayList { "a" + sep + "page10.png", "b" + sep + "page9.png", "c" + sep + "page1.png" };
+            names.Sort(new AlphanumComparatorFast());
+            Assert.Equal(new object[] { "c" + sep + "page1.png", "b" + sep + "page9.png", "a" + sep + "page10.png" }, names.ToArray());
+            Assert.Equal(0, new AlphanumComparatorFast().Compare(null, "x"));
+        }
     }
 
     public class PostDataTests
