@@ -190,7 +190,6 @@ namespace ValdeFen
                 if (!PowerInkConfig.PageExplorerStayOpen && !IsMouseOver)
                     Visibility = Visibility.Hidden;
             };
-            PageDocuFileSubFolder = "Doc" + DateTime.Now.ToString("yyyyMMddHHmmss");
         }
 
         #region pages
@@ -259,7 +258,7 @@ namespace ValdeFen
             sli.SetBrush(dc);
         }
 
-        /// <summary>Adds a page holding the canvas dc after the current page and returns it.</summary>
+        /// <summary>Adds a page holding the canvas dc after the selected page (the selection stays) and returns it.</summary>
         public PageHolder AddNewCanvas(PowerInkCanvas dc)
         {
             int index = m_selectedPageHolder == null ? Pages.Children.Count : Pages.Children.IndexOf(m_selectedPageHolder) + 1;
@@ -267,7 +266,6 @@ namespace ValdeFen
             Pages.Children.Insert(Math.Max(0, index), ph);
             ph.canvas = dc;
             ph.XamlCanvas = XamlWriter.Save(dc);
-            m_selectedPageHolder = ph;
             NotifyPropertyChanged("PageCount");
             return ph;
         }
@@ -638,9 +636,13 @@ namespace ValdeFen
         {
             double w = double.IsNaN(pc.Width) || pc.Width <= 0 ? PowerInkWindow.SWidth() : pc.Width;
             double h = double.IsNaN(pc.Height) || pc.Height <= 0 ? PowerInkWindow.SHeight() : pc.Height;
-            pc.Measure(new Size(w, h));
-            pc.Arrange(new Rect(0, 0, w, h));
-            pc.UpdateLayout();
+            if (!pc.IsLoaded)
+            {
+                // A page read back from its XAML has had no layout yet.
+                pc.Measure(new Size(w, h));
+                pc.Arrange(new Rect(0, 0, w, h));
+                pc.UpdateLayout();
+            }
             System.Windows.Media.Imaging.RenderTargetBitmap bmp = new System.Windows.Media.Imaging.RenderTargetBitmap((int)Math.Ceiling(w), (int)Math.Ceiling(h), 96, 96, PixelFormats.Pbgra32);
             DrawingVisual visual = new DrawingVisual();
             using (DrawingContext dc = visual.RenderOpen())
