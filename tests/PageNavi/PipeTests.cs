@@ -82,31 +82,33 @@ namespace Tests.PageNavi
         {
             PipeServer server = new PipeServer();
             PipeServer.PenStroke got = null;
-            server.StrokeReceived += s => got = s;
-
-            using (AnonymousPipeServerStream toServer = new AnonymousPipeServerStream(PipeDirection.Out))
-            using (AnonymousPipeClientStream serverIn = new AnonymousPipeClientStream(PipeDirection.In, toServer.ClientSafePipeHandle))
-            using (AnonymousPipeServerStream toClient = new AnonymousPipeServerStream(PipeDirection.Out))
-            using (AnonymousPipeClientStream clientIn = new AnonymousPipeClientStream(PipeDirection.In, toClient.ClientSafePipeHandle))
+            ManualResetEvent strokeDone = new ManualResetEvent(false);
+            server.StrokeReceived += s => { got = s; strokeDone.Set(); };
+            server.Start();
+            try
             {
-                Thread t = new Thread(() => server.Serve(new DuplexStream(serverIn, toClient)));
-                t.Start();
-                PipeStreamString client = new PipeStreamString(new DuplexStream(clientIn, toServer));
-
-                Assert.Equal(new byte[] { 1 }, Send(client, "USERS,1"));
-                Assert.Equal(new byte[] { 1 }, Send(client, "USER,3,20,1,0,0,1,#FFFF0000,2.5,2.5,0,Kim, Min"));
-                Send(client, "D,3,100");
-                Send(client, "M,3,101,7.1.2.9,10,20");
-                Send(client, "M,3,102,7.1.2.9,11.5,21");
-                Send(client, "U,3,103");
-                toServer.Dispose();
-                Assert.True(t.Join(5000));
+                // PenStation's end: the named pipe, frames of UTF-16 lines, each answered with the byte 1.
+                using (NamedPipeClientStream pipe = new NamedPipeClientStream(".", PipeServer.PipeName, PipeDirection.InOut))
+                {
+                    pipe.Connect(5000);
+                    PipeStreamString client = new PipeStreamString(pipe);
+                    Assert.Equal(new byte[] { 1 }, Send(client, "USERS,1"));
+                    Assert.Equal(new byte[] { 1 }, Send(client, "USER,3,20,1,0,0,1,#FFFF0000,2.5,2.5,0,Kim, Min"));
+                    Send(client, "D,3,100");
+                    Send(client, "M,3,101,7.1.2.9,10,20");
+                    Send(client, "M,3,102,7.1.2.9,11.5,21");
+                    Send(client, "U,3,103");
+                    Assert.True(strokeDone.WaitOne(5000));
+                }
+            }
+            finally
+            {
+                server.Stop();
             }
 
             Assert.Equal("Kim, Min", PipeServer.arr_user_name[3]);
             Assert.Equal(2.5, server.GetUser(3).TipWidth);
             Assert.Equal(20, server.GetUser(3).SortOrder);
-            Assert.NotNull(got);
             Assert.Equal(3, got.Tid);
             Assert.Equal("7.1.2.9", got.Page);
             Assert.Equal(2, got.Points.Count);
@@ -147,22 +149,5 @@ namespace Tests.PageNavi
             Assert.NotEqual(PipeServer.PageSequenceOf("7.1.2.9"), PipeServer.PageSequenceOf("7.1.2.8"));
             Assert.NotEqual(0UL, PipeServer.PageSequenceOf("0"));
         }
-    }
-
-    /// <summary>One stream made of a read end and a write end, as a connected pipe is.</summary>
-    internal class DuplexStream : Stream
-    {
-        private readonly Stream rd, wr;
-        public DuplexStream(Stream rd, Stream wr) { this.rd = rd; this.wr = wr; }
-        public override bool CanRead => true;
-        public override bool CanSeek => false;
-        public override bool CanWrite => true;
-        public override long Length => throw new NotSupportedException();
-        public override long Position { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
-        public override void Flush() => wr.Flush();
-        public override int Read(byte[] buffer, int offset, int count) => rd.Read(buffer, offset, count);
-        public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
-        public override void SetLength(long value) => throw new NotSupportedException();
-        public override void Write(byte[] buffer, int offset, int count) => wr.Write(buffer, offset, count);
     }
 }
