@@ -27,7 +27,8 @@ namespace Tests.ValdeFen
         [Fact]
         public void OptionsSetTheStartState()
         {
-            Cmd.Parse(new[] { "ValdeFen.exe", "/mode:Board", "/firstdoc", "/LOG", "/noupdate", "/runas:true", "\"" + file + "\"" });
+            // App.Args holds the arguments only: the first one is read too.
+            Cmd.Parse(new[] { "\"" + file + "\"", "/mode:Board", "/firstdoc", "/LOG", "/noupdate", "/runas:true" });
 
             Assert.Equal(file, Cmd.CmdOpen);
             Assert.Equal(MYBOARD_MODE.BOARD, Cmd.firstBoardMode);
@@ -39,9 +40,8 @@ namespace Tests.ValdeFen
         [Fact]
         public void UnknownValuesAndMissingFilesChangeNothing()
         {
-            Cmd.Parse(new[] { "/open:first.iwb", "/mode:sideways", "/mode:7", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) });
+            Cmd.Parse(new[] { "/mode:sideways", "/mode:7", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) });
 
-            // args[0] is the program itself and is never read as an option.
             Assert.Equal("", Cmd.CmdOpen);
             Assert.Equal(MYBOARD_MODE.DESKTOP, Cmd.firstBoardMode);
         }

@@ -6,7 +6,7 @@ namespace PenTouchCommon
     public static partial class Cmd
     {
         /// <summary>
-        /// Takes the start options from the command line (args[0] is the program itself):
+        /// Takes the start options from the command line (App.Args, the arguments alone):
         /// "/open:&lt;file&gt;" or a bare path of an existing file opens it, "/mode:board|desktop|presentation"
         /// picks the first board mode, "/firstdoc" reopens the last document, "/log" turns logging
         /// on and "/noupdate" skips the update check. Other arguments are left to their readers.
@@ -15,7 +15,7 @@ namespace PenTouchCommon
         {
             if (args == null)
                 return;
-            for (int i = 1; i < args.Length; i++)
+            for (int i = 0; i < args.Length; i++)
             {
                 string arg = args[i].Trim().Trim('"');
                 if (File.Exists(arg))
