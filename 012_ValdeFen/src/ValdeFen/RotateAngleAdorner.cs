@@ -1,7 +1,5 @@
 using System;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Documents;
 using System.Windows.Media;
 
 namespace ValdeFen
@@ -10,37 +8,11 @@ namespace ValdeFen
     /// Shown while an item is rotated: its current angle in degrees in a label at the item's
     /// centre, read from its RotateTransform (alone or in a TransformGroup).
     /// </summary>
-    public class RotateAngleAdorner : Adorner
+    public class RotateAngleAdorner : SizeAdorner
     {
-        private readonly FrameworkElement item;
-        private readonly Border label;
-        private readonly TextBlock text;
-        private readonly VisualCollection visuals;
-
         public RotateAngleAdorner(FrameworkElement designerItem)
             : base(designerItem)
         {
-            item = designerItem;
-            text = new TextBlock { Foreground = Brushes.White, Margin = new Thickness(4, 1, 4, 1) };
-            label = new Border { Background = new SolidColorBrush(Color.FromArgb(0xC0, 0x20, 0x20, 0x20)), CornerRadius = new CornerRadius(3), Child = text };
-            visuals = new VisualCollection(this);
-            visuals.Add(label);
-            IsHitTestVisible = false;
-            item.LayoutUpdated += Item_LayoutUpdated;
-            Update();
-        }
-
-        private void Item_LayoutUpdated(object sender, EventArgs e)
-        {
-            Update();
-        }
-
-        /// <summary>Stops following the item once the adorner is taken off its layer.</summary>
-        protected override void OnVisualParentChanged(DependencyObject oldParent)
-        {
-            base.OnVisualParentChanged(oldParent);
-            if (VisualParent == null)
-                item.LayoutUpdated -= Item_LayoutUpdated;
         }
 
         private static RotateTransform FindRotate(Transform t)
@@ -54,35 +26,15 @@ namespace ValdeFen
             return rotate;
         }
 
-        private void Update()
+        protected override string LabelText()
         {
             RotateTransform rotate = FindRotate(item.RenderTransform);
-            string s = Math.Round(rotate == null ? 0 : rotate.Angle) + "°";
-            if (text.Text != s)
-                text.Text = s;
+            return Math.Round(rotate == null ? 0 : rotate.Angle) + "°";
         }
 
-        protected override int VisualChildrenCount
+        protected override double LabelTop(double labelHeight)
         {
-            get { return visuals.Count; }
-        }
-
-        protected override Visual GetVisualChild(int index)
-        {
-            return visuals[index];
-        }
-
-        protected override Size MeasureOverride(Size constraint)
-        {
-            label.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
-            return base.MeasureOverride(constraint);
-        }
-
-        protected override Size ArrangeOverride(Size finalSize)
-        {
-            Size s = label.DesiredSize;
-            label.Arrange(new Rect((item.ActualWidth - s.Width) / 2, (item.ActualHeight - s.Height) / 2, s.Width, s.Height));
-            return finalSize;
+            return (item.ActualHeight - labelHeight) / 2;
         }
     }
 }

@@ -8,11 +8,11 @@ namespace ValdeFen
 {
     /// <summary>
     /// Shown while an item is resized: its current size ("width x height") in a label under the
-    /// item, updated as the item changes.
+    /// item, updated as the item changes. RotateAngleAdorner shows another text in the same label.
     /// </summary>
     public class SizeAdorner : Adorner
     {
-        private readonly FrameworkElement item;
+        protected readonly FrameworkElement item;
         private readonly Border label;
         private readonly TextBlock text;
         private readonly VisualCollection visuals;
@@ -45,9 +45,20 @@ namespace ValdeFen
 
         private void Update()
         {
-            string s = Math.Round(item.ActualWidth) + " x " + Math.Round(item.ActualHeight);
+            string s = LabelText();
             if (text.Text != s)
                 text.Text = s;
+        }
+
+        protected virtual string LabelText()
+        {
+            return Math.Round(item.ActualWidth) + " x " + Math.Round(item.ActualHeight);
+        }
+
+        /// <summary>Top of the label in the item: under it.</summary>
+        protected virtual double LabelTop(double labelHeight)
+        {
+            return item.ActualHeight + 4;
         }
 
         protected override int VisualChildrenCount
@@ -69,7 +80,7 @@ namespace ValdeFen
         protected override Size ArrangeOverride(Size finalSize)
         {
             Size s = label.DesiredSize;
-            label.Arrange(new Rect((item.ActualWidth - s.Width) / 2, item.ActualHeight + 4, s.Width, s.Height));
+            label.Arrange(new Rect((item.ActualWidth - s.Width) / 2, LabelTop(s.Height), s.Width, s.Height));
             return finalSize;
         }
     }
