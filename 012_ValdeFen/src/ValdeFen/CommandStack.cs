@@ -48,34 +48,29 @@ namespace ValdeFen
 
         public void Undo()
         {
-            if (!CanUndo)
-                return;
-            CommandItem item = _undoStack.Pop();
-            _redoStack.Push(item);
-            bool outer = !IsUndoRedoing;
-            IsUndoRedoing = true;
-            try
-            {
-                item.Undo();
-            }
-            finally
-            {
-                if (outer)
-                    IsUndoRedoing = false;
-            }
+            if (CanUndo)
+                Move(_undoStack, _redoStack, true);
         }
 
         public void Redo()
         {
-            if (!CanRedo)
-                return;
-            CommandItem item = _redoStack.Pop();
-            _undoStack.Push(item);
+            if (CanRedo)
+                Move(_redoStack, _undoStack, false);
+        }
+
+        /// <summary>Moves the top item to the other stack and undoes or redoes it, unrecorded.</summary>
+        private void Move(Stack<CommandItem> from, Stack<CommandItem> to, bool undo)
+        {
+            CommandItem item = from.Pop();
+            to.Push(item);
             bool outer = !IsUndoRedoing;
             IsUndoRedoing = true;
             try
             {
-                item.Redo();
+                if (undo)
+                    item.Undo();
+                else
+                    item.Redo();
             }
             finally
             {
