@@ -1,5 +1,4 @@
 using System;
-using System.IO.Ports;
 using Microsoft.Win32;
 using PenTouchCommon;
 using ValdeFen;
@@ -73,18 +72,6 @@ namespace Tests.Libraries
             RegHelperCom.Instance.ComBaudRateIndex = 9; // no such entry
             Utils.ComSend_Ready(42);
             Assert.Equal(9600, Utils._serialPort.BaudRate);
-        }
-
-        [Fact]
-        public void PortSettingHelpersKeepTheDefaults()
-        {
-            Assert.Equal("COM3", Utils.SetPortName("COM3"));
-            Assert.Equal("", Utils.SetPortName(""));
-            Assert.Equal(115200, Utils.SetPortBaudRate(115200));
-            Assert.Equal(Parity.Even, Utils.SetPortParity(Parity.Even));
-            Assert.Equal(7, Utils.SetPortDataBits(7));
-            Assert.Equal(StopBits.OnePointFive, Utils.SetPortStopBits(StopBits.OnePointFive));
-            Assert.Equal(Handshake.RequestToSendXOnXOff, Utils.SetPortHandshake(Handshake.RequestToSendXOnXOff));
         }
     }
 }

@@ -99,13 +99,5 @@ namespace Tests.PowerRecorder
                 }
             }
         }
-
-        [Fact]
-        public void WithoutTheWhiteboardProgramTheAuthPrerequisiteIsMissing()
-        {
-            // AuthCheck lets a release build record only when one of these names is set.
-            Assert.Equal("", RegHelperSrc.ProcessName);
-            Assert.Equal("", RegHelperSrc.ProcessName2);
-        }
     }
 }

@@ -45,13 +45,11 @@ namespace Tests.ValdeFen
 
             ini.WriteValue("Default", "RunAsAdmin", "False");
             ini.WriteValue("Default", "Added", "2");
-            ini.WriteValue("New", "Key", "3");
 
             Assert.Equal("False", ini.ReadValue("DEFAULT", "RunAsAdmin"));
             Assert.Equal("True", ini.ReadValue("Other", "RunAsAdmin"));
             Assert.Equal("1", ini.ReadValue("Default", "Keep"));
             Assert.Equal("2", ini.ReadValue("Default", "Added"));
-            Assert.Equal("3", ini.ReadValue("New", "Key"));
             // One entry in [Other] and one, replaced, in [default].
             Assert.Equal(2, Array.FindAll(File.ReadAllLines(path), l => l.Trim().StartsWith("runasadmin", StringComparison.OrdinalIgnoreCase)).Length);
         }

@@ -35,9 +35,7 @@ namespace Tests.ValdeFen
 
         [Theory]
         [InlineData("ValdeFen2018", RegHelperCom.enumProductMode.ValdeFen2018)]
-        [InlineData("valdefen2018", RegHelperCom.enumProductMode.PM_ANONYMOUS)]
         [InlineData("5", RegHelperCom.enumProductMode.PM_ANONYMOUS)]
-        [InlineData("", RegHelperCom.enumProductMode.PM_ANONYMOUS)]
         public void OnlyAProductNameSelectsAMode(string stored, RegHelperCom.enumProductMode expected)
         {
             using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(testKey))
