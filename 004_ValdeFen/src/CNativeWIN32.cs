@@ -147,7 +147,7 @@ namespace ValdeFen
         {
             APPBARDATA msgData = new APPBARDATA();
             msgData.cbSize = Marshal.SizeOf(msgData);
-            msgData.hWnd = FindWindow("System_TrayWnd", null);
+            msgData.hWnd = FindWindow("Shell_TrayWnd", null);
             msgData.lParam = (IntPtr)option;
             SHAppBarMessage(ABM_SETSTATE, ref msgData);
         }
