@@ -49,48 +49,35 @@ namespace FenveRia
 
         public bool UseInvoke
         {
-            get
-            {
-                if (!m_UseInvoke.HasValue)
-                {
-                    m_UseInvoke = ReadInt("UseInvoke", 1) == 1;
-                }
-                return m_UseInvoke.Value;
-            }
+            get { return Flag(ref m_UseInvoke, "UseInvoke", 1); }
         }
 
         public bool ReportMode
         {
-            get
-            {
-                if (!m_ReportMode.HasValue)
-                {
-                    m_ReportMode = ReadInt("ReportMode", 0) == 1;
-                }
-                return m_ReportMode.Value;
-            }
-            set
-            {
-                m_ReportMode = value;
-                Write("ReportMode", value ? 1 : 0);
-            }
+            get { return Flag(ref m_ReportMode, "ReportMode", 0); }
+            set { SetFlag(out m_ReportMode, "ReportMode", value); }
         }
 
         public bool Record_Scenario
         {
-            get
+            get { return Flag(ref m_Record_Scenario, "Record_Scenario", 0); }
+            set { SetFlag(out m_Record_Scenario, "Record_Scenario", value); }
+        }
+
+        /// <summary>A 0/1 setting, read once and kept.</summary>
+        private static bool Flag(ref bool? cache, string name, int defaultValue)
+        {
+            if (!cache.HasValue)
             {
-                if (!m_Record_Scenario.HasValue)
-                {
-                    m_Record_Scenario = ReadInt("Record_Scenario", 0) == 1;
-                }
-                return m_Record_Scenario.Value;
+                cache = ReadInt(name, defaultValue) == 1;
             }
-            set
-            {
-                m_Record_Scenario = value;
-                Write("Record_Scenario", value ? 1 : 0);
-            }
+            return cache.Value;
+        }
+
+        private static void SetFlag(out bool? cache, string name, bool value)
+        {
+            cache = value;
+            Write(name, value ? 1 : 0);
         }
 
         public int GetApplyCnt(int rowID)
