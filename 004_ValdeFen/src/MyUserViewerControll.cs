@@ -3,8 +3,8 @@ using System.Windows.Controls;
 namespace ValdeFen
 {
     /// <summary>
-    /// Viewer of one pen user's page on the board (a key of PowerInkWindow.DicViewer): shows the
-    /// page and knows the user's name and place in the user order.
+    /// Viewer of one pen user's page on the board (a key of PowerInkWindow.DicViewer): knows the
+    /// user's name and place in the user order.
     /// </summary>
     public class MyUserViewerControll : UserControl
     {
