@@ -1,16 +1,12 @@
 using System.Drawing;
-using System.IO;
 
 namespace MyCtrlLib
 {
     /// <summary>
-    /// Small helpers of the control library.
+    /// Small helpers of the control library, beside those of PenTouchCommon.Utils (SEPA, …).
     /// </summary>
-    public static partial class Utils
+    public class Utils : PenTouchCommon.Utils
     {
-        /// <summary>The path separator of file paths ("\" on Windows).</summary>
-        public static readonly string SEPA = Path.DirectorySeparatorChar.ToString();
-
         /// <summary>The centre point of a rectangle.</summary>
         public static PointF Center(RectangleF rect)
         {
