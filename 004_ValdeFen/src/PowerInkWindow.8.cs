@@ -107,6 +107,7 @@ namespace ValdeFen
             RegHelperCom.Instance.isLoadCompleted = true;
             SetEditionBoardMode(CurrentWindowMode);
             SyncEditionMenus();
+            JoinEditionMenusToPages();
         }
 
         /// <summary>Shows the board's pen colour and thickness on the edition menus.</summary>
@@ -210,6 +211,7 @@ namespace ValdeFen
                 int width = i;
                 actions.Add("rdoThickness" + i, () => SetPenWidth(width));
             }
+            AddEditionPageActions(actions);
             return actions;
         }
 
@@ -285,6 +287,7 @@ namespace ValdeFen
             if (mainCenterA03 != null) mainCenterA03.SetBoardMode(mode);
             if (mainBottomA03 != null) mainBottomA03.SetBoardMode(mode);
             if (mainCenterLite != null) mainCenterLite.SetBoardMode(mode);
+            SetEditionPageListMode(mode);
         }
 
         /// <summary>The menus change the pen and the editing mode in RegHelperCom; the board follows.</summary>
