@@ -88,20 +88,23 @@ namespace ValdeFen
         /// <summary>Shows the navigator on its page list; pressed again while the list is shown, hides it.</summary>
         private void ShowEditionPageList()
         {
-            if (pageExplorer == null)
-                return;
-            bool shown = pageExplorer.Visibility == Visibility.Visible;
-            pageExplorer.setVisibility(Visibility.Visible);
-            pageExplorer.doA03Action(1, shown);
+            ShowEditionNavigatorTab(1);
         }
 
         /// <summary>The palette's viewer button: the navigator's documents tab (PDF, XPS, PowerPoint, Word, images).</summary>
         private void ShowEditionDocumentsTab()
         {
+            ShowEditionNavigatorTab(4);
+        }
+
+        /// <summary>Shows the navigator on tab (1 pages, 4 documents); when that tab is shown already, hides it.</summary>
+        private void ShowEditionNavigatorTab(int tab)
+        {
             if (pageExplorer == null)
                 return;
+            bool shown = pageExplorer.Visibility == Visibility.Visible;
             pageExplorer.setVisibility(Visibility.Visible);
-            pageExplorer.rdoApp.IsChecked = true;
+            pageExplorer.doA03Action(tab, shown);
         }
 
         /// <summary>Does what the navigator's own button (by name) does when it is clicked.</summary>
