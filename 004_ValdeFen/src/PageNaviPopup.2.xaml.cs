@@ -17,8 +17,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using System.Windows.Xps.Packaging;
 using System.Runtime.InteropServices;
-using Utility;
-using DocumentConverter;
 using System.Threading;
 using System.Windows.Markup;
 using System.Windows.Threading;
@@ -30,11 +28,7 @@ using Office=Microsoft.Office.Core;
 using System.Windows.Ink;
 using AxHWPCONTROLLib;
 using System.Printing;
-using PowerInkWindow = IWBScribo.PowerInkWindow;
-using ToolsLib;
-using ColorFont;
 using System.Runtime.CompilerServices;
-using MessageBox = ToolsLib.MessageBox;
 using Rectangle = System.Windows.Shapes.Rectangle;
 
 namespace ValdeFen

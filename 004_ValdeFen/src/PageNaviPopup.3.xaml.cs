@@ -19,9 +19,7 @@ using System.Windows.Ink;
 using Color = System.Drawing.Color;
 using System.Windows.Xps;
 using System.Windows.Media.Animation;
-using IWBScribo;
 using Microsoft.Office.Interop.Word;
-using debug;
 
 namespace ValdeFen
 {

@@ -12,9 +12,7 @@ namespace ValdeFen
 	using System.Diagnostics;
 	using System.Runtime.InteropServices;
 	using Microsoft.Office.Core;
-	using PowerInkLib;
 	using PenTouchCommon;
-	using Fluent;
 	using Excel = Microsoft.Office.Interop.Excel;
 	using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 	using Color = System.Windows.Media.Color;

@@ -23,9 +23,6 @@ using System.Windows.Xps.Packaging;
 using System.Printing;
 using System.Windows.Documents;
 using System.Windows.Threading;
-using WPFDocPdf;
-using PenTouchA03;
-using PowerInkLib.DataStorage;
 
 namespace ValdeFen
 {

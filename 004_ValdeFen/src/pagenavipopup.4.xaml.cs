@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using PowerTouchX01;
 using System.Xml.Linq;
 using System.Windows.Markup;
 using System.IO;
