@@ -110,7 +110,7 @@ namespace ValdeFen
                                 var descImg = (System.Windows.Controls.Image)curCanvas.Children[i];
                                 if (descImg.Tag == null || (descImg.Tag as ItemDesc).ContentType == ItemDesc.CONTENT_TYPE.CT_IMAGE)
                                 {
-                                    curCanvas.Children.Remove(curCanvas.Children[0]);
+                                    curCanvas.Children.Remove(curCanvas.Children[i--]);
                                 }
                             }
                         }

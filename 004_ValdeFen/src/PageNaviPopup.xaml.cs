@@ -73,6 +73,7 @@ namespace ValdeFen
 
                     string sTick = "iwb" + CNativeWIN32.getYYYYMMDD_HHmmss();
                     iwb_dirfull = PowerInkConfig.DataRootPath + Utils.SEPA + "tmp" + Utils.SEPA + sTick;
+                    str_doc_root = iwb_dirfull;
                     CNativeWIN32.UnZip(iwb_dirfull, antiPath);
 
                     string xmlpath = iwb_dirfull + Utils.SEPA + "content.xml";
@@ -148,6 +149,7 @@ namespace ValdeFen
 
 
                         CurSli = sli;
+                        sliList.Add(sli);
 
                         pageCnt++;
 
@@ -1359,7 +1361,16 @@ namespace ValdeFen
                         innerAction();
 
                     };//end action                    
-                    action();
+                    // A document of pages (svg/pageset/page) is read page by page onto new pages of the list;
+                    // any other content goes onto one page.
+                    if (xmlDoc.Root.Descendants().Any(el => el.Name.LocalName == "page"))
+                    {
+                        IwbImportContext iwbContext = new IwbImportContext(this, childList, iwb_dirfull, pageIdx);
+                        iwbContext.action();
+                        CurSli = iwbContext.CurSli; canvas = iwbContext.canvas; sliList = iwbContext.sliList; pageCnt = iwbContext.pageCnt;
+                    }
+                    else
+                        action();
 
 
 
