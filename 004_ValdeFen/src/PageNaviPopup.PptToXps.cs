@@ -18,6 +18,7 @@ namespace ValdeFen
 	using Color = System.Windows.Media.Color;
 	using ColorDialog = System.Windows.Forms.ColorDialog;
 	using Microsoft.Win32;
+	using Localization = global::Localization;
 
 	public partial class PageNaviPopup : UserControl, INotifyPropertyChanged, IPageNaviPopup
 	{
