@@ -291,6 +291,7 @@ namespace ValdeFen
             }
             App.DeleteTmpFolder(true);
             RegiHelperSrc.Instance.screenBoardVisible = screenBoard.Visibility;
+            CreateEditionMenus();
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)

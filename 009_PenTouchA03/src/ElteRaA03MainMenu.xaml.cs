@@ -21,7 +21,6 @@ using System.Drawing;
 using System.Collections;
 using System.Windows.Interop;
 using System.Runtime.CompilerServices;
-using ScreenBoard_SHAPE;
 using Microsoft.Win32;
 
 using System.Collections.Concurrent;
@@ -29,12 +28,9 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.InteropServices.ComTypes;
 using System.Reflection.Emit;
 using System.Windows.Media.TextFormatting;
-using static MyCtrlLib.NavController;
 using System.Dynamic;
-using PowerInkLib;
 using static System.Net.Mime.MediaTypeNames;
 using MyCtrlLib;
-using Locales;
 using System.Net.Sockets;
 
 namespace PenTouchA03
@@ -96,7 +92,6 @@ namespace PenTouchA03
         /// thread only. Removing a handler that was never added does nothing. Removing the last one
         /// sets the field back to null, so every raise needs a null check.
         /// </summary>
-        public delegate void RdoCBoardCheckedHandler(int mode);
         private RdoCBoardCheckedHandler rdoCBoardCheckedHandlers;
         public event RdoCBoardCheckedHandler RdoCBoardChecked
         {
@@ -104,7 +99,6 @@ namespace PenTouchA03
             remove { rdoCBoardCheckedHandlers -= value; }
         }
 
-        public delegate void DoWindowModeHandler();
         private DoWindowModeHandler doWindowModeHandlers;
         public event DoWindowModeHandler DoWindowMode
         {
@@ -112,7 +106,6 @@ namespace PenTouchA03
             remove { doWindowModeHandlers -= value; }
         }
 
-        public delegate void DoWriteModeHandler();
         private DoWriteModeHandler doWriteModeHandlers;
         public event DoWriteModeHandler DoWriteMode
         {
@@ -120,7 +113,6 @@ namespace PenTouchA03
             remove { doWriteModeHandlers -= value; }
         }
 
-        public delegate void DoPTModeHandler();
         private DoPTModeHandler doPtModeHandlers;
         public event DoPTModeHandler DoPTMode
         {
@@ -128,7 +120,6 @@ namespace PenTouchA03
             remove { doPtModeHandlers -= value; }
         }
 
-        public delegate void SaveDocumentHandler();
         private SaveDocumentHandler saveDocumentHandlers;
         public event SaveDocumentHandler SaveDocument
         {
@@ -142,7 +133,6 @@ namespace PenTouchA03
         /// invoke F6ShownCallback, and check it for null first because it is null while no handler
         /// is attached.
         /// </summary>
-        public delegate void ClickedF6Handler();
         private ClickedF6Handler F6ShownCallback;
         public event ClickedF6Handler ClickedF6
         {
@@ -154,7 +144,6 @@ namespace PenTouchA03
         /// This works the same way as ClickedF6: ClickedF6Max is raised by invoking
         /// F6MaxedCallback.
         /// </summary>
-        public delegate void ClickedF6MaxHandler();
         private ClickedF6MaxHandler F6MaxedCallback;
         public event ClickedF6MaxHandler ClickedF6Max
         {
@@ -162,7 +151,6 @@ namespace PenTouchA03
             remove { F6MaxedCallback -= value; }
         }
 
-        public delegate void IntEventHandler(int mode);
         /// <summary>
         /// TooltipStart and TooltipEnd use the standard EventHandler signature. Raise them with a
         /// sender, and pass EventArgs.Empty when there is no data.
@@ -186,284 +174,7 @@ namespace PenTouchA03
             remove { latestPenBrushHandlers -= value; }
         }
 
-        public delegate void confModeHandler();
         private confModeHandler m_confMode;
-
-        /// <summary>
-        /// These element references start as null and hold nothing until assigned. Use them only
-        /// after the control has been loaded.
-        /// </summary>
-        internal System.Windows.Controls.Grid grdLayoutRoot;
-        internal System.Windows.Controls.Grid grdDC;
-        internal System.Windows.Controls.StackPanel stpDC_sub;
-        internal System.Windows.Controls.Image image;
-        internal System.Windows.Controls.StackPanel stpDC12;
-        internal System.Windows.Controls.StackPanel stpDC1;
-        internal System.Windows.Controls.RadioButton rdoPenFree;
-        internal System.Windows.Controls.RadioButton rdoPenRectangle;
-        internal System.Windows.Controls.RadioButton rdoPenEllipse;
-        internal System.Windows.Controls.RadioButton rdoPenIndicate;
-        internal System.Windows.Controls.RadioButton rdoPenHorizontal;
-        internal System.Windows.Controls.RadioButton rdoPenStrait;
-        internal System.Windows.Controls.RadioButton rdoPenWave;
-        internal System.Windows.Controls.RadioButton rdoPenDottedLine;
-        internal System.Windows.Controls.RadioButton rdoPenTriangle;
-        internal System.Windows.Controls.RadioButton rdoPenRightAngleTriangle;
-        internal System.Windows.Controls.RadioButton rdoPenPolygon;
-        internal System.Windows.Controls.RadioButton rdoPenDiagramRevision;
-        internal System.Windows.Controls.Grid grdDC2;
-        internal System.Windows.Controls.Button btnCloseWingPanel6;
-        internal System.Windows.Controls.Grid grid2;
-        internal System.Windows.Controls.StackPanel left_pagelist6;
-        internal System.Windows.Controls.Image left_page_top_bg_bo6;
-        internal System.Windows.Controls.Image image6;
-        internal System.Windows.Controls.Grid grdPagePre6;
-        internal System.Windows.Controls.Button btnPagePre6;
-        internal System.Windows.Controls.Button btnPageList6;
-        internal System.Windows.Controls.Button btnPageList4WinMode6;
-        internal System.Windows.Controls.Grid grdPageNext6;
-        internal System.Windows.Controls.Button btnPageNext6;
-        internal System.Windows.Controls.Image image7;
-        internal System.Windows.Controls.Image left_page_bottom_bg_b6;
-        internal System.Windows.Controls.CheckBox chkWingFunctionFix6;
-        internal System.Windows.Controls.Image image1;
-        internal System.Windows.Controls.Grid grdDB;
-        internal System.Windows.Controls.Grid grdDB_sub;
-        internal System.Windows.Controls.StackPanel stpDB_sub;
-        internal System.Windows.Controls.StackPanel stpDB12;
-        internal System.Windows.Controls.StackPanel stpDB1;
-        internal System.Windows.Controls.RadioButton rdoEraserNormalHalf;
-        internal System.Windows.Controls.RadioButton rdoEraserNormal;
-        internal System.Windows.Controls.RadioButton rdoEraserNormalDouble;
-        internal System.Windows.Controls.RadioButton rdoEraserObject;
-        internal System.Windows.Controls.RadioButton rdoEraserSelect;
-        internal System.Windows.Controls.Button btnEraserGenuine;
-        internal System.Windows.Controls.Button btnEraserAll;
-        internal System.Windows.Controls.Button btnUndo2;
-        internal System.Windows.Controls.Button btnRedo2;
-        internal System.Windows.Controls.Grid grdDB2;
-        internal System.Windows.Controls.Button btnCloseWingPanel5;
-        internal System.Windows.Controls.Grid grid1;
-        internal System.Windows.Controls.StackPanel left_pagelist5;
-        internal System.Windows.Controls.Image left_page_top_bg_bo5;
-        internal System.Windows.Controls.Image image4;
-        internal System.Windows.Controls.Grid grdPagePre5;
-        internal System.Windows.Controls.Button btnPagePre5;
-        internal System.Windows.Controls.Button btnPageList5;
-        internal System.Windows.Controls.Button btnPageList4WinMode5;
-        internal System.Windows.Controls.Grid grdPageNext5;
-        internal System.Windows.Controls.Button btnPageNext5;
-        internal System.Windows.Controls.Image image5;
-        internal System.Windows.Controls.Image left_page_bottom_bg_b5;
-        internal System.Windows.Controls.CheckBox chkWingFunctionFix5;
-        internal System.Windows.Controls.Grid grdDA;
-        internal System.Windows.Controls.StackPanel stpDA_sub;
-        internal System.Windows.Controls.Image left_writing_pen_bg_top;
-        internal System.Windows.Controls.StackPanel stpDA12;
-        internal System.Windows.Controls.StackPanel stpDA1;
-        internal System.Windows.Controls.Image blit_1;
-        internal System.Windows.Controls.StackPanel stpColors;
-        internal System.Windows.Controls.StackPanel stpDefaultColors;
-        internal System.Windows.Controls.RadioButton rdoColorRed;
-        internal System.Windows.Controls.RadioButton rdoColorYellow;
-        internal System.Windows.Controls.RadioButton rdoColorBlue;
-        internal System.Windows.Controls.RadioButton rdoColorWhite;
-        internal System.Windows.Controls.RadioButton rdoColorBlack;
-        internal System.Windows.Controls.StackPanel stpUserColors;
-        internal System.Windows.Controls.RadioButton rdoColor1;
-        internal System.Windows.Controls.RadioButton rdoColor2;
-        internal System.Windows.Controls.RadioButton rdoColor3;
-        internal System.Windows.Controls.RadioButton rdoColor4;
-        internal System.Windows.Controls.RadioButton rdoColor5;
-        internal System.Windows.Controls.RadioButton rdoColorSelect;
-        internal System.Windows.Controls.RadioButton rdoThickness1;
-        internal System.Windows.Controls.RadioButton rdoThickness2;
-        internal System.Windows.Controls.RadioButton rdoThickness3;
-        internal System.Windows.Controls.RadioButton rdoThickness4;
-        internal System.Windows.Controls.RadioButton rdoThickness5;
-        internal System.Windows.Controls.RadioButton rdoThickness6;
-        internal System.Windows.Controls.CheckBox chkEffectInvert;
-        internal System.Windows.Controls.CheckBox chkEffectGrayscale;
-        internal System.Windows.Controls.Button btnUndo2a;
-        internal System.Windows.Controls.Button btnRedo2b;
-        internal System.Windows.Controls.CheckBox chkMultiTouch;
-        internal System.Windows.Controls.Grid grdDA2;
-        internal System.Windows.Controls.Button btnCloseWingPanel4;
-        internal System.Windows.Controls.Grid grdDA22;
-        internal System.Windows.Controls.StackPanel left_pagelist4;
-        internal System.Windows.Controls.Image left_page_top_bg_bo4;
-        internal System.Windows.Controls.Image image2;
-        internal System.Windows.Controls.Grid grdPagePre4;
-        internal System.Windows.Controls.Button btnPagePre4;
-        internal System.Windows.Controls.Button btnPageList4;
-        internal System.Windows.Controls.Button btnPageList4WinMode4;
-        internal System.Windows.Controls.Grid grdPageNext4;
-        internal System.Windows.Controls.Button btnPageNext4;
-        internal System.Windows.Controls.Image image3;
-        internal System.Windows.Controls.Image left_page_bottom_bg_b4;
-        internal System.Windows.Controls.CheckBox chkWingFunctionFix4;
-        internal System.Windows.Controls.Image left_writing_pen_bg_bottom;
-        internal System.Windows.Controls.Grid grdD;
-        internal System.Windows.Controls.StackPanel stpD_sub;
-        internal System.Windows.Controls.Image left_pen_top_bg;
-        internal System.Windows.Controls.RadioButton rdoFuncPenNormal;
-        internal System.Windows.Controls.RadioButton rdoFuncPenPressure;
-        internal System.Windows.Controls.RadioButton rdoFuncPenHighlight;
-        internal System.Windows.Controls.RadioButton rdoFuncEraser;
-        internal System.Windows.Controls.RadioButton rdoFuncLineType;
-        internal System.Windows.Controls.RadioButton rdoFuncSelect;
-        internal System.Windows.Controls.Image left_pen_bottom;
-        internal System.Windows.Controls.Grid grdBC;
-        internal System.Windows.Controls.StackPanel stpBC_sub;
-        internal System.Windows.Controls.StackPanel stpBC12;
-        internal System.Windows.Controls.StackPanel stpBC1;
-        internal System.Windows.Controls.Button btnPageInit;
-        internal System.Windows.Controls.Button btnWebcam;
-        internal System.Windows.Controls.Button btnFuncScreenBoard;
-        internal System.Windows.Controls.RadioButton rdoFuncBackgroundBoard;
-        internal System.Windows.Controls.Button btnFuncScreenNavi;
-        internal System.Windows.Controls.CheckBox chkFuncMagnify;
-        internal System.Windows.Controls.CheckBox chkScreenCapture;
-        internal System.Windows.Controls.Button btnScreenKeyboard;
-        internal System.Windows.Controls.Button btnPrinters;
-        internal System.Windows.Controls.RadioButton rdoPrintSave;
-        internal System.Windows.Controls.RadioButton rdoPrintOrigin;
-        internal System.Windows.Controls.Button btnConfigue;
-        internal System.Windows.Controls.Grid grdBCTCB;
-        internal System.Windows.Controls.StackPanel stpBC2T;
-        internal System.Windows.Controls.Button btnBGBoardWhite;
-        internal System.Windows.Controls.Button btnBGBoardBlue;
-        internal System.Windows.Controls.Button btnBGBoardGreen;
-        internal System.Windows.Controls.Button btnBGBoardOrange;
-        internal System.Windows.Controls.StackPanel stpFuncFunction2;
-        internal System.Windows.Controls.Button btnBGBoardBlack;
-        internal System.Windows.Controls.Button btnBGBoardRainbow;
-        internal System.Windows.Controls.Button btnBGBoardReserved;
-        internal System.Windows.Controls.Button btnBGBoardEducation;
-        internal System.Windows.Controls.Grid grdBC2C;
-        internal System.Windows.Controls.Button btnCloseWingPanel3;
-        internal System.Windows.Controls.Grid grid3;
-        internal System.Windows.Controls.StackPanel left_pagelist3;
-        internal System.Windows.Controls.Image left_page_top_bg_bo3;
-        internal System.Windows.Controls.Image image8;
-        internal System.Windows.Controls.Grid grdPagePre3;
-        internal System.Windows.Controls.Button btnPagePre3;
-        internal System.Windows.Controls.Button btnPageList3;
-        internal System.Windows.Controls.Button btnPageList4WinMode3;
-        internal System.Windows.Controls.Grid grdPageNext3;
-        internal System.Windows.Controls.Button btnPageNext3;
-        internal System.Windows.Controls.Image image9;
-        internal System.Windows.Controls.Image left_page_bottom_bg_b3;
-        internal System.Windows.Controls.CheckBox chkWingFunctionFix3;
-
-        internal System.Windows.Controls.StackPanel stpBC2BPrintsSave;
-        internal System.Windows.Controls.Button btnPrintPageSaveOne;
-        internal System.Windows.Controls.Button btnPrintPageSaveAll;
-        internal System.Windows.Controls.StackPanel stpBC2BPrintsOri;
-        internal System.Windows.Controls.Button btnPrintPageOriOne;
-        internal System.Windows.Controls.Button btnPrintPageOriAll;
-        internal System.Windows.Controls.Grid grdBB;
-        internal System.Windows.Controls.StackPanel stpBB_sub;
-        internal System.Windows.Controls.StackPanel stpBB12;
-        internal System.Windows.Controls.StackPanel stpBB1;
-        internal System.Windows.Controls.Button btnUCM01;
-        internal System.Windows.Controls.CheckBox chkUCM03;
-        internal System.Windows.Controls.Button btnUCM04;
-        internal System.Windows.Controls.Button btnUCM06;
-        /// <summary>
-        /// This is a CheckBox despite the btn prefix, and so are the next two with a chk part in
-        /// their names. Read the state from IsChecked, which is bool? and can be null when
-        /// IsThreeState is set.
-        /// </summary>
-        internal System.Windows.Controls.CheckBox btnUCM11_chkUCM02;
-        internal System.Windows.Controls.Button btnUCM12;
-        internal System.Windows.Controls.CheckBox btnUCM13_chkUCM05;
-        internal System.Windows.Controls.CheckBox btnUCM14_chkUCM08;
-        internal System.Windows.Controls.CheckBox btnUCM15_chkUCM09;
-        internal System.Windows.Controls.Button btnUCC00;
-        internal System.Windows.Controls.Button btnUCM16_btnUCC03;
-        internal System.Windows.Controls.Button btnUCC01;
-        internal System.Windows.Controls.Button btnUCC02;
-        internal System.Windows.Controls.Button btnUCC04;
-        internal System.Windows.Controls.TextBox txtMouseFocusBugFix;
-        internal System.Windows.Controls.Grid grdBB2;
-        internal System.Windows.Controls.Button btnCloseWingPanel2;
-        internal System.Windows.Controls.Grid grid4;
-        internal System.Windows.Controls.StackPanel left_pagelist2;
-        internal System.Windows.Controls.Image left_page_top_bg_bo2;
-        internal System.Windows.Controls.Image image10;
-        internal System.Windows.Controls.Grid grdPagePre2;
-        internal System.Windows.Controls.Button btnPagePre2;
-        internal System.Windows.Controls.Button btnPageList2;
-        internal System.Windows.Controls.Button btnPageList4WinMode2;
-        internal System.Windows.Controls.Grid grdPageNext2;
-        internal System.Windows.Controls.Button btnPageNext2;
-        internal System.Windows.Controls.Image image11;
-        internal System.Windows.Controls.Image left_page_bottom_bg_b2;
-        internal System.Windows.Controls.CheckBox chkWingFunctionFix2;
-        internal System.Windows.Controls.Grid grdBA;
-        internal System.Windows.Controls.StackPanel stpBA_sub;
-        internal System.Windows.Controls.Image left_doc_fun_bg_bottom;
-        internal System.Windows.Controls.StackPanel stpBA12;
-        internal System.Windows.Controls.StackPanel stpBA1;
-        internal System.Windows.Controls.Image blit_01;
-        internal System.Windows.Controls.Button btnOpenDocument;
-        internal System.Windows.Controls.Button btnOpenPPT;
-        internal System.Windows.Controls.Button btnPowerPPT;
-
-        internal System.Windows.Controls.Button btnOpenXPS;
-        internal System.Windows.Controls.Button btnOpenMov;
-        internal System.Windows.Controls.Button btnSaveIWB;
-        internal System.Windows.Controls.Button btnSaveJPG1;
-        internal System.Windows.Controls.Button btnSaveJPGAll;
-        internal System.Windows.Controls.Button btnSavePDF;
-        internal System.Windows.Controls.Button btnScreenRec;
-        internal System.Windows.Controls.Grid grdBA2;
-        internal System.Windows.Controls.Button btnCloseWingPanel1;
-        internal System.Windows.Controls.Grid grid5;
-        internal System.Windows.Controls.StackPanel left_pagelist;
-        internal System.Windows.Controls.Image left_page_top_bg_bo1;
-        internal System.Windows.Controls.Image left_page_top_bg;
-        internal System.Windows.Controls.Grid grdPagePre1;
-        internal System.Windows.Controls.Button btnPagePre1;
-        internal System.Windows.Controls.Button btnPageList;
-        internal System.Windows.Controls.Button btnPageList4WinMode;
-        internal System.Windows.Controls.Grid grdPageNext1;
-        internal System.Windows.Controls.Button btnPageNext1;
-        internal System.Windows.Controls.Image left_page_bottom_bg;
-        internal System.Windows.Controls.Image left_page_bottom_bg_b1;
-        internal System.Windows.Controls.CheckBox chkWingFunctionFix1;
-        internal System.Windows.Controls.Image left_doc_fun_bg_top;
-        internal System.Windows.Controls.Grid grdB;
-        internal System.Windows.Controls.StackPanel stpB_sub;
-        internal System.Windows.Controls.Button btnHideThisToLeft;
-        internal System.Windows.Controls.Grid grid;
-        internal System.Windows.Controls.Grid grdImgLeft_writingmode;
-        internal System.Windows.Controls.Image imgLeft_writingmode;
-        internal System.Windows.Controls.Grid grdImgLeft_ptmode;
-        internal System.Windows.Controls.Image imgLeft_ptmode;
-        internal System.Windows.Controls.Grid grdImgLeft_windowmode;
-        internal System.Windows.Controls.Image imgLeft_windowmode;
-        internal System.Windows.Controls.RadioButton rdoFuncDocument;
-        internal System.Windows.Controls.RadioButton rdoPenEraseMenu;
-        internal System.Windows.Controls.RadioButton rdoUCMainMenu;
-        internal System.Windows.Controls.RadioButton rdoPenStation;
-        /// <summary>
-        /// These two are ToggleButton, not RadioButton, despite the prefix. A ToggleButton has no
-        /// GroupName, so checking one never unchecks the radio buttons around it or the other
-        /// toggle. Each must be cleared explicitly.
-        /// </summary>
-        internal System.Windows.Controls.Primitives.ToggleButton rdoRunCBoard;
-        internal System.Windows.Controls.Primitives.ToggleButton rdoRunWebRTC;
-        internal System.Windows.Controls.RadioButton rdoFunctionOpen;
-        internal System.Windows.Controls.Button btnClose4;
-        internal System.Windows.Controls.Image left_main_exit;
-        /// <summary>
-        /// This is a Grid despite the stp prefix, so its children are placed by Grid.Row and
-        /// Grid.Column rather than stacked.
-        /// </summary>
-        internal System.Windows.Controls.Grid stpA;
-        internal System.Windows.Controls.Button btnF6;
 
         /// <summary>
         /// Static fields are shared by every instance of this menu. A handler held in
@@ -471,10 +182,8 @@ namespace PenTouchA03
         /// even after that object's window has closed.
         /// </summary>
         private static Storyboard myStoryboardTmp;
-        public delegate void EventFirstViewHandler();
         private static EventFirstViewHandler eventFirstViewHandlers;
         private static FrameworkElement implementationRoot;
-        private bool _contentLoaded;
 
         /// <summary>
         /// Each of these private delegate fields is null until a handler is assigned. Invoke them
@@ -521,7 +230,6 @@ namespace PenTouchA03
 
         private bool onScrollViewerSizeChanged = false;
         private long lockTimeInvokeUClass = 0;
-        private int sendBufferCount = 0;
 
         private bool on12;
         private bool on14;
