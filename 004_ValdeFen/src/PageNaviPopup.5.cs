@@ -155,7 +155,7 @@ namespace ValdeFen
                 SaveCanvas(mw.CurSli, mw.canvas);
             PowerInkCanvas pc = ph.canvas;
             if (pc == null)
-                pc = string.IsNullOrEmpty(ph.XamlCanvas) ? new PowerInkCanvas() : (PowerInkCanvas)XamlReader.Parse(ph.XamlCanvas);
+                pc = (string.IsNullOrEmpty(ph.XamlCanvas) ? null : XamlReader.Parse(ph.XamlCanvas) as PowerInkCanvas) ?? new PowerInkCanvas();
             mw.CanvasInitialize(pc, ph);
             currentPage = getIndex(ph) + 1;
         }
@@ -385,15 +385,23 @@ namespace ValdeFen
             xpsPageIndex++;
             if (docSeq != null && xpsPageIndex < xpsPageCount && xpsPageIndex < docSeq.DocumentPaginator.PageCount)
             {
-                DocumentPage page = docSeq.DocumentPaginator.GetPage(xpsPageIndex);
-                int scale = IsCombineDocument ? 2 : 3;
-                RenderTargetBitmap rtb = new RenderTargetBitmap((int)page.Size.Width * scale, (int)page.Size.Height * scale, 96 * scale, 96 * scale, PixelFormats.Pbgra32);
-                rtb.Render(page.Visual);
-                SaveJpeg(rtb, dir + Utils.SEPA + string.Format("{0:0000}", xpsPageIndex + 1) + ".jpg");
-                if (hr != null)
-                    hr(this, 100.0 * xpsPageIndex / xpsPageCount);
-                timer.Start();
-                return;
+                try
+                {
+                    DocumentPage page = docSeq.DocumentPaginator.GetPage(xpsPageIndex);
+                    int scale = IsCombineDocument ? 2 : 3;
+                    RenderTargetBitmap rtb = new RenderTargetBitmap(Math.Max(1, (int)page.Size.Width * scale), Math.Max(1, (int)page.Size.Height * scale),
+                        96 * scale, 96 * scale, PixelFormats.Pbgra32);
+                    rtb.Render(page.Visual);
+                    SaveJpeg(rtb, dir + Utils.SEPA + string.Format("{0:0000}", xpsPageIndex + 1) + ".jpg");
+                    if (hr != null)
+                        hr(this, 100.0 * xpsPageIndex / xpsPageCount);
+                    timer.Start();
+                    return;
+                }
+                catch (Exception ex)
+                {
+                    office2XpsErrorProcess(ex.Message);
+                }
             }
             xpsTimer_is_null = true;
             if (xpsDoc != null)
