@@ -97,14 +97,18 @@ namespace ValdeFen
 
         #region events
         public event PropertyChangedEventHandler PropertyChanged;
-        /// <summary>Raised when the current page changes: is it the last page.</summary>
-        public event PageChangedHandler hp;
-        /// <summary>Raised when the current page changes: is it the first page.</summary>
-        public event EventProgress hs;
+        private PageChangedHandler hp;
+        private EventProgress hs;
+        private PageImportHandler hr;
+        private ImportPptToXpsEventHandler ht;
+        /// <summary>The current page changed: is it the last page.</summary>
+        public event PageChangedHandler PageChanged { add { hp += value; } remove { hp -= value; } }
+        /// <summary>The current page changed: is it the first page.</summary>
+        public event EventProgress Progressed { add { hs += value; } remove { hs -= value; } }
         /// <summary>Import progress in percent.</summary>
-        public event PageImportHandler hr;
+        public event PageImportHandler PageImporting { add { hr += value; } remove { hr -= value; } }
         /// <summary>Asks for a PowerPoint document to be imported again (after PowerPoint was repaired).</summary>
-        public event ImportPptToXpsEventHandler ht;
+        public event ImportPptToXpsEventHandler ImportPptToXpsEvent { add { ht += value; } remove { ht -= value; } }
 
         public void NotifyPropertyChanged(string propertyName)
         {
