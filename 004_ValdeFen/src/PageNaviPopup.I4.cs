@@ -26,9 +26,6 @@ namespace ValdeFen
         public static string openDocFile = "";
         public static string openDocExt = "";
 
-        public static string newDocPath(string docPath) { return PageNavi2018.newDocPath(docPath); }
-        public static bool isUTF8(string v) { return PageNavi2018.isUTF8(v); }
-
         /// <summary>Set by windowOpenDocSel: all pages of a document onto one canvas instead of one page each.</summary>
         public bool IsCombineDocument { get; set; }
         /// <summary>Set by windowOpenDocSel: combined pages are appended below (true) or to the right (false).</summary>
