@@ -481,27 +481,10 @@ namespace ValdeFen
             return d > 0 ? d : def;
         }
 
-        /// <summary>"x,y" points moved by transf; bClose repeats the first point at the end.</summary>
+        /// <summary>The points of stringArr2PointCollection as stylus points.</summary>
         StylusPointCollection stringArr2StylusPointCollection(string[] points, ref Point transf, bool bClose)
         {
-            StylusPointCollection stpc = new StylusPointCollection();
-            foreach (string p in points.Concat(bClose && points.Length > 0 ? new[] { points[0] } : new string[0]))
-            {
-                string[] xy = p.Split(',');
-                if (xy.Length > 1)
-                    stpc.Add(new StylusPoint(CNativeWIN32.ToDouble(xy[0], 0) + transf.X, CNativeWIN32.ToDouble(xy[1], 0) + transf.Y));
-            }
-            return stpc;
-        }
-
-        /// <summary>A stroke of the given IWB stroke style through the points, added to the canvas.</summary>
-        private Stroke AddIwbStroke(PowerInkCanvas canvas, StylusPointCollection stpc, string stroke, string stroke_opacity, string stroke_width)
-        {
-            Stroke strkd = new Stroke(stpc);
-            strkd.DrawingAttributes.Width = strkd.DrawingAttributes.Height = iwbToWidth(stroke_width, 1);
-            strkd.DrawingAttributes.Color = rgb2Color(stroke, stroke_opacity);
-            canvas.Strokes.Add(strkd);
-            return strkd;
+            return new StylusPointCollection(stringArr2PointCollection(points, ref transf, bClose));
         }
 
         /// <summary>An SVG path of an ink note: its outline, flattened, as a stroke, and its fill as a polygon.</summary>
@@ -526,13 +509,18 @@ namespace ValdeFen
                 }
                 PointCollection moved = new PointCollection(pc.Select(p => new Point(p.X + transf.X, p.Y + transf.Y)));
                 if (!string.IsNullOrEmpty(path_stroke) && path_stroke != "none")
-                    AddIwbStroke(canvas, new StylusPointCollection(moved), path_stroke, path_stroke_opacity, path_stroke_width);
+                {
+                    Stroke strkd = new Stroke(new StylusPointCollection(moved));
+                    strkd.DrawingAttributes.Width = strkd.DrawingAttributes.Height = iwbToWidth(path_stroke_width, 1);
+                    strkd.DrawingAttributes.Color = rgb2Color(path_stroke, path_stroke_opacity);
+                    canvas.Strokes.Add(strkd);
+                }
                 if (!string.IsNullOrEmpty(path_fill) && path_fill != "none")
                     canvas.AddPolygon(moved, rgb2Color(path_fill, "1"), CNativeWIN32.ToDouble(path_fill_opacity, 1), getRotateAngle(path_transform));
             }
         }
 
-        /// <summary>A link: an href to an image file is placed as an image, any other href as a hyperlink text.</summary>
+        /// <summary>A link of the document: its file name as a text that opens the link when clicked.</summary>
         void DoIwbAProcess(ref PageHolder CurSli, ref PowerInkCanvas canvas, string a_id, string a_requiredExtensions, string a_href)
         {
             if (string.IsNullOrEmpty(a_href))
