@@ -350,14 +350,12 @@ namespace ValdeFen
             return small;
         }
 
-        /// <summary>Takes the page range chosen in the open dialog: all pages, or pages From..To.</summary>
+        /// <summary>Takes the page range chosen in the open dialog: pages From..To, or all pages (1..the last one listed).</summary>
         private void PrintPageSetting(windowOpenDocSel dlg)
         {
-            IsPdfPart = dlg.rdoPart.IsChecked == true;
-            PartFrom = dlg.cboFromPage.SelectedIndex + 1;
-            PartTo = dlg.cboToPage.SelectedIndex + 1;
-            if (PartFrom < 1 || PartTo < 1)
-                IsPdfPart = false;
+            IsPdfPart = dlg.rdoPart.IsChecked == true && dlg.stpPageRange.Visibility == Visibility.Visible;
+            PartFrom = IsPdfPart ? Math.Max(1, dlg.cboFromPage.SelectedIndex + 1) : 1;
+            PartTo = IsPdfPart ? Math.Max(PartFrom, dlg.cboToPage.SelectedIndex + 1) : Math.Max(1, dlg.cboToPage.Items.Count);
         }
 
         /// <summary>
