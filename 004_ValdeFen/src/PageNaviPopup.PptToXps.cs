@@ -12,14 +12,13 @@ namespace ValdeFen
 	using System.Diagnostics;
 	using System.Runtime.InteropServices;
 	using Microsoft.Office.Core;
-	using PowerInkLib;
 	using PenTouchCommon;
-	using Fluent;
 	using Excel = Microsoft.Office.Interop.Excel;
 	using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 	using Color = System.Windows.Media.Color;
 	using ColorDialog = System.Windows.Forms.ColorDialog;
 	using Microsoft.Win32;
+	using Localization = global::Localization;
 
 	public partial class PageNaviPopup : UserControl, INotifyPropertyChanged, IPageNaviPopup
 	{
