@@ -18,24 +18,12 @@ namespace ValdeFen
         #region registry access
         private object regGet(string name, object defaultValue)
         {
-            RegistryKey rk = Registry.CurrentUser.OpenSubKey(strKey);
-            if (rk == null)
-                return defaultValue;
-            using (rk)
-            {
-                return rk.GetValue(name, defaultValue);
-            }
+            return ReadValue(name, defaultValue);
         }
 
         private void regSet(string name, object value)
         {
-            RegistryKey rk = Registry.CurrentUser.OpenSubKey(strKey, true);
-            if (rk == null)
-                rk = Registry.CurrentUser.CreateSubKey(strKey);
-            using (rk)
-            {
-                rk.SetValue(name, value is double ? ((double)value).ToString("R", CultureInfo.InvariantCulture) : value);
-            }
+            WriteValue(name, value is double ? ((double)value).ToString("R", CultureInfo.InvariantCulture) : value);
             NotifyPropertyChanged(name);
         }
 
@@ -91,22 +79,6 @@ namespace ValdeFen
         public int IsLandscape { get { return regInt("IsLandscape", 1); } set { regSet("IsLandscape", value); } }
         public bool AlwaysTopMost { get { return regBool("AlwaysTopMost", false); } set { regSet("AlwaysTopMost", value); } }
         public double ScreenNaviSpeed { get { return regDouble("ScreenNaviSpeed", 5.0); } set { regSet("ScreenNaviSpeed", value); } }
-
-        /// <summary>Run elevated at the next start: the env.ini value App reads at start-up.</summary>
-        public bool RunAsAdmin
-        {
-            get
-            {
-                string v = File.Exists(App.DIR_PUBLIC_APP_CERTIFICATION_ENV_INI)
-                    ? new IniAPI.IniFile(App.DIR_PUBLIC_APP_CERTIFICATION_ENV_INI).ReadValue(App.DEFAULT_SECTION, "RunAsAdmin") : "";
-                return v == "" ? Convert.ToBoolean(RunAsAdmin_Static_Default) : Convert.ToBoolean(v);
-            }
-            set
-            {
-                new IniAPI.IniFile(App.DIR_PUBLIC_APP_CERTIFICATION_ENV_INI).WriteValue(App.DEFAULT_SECTION, "RunAsAdmin", value.ToString());
-                NotifyPropertyChanged("RunAsAdmin");
-            }
-        }
 
         public void doNofityRunAsAdmin(string name)
         {
