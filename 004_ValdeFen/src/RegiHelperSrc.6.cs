@@ -39,9 +39,34 @@ namespace ValdeFen
             "EraserSize", "MonitorCount", "IsLandscape", "AlwaysTopMost", "ScreenNaviSpeed", "RealEraserSizeRatio",
             "PalmMinPX", "PointerType", "PointerCursorSize", "CursorOpacity", "IsFilterGrayscale",
             "OptPenKind", "OptPenThick", "OptPenColor", "OptBoardColor", "PPTControlOpacity", "PPTModeMainWindowOpacity",
-            "PPT_PresentationMethod", "MenuSizeRatio", "MenuSizeRatio_Lite", "MenuSizeRatio2016", "MenuSizeRatio2018", "MenuSizeRatio2018Sft" };
+            "PPT_PresentationMethod" };
 
         public const string UDATA_P_SO = "udata.pso";
+
+        #region values kept under another name (one value each)
+        public double MenuSizeRatio { get { return RegHelperCom.Instance.MenuSizeRatio; } set { RegHelperCom.Instance.MenuSizeRatio = value; NotifyPropertyChanged("MenuSizeRatio"); } }
+        public double MenuSizeRatio_Lite { get { return RegHelperCom.Instance.MenuSizeRatio_Lite; } set { RegHelperCom.Instance.MenuSizeRatio_Lite = value; NotifyPropertyChanged("MenuSizeRatio_Lite"); } }
+        public double MenuSizeRatio2016 { get { return RegHelperCom.Instance.MenuSizeRatio2016; } set { RegHelperCom.Instance.MenuSizeRatio2016 = value; NotifyPropertyChanged("MenuSizeRatio2016"); } }
+        public double MenuSizeRatio2018 { get { return RegHelperCom.Instance.MenuSizeRatio2018; } set { RegHelperCom.Instance.MenuSizeRatio2018 = value; NotifyPropertyChanged("MenuSizeRatio2018"); } }
+        public double MenuSizeRatio2018Sft { get { return RegHelperCom.Instance.MenuSizeRatio2018Sft; } set { RegHelperCom.Instance.MenuSizeRatio2018Sft = value; NotifyPropertyChanged("MenuSizeRatio2018Sft"); } }
+
+        public static int ProgramMainArray_Static { get { return RegHelperCom.ProgramMainArray_Static; } set { RegHelperCom.ProgramMainArray_Static = value; } }
+        public static int ProgramMainArray_Static_Lite { get { return RegHelperCom.ProgramMainArray_Static_Lite; } set { RegHelperCom.ProgramMainArray_Static_Lite = value; } }
+        public static int ProgramMainArray_Static_LiteA03 { get { return RegHelperCom.ProgramMainArray_Static_LiteA03; } set { RegHelperCom.ProgramMainArray_Static_LiteA03 = value; } }
+        public static int LanguageIndex { get { return PowerInkConfig.LanguageIndex; } set { PowerInkConfig.LanguageIndex = value; } }
+
+        public int PointLineSize { get { return PowerInkConfig.PointLineSize; } set { PowerInkConfig.PointLineSize = value; NotifyPropertyChanged("PointLineSize"); } }
+        public int PenWidthS { get { return RegiHelper.Instance.PenWidthS; } set { RegiHelper.Instance.PenWidthS = value; NotifyPropertyChanged("PenWidthS"); } }
+        public string ScreenBoardOrange { get { return RegiHelper.Instance.ScreenBoardOrange; } set { RegiHelper.Instance.ScreenBoardOrange = value; NotifyPropertyChanged("ScreenBoardOrange"); } }
+        public string ScreenBoardYellow { get { return RegiHelper.Instance.ScreenBoardYellow; } set { RegiHelper.Instance.ScreenBoardYellow = value; NotifyPropertyChanged("ScreenBoardYellow"); } }
+        public string ScreenBoardGreen { get { return RegiHelper.Instance.ScreenBoardGreen; } set { RegiHelper.Instance.ScreenBoardGreen = value; NotifyPropertyChanged("ScreenBoardGreen"); } }
+        public string ScreenBoardBlue { get { return RegiHelper.Instance.ScreenBoardBlue; } set { RegiHelper.Instance.ScreenBoardBlue = value; NotifyPropertyChanged("ScreenBoardBlue"); } }
+        public string ScreenBoardCobaltBlue { get { return RegiHelper.Instance.ScreenBoardCobaltBlue; } set { RegiHelper.Instance.ScreenBoardCobaltBlue = value; NotifyPropertyChanged("ScreenBoardCobaltBlue"); } }
+        public string ScreenBoardPurple { get { return RegiHelper.Instance.ScreenBoardPurple; } set { RegiHelper.Instance.ScreenBoardPurple = value; NotifyPropertyChanged("ScreenBoardPurple"); } }
+        #endregion
+
+        /// <summary>The OEM product name ("" for the standard product), e.g. "Santi" or "PowerConference".</summary>
+        public string OemProductTitle { get { return regString("OemProductTitle", ""); } }
 
         #region pen and eraser
         public int PenWidth1 { get { return regInt("PenWidth1", 2); } set { regSet("PenWidth1", value); } }
@@ -97,7 +122,10 @@ namespace ValdeFen
                         rk.DeleteValue(name, false);
                 }
             }
+            MenuSizeRatio = MenuSizeRatio_Lite = MenuSizeRatio2016 = MenuSizeRatio2018 = MenuSizeRatio2018Sft = 1.0;
             ProgramMainArray_Static = 0;
+            ProgramMainArray_Static_Lite = 0;
+            ProgramMainArray_Static_LiteA03 = 0;
             NotifyPropertyChanged("");
         }
         #endregion

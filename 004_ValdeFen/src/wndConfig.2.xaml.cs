@@ -9,8 +9,6 @@ using System.IO.Compression;
 using System.Windows.Controls;
 using Microsoft.Windows.Controls;
 using System.Windows.Ink;
-using ColorPicker;
-using Microsoft.Office.Interop.PowerPoint;
 using PenTouchCommon;
 using System.Xml.Serialization;
 using Microsoft.Win32;

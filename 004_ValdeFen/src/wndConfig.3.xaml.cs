@@ -6,9 +6,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.IO;
 using System.IO.Compression;
-using PowerInkLib.Constant;
 using ValdeFen;
-using MyJson;
 using Localization;
 
 namespace ValdeFen

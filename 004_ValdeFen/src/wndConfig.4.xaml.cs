@@ -8,14 +8,10 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Microsoft.Windows.Controls;
 using PenTouchCommon;
-using TypeRegistries;
-using ApplicationAssoc;
 using System.Runtime.InteropServices;
 using Localization;
-using DalteVex;
 using System.Windows.Media.Animation;
 using System.Diagnostics;
-using PowerInk;
 using System.Windows.Ink;
 
 

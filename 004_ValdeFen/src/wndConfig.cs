@@ -12,7 +12,6 @@ using System.Linq;
 using System.Net.Sockets;
 
 using PenTouchCommon;
-using PowerInkLib;
 
 namespace ValdeFen
 {

@@ -9,16 +9,11 @@ using System.Windows.Ink;
 using System.Drawing.Printing;
 using System.Windows.Threading;
 using ValdeFen;
-using PowerInkLib;
 using Microsoft.Win32;
-using PDFLibNet;
 using System.Windows.Media.Animation;
 using MyCtrlLib;
-using ToolsLib;
-using ScrPaper;
 using System.IO.Compression;
 using System.Security.Cryptography;
-using IWBScribo.Properties;
 #endregion
 
 namespace ValdeFen

@@ -15,19 +15,13 @@ using System.Web;
 
 
 
-using Excel = Microsoft.Office.Interop.Excel;
 using System.Data.OleDb;
 
 
 
 
-using MySerializeLib;
 
-using PowePin4_5;
 
-using ZenithSimp;
-using ZenithSimpCtrlDLL;
-using PPTAddInWndClassLib;
 
 using System.Drawing.Imaging;
 
