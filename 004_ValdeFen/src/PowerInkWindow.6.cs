@@ -26,10 +26,23 @@ namespace ValdeFen
         private static bool JoinSettings()
         {
             EventManager.RegisterClassHandler(typeof(ButtonBase), ButtonBase.ClickEvent, new RoutedEventHandler(SettingsButton_Click));
-            Data.AppendUsedTime(DateTime.Now);
+            RecordUsedTime();
             new DispatcherTimer(TimeSpan.FromMinutes(10), DispatcherPriority.Background,
-                (s, e) => Data.AppendUsedTime(DateTime.Now), Dispatcher.CurrentDispatcher);
+                (s, e) => RecordUsedTime(), Dispatcher.CurrentDispatcher);
             return true;
+        }
+
+        /// <summary>One usage-time record for now; a file that cannot be written is skipped.</summary>
+        private static void RecordUsedTime()
+        {
+            try
+            {
+                Data.AppendUsedTime(DateTime.Now);
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine(Data.USEDTIMEDB + ": " + ex.Message);
+            }
         }
 
         private static void SettingsButton_Click(object sender, RoutedEventArgs e)
