@@ -14,6 +14,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using Microsoft.Win32;
+using PenTouchCommon;
 
 namespace ValdeFen {
     public partial class wndConfig : Window {

@@ -26,6 +26,7 @@ using System.Data.OleDb;
 using System.Drawing.Imaging;
 
 using Microsoft.Windows.Controls;
+using PenTouchCommon;
 
 namespace ValdeFen
 {

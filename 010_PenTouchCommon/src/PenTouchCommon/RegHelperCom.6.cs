@@ -46,6 +46,12 @@ namespace PenTouchCommon
             set { PowerInkConfig.Write("FontSizeA03", value); }
         }
 
+        /// <summary>Milliseconds since the system started, as a 32-bit count that wraps.</summary>
+        public static int TickMillis32()
+        {
+            return Environment.TickCount;
+        }
+
         /// <summary>The UClass agent program: its full path, or its file name (e.g. "UClassAgent.exe").</summary>
         public string getUClassAgentExeName(bool full)
         {
