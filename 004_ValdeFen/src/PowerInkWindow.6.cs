@@ -255,10 +255,10 @@ namespace ValdeFen
         public string requestOtherNoteSubmit2(string userId, string token, string wrId, string content, string filePath)
         {
             PostData pd = new PostData();
-            pd.Params.Add(new PostDataParam("user_id", userId, PostDataParamType.Field));
-            pd.Params.Add(new PostDataParam("user_token", token, PostDataParamType.Field));
-            pd.Params.Add(new PostDataParam("wr_id", wrId, PostDataParamType.Field));
-            pd.Params.Add(new PostDataParam("wr_content", content, PostDataParamType.Field));
+            pd.Params.Add(new PostDataParam("user_id", userId, PostDataParamType.Text));
+            pd.Params.Add(new PostDataParam("user_token", token, PostDataParamType.Text));
+            pd.Params.Add(new PostDataParam("wr_id", wrId, PostDataParamType.Text));
+            pd.Params.Add(new PostDataParam("wr_content", content, PostDataParamType.Text));
             pd.Params.Add(new PostDataParam("file", Path.GetFileName(filePath), filePath, PostDataParamType.File));
             try
             {
