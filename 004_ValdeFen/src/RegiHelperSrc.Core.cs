@@ -49,8 +49,8 @@ namespace ValdeFen
         private const int EMR_ERASER_SIZE65 = 65;
         private const int EMR_MAX_PX1000 = 1000;
         private const int EMR_ERASER_SIZE50MM = 50;
-        private const int EMR_MIN_MM2 = 2;
-        private const int EMR_MAX_MM200 = 200;
+        internal const int EMR_MIN_MM2 = 2;
+        internal const int EMR_MAX_MM200 = 200;
         private const int SysDrvFreeWarningLimitMB10240 = 10240;
         private const double BOARD_INCH75 = 75;
 
