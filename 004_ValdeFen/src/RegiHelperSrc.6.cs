@@ -73,8 +73,8 @@ namespace ValdeFen
         public int PenWidth2 { get { return regInt("PenWidth2", 4); } set { regSet("PenWidth2", value); } }
         public int PenWidth3 { get { return regInt("PenWidth3", 6); } set { regSet("PenWidth3", value); } }
         public int PenWidth4 { get { return regInt("PenWidth4", 10); } set { regSet("PenWidth4", value); } }
-        public int PenWidth5 { get { return regInt("PenWidth5", 16); } set { regSet("PenWidth5", value); } }
-        public int PenWidth6 { get { return regInt("PenWidth6", 24); } set { regSet("PenWidth6", value); } }
+        public int PenWidth5 { get { return regInt("PenWidth5", 15); } set { regSet("PenWidth5", value); } }
+        public int PenWidth6 { get { return regInt("PenWidth6", 20); } set { regSet("PenWidth6", value); } }
         public int PenWidthV { get { return regInt("PenWidthV", 3); } set { regSet("PenWidthV", value); } }
         public int EraserSize { get { return regInt("EraserSize", 30); } set { regSet("EraserSize", value); } }
         public double RealEraserSizeRatio { get { return regDouble("RealEraserSizeRatio", 1.0); } set { regSet("RealEraserSizeRatio", value); } }
