@@ -70,6 +70,28 @@ namespace ValdeFen
 
         public EducationBG pEducationBG;
 
+        /// <summary>Back to window (desktop) mode.</summary>
+        public void doTobeWindowMode()
+        {
+            ToBeWindowMode = MYBOARD_MODE.DESKTOP;
+            cmdbGotoMode_Executed(null, null);
+        }
+
+        /// <summary>The content library lists its folder again (after the folder setting changed).</summary>
+        public void PopupContentLib_Opened(object sender, EventArgs e)
+        {
+            if (contentsLib == null)
+                return;
+            TreeView tree = contentsLib.getContentLibTreeView();
+            TreeViewItem root = tree.Items.Count > 0 ? tree.Items[0] as TreeViewItem : null;
+            if (root != null)
+            {
+                root.Tag = null;
+                root.Items.Clear();
+            }
+            TreeView_Loaded(tree, null);
+        }
+
         #endregion
 
         #region registration (the licence check itself stays where it is: nothing here sets Data.bAuth)
