@@ -1,3 +1,4 @@
+using LGMultiTouchDriver;
 using System;
 using System.IO;
 using System.Linq;
@@ -21,8 +22,6 @@ using System.Linq;
 using PenTouchCommon;
 using System.Windows.Xps;
 using System.Windows.Xps.Packaging;
-using SQLiteWrapper;
-using SQLiteWrapper.tables;
 
 using Microsoft.Win32;
 using System.Windows.Threading;
