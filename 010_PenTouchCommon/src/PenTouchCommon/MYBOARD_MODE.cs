@@ -13,5 +13,5 @@ namespace PenTouchCommon
         PAINT = BOARD, Board = BOARD, WhiteBoard = BOARD, WINDOW = DESKTOP, WINDOWS = DESKTOP, Window = DESKTOP, Windows = DESKTOP, Presentation = PRESENTATION,
         BACK = 10, CONSTRAINT = 11, DRAWING_1 = 12, DRAWING_2 = 13, PEN_STATION = 14, USRCLS00 = 15, USRCLS01 = 16,
         NORMAL = BOARD, PEN = BOARD, TRANS = DESKTOP, CAPTURE_MODE = 4,
-        powerboard_mode = BOARD, VIDEO_EXPLORER = DESKTOP }
+        NONE = -1, FREEHAND_ANNOTATION = BOARD, powerboard_mode = BOARD, VIDEO_EXPLORER = DESKTOP }
 }
