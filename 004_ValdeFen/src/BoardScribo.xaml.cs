@@ -7,8 +7,6 @@ using System.Windows.Media.Effects;
 
 using Microsoft.Win32;
 
-using LibCSharp;
-using PowerPointLabs;
 
 namespace ValdeFen
 {

@@ -6,12 +6,8 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
-using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 using MyCtrlLib;
 using ValdeFen;
-using PenTouch.Common.Shape;
-using PenTouch.A03;
-using PenTouch;
 using System.Windows.Media.Effects;
 
 namespace ValdeFen

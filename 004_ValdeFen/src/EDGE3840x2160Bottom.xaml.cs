@@ -8,7 +8,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using Localization;
 using PenTouchCommon;
-using PowerInkLib;
 using Point = System.Windows.Point;
 using System.Printing;
 using System.Windows.Ink;

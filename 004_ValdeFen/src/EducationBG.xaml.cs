@@ -11,7 +11,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Controls.Primitives;
-using PenTouch.GestureRecoger;
 using Localization;
 using Microsoft.Win32;
 using System.Printing;

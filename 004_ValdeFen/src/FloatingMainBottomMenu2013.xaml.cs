@@ -9,6 +9,7 @@ using System.Windows.Threading;
 using Microsoft.Win32;
 using System.IO;
 using PenTouchCommon;
+using PenTouch = ValdeFen;
 
 namespace ValdeFen
 {
@@ -787,7 +788,7 @@ namespace ValdeFen
         {
             // On Windows 8 any drag is accepted without checking for files. The drop handler then
             // ignores data that has no file list.
-            if (CommonLib.CNativeWIN32.isWindows8)
+            if (CNativeWIN32.isWindows8)
             {
                 e.Effects = DragDropEffects.All;
             }

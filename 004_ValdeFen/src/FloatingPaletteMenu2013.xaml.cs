@@ -52,11 +52,11 @@ namespace ValdeFen
 
 		public FloatingPaletteMenu2013()
 		{
-			// InitializeComponent runs only in these two modes. In any other mode every named
+			// InitializeComponent runs only in these modes (SBMODE too: its bottom menu sets this palette). In any other mode every named
 			// element stays null, which is why several handlers test the check boxes for null
 			// first.
 			if ((RegiHelperSrc.ProductMode == RegHelperCom.enumProductMode.Quadavio) ||
-				(RegiHelperSrc.ProductMode == RegHelperCom.enumProductMode.PPSViewer)) {
+				(RegiHelperSrc.ProductMode == RegHelperCom.enumProductMode.PPSViewer) || (RegiHelperSrc.ProductMode == RegHelperCom.enumProductMode.SBMODE)) {
 					InitializeComponent();
 			}
 		}

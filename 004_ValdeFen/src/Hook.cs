@@ -5,11 +5,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using MyCtrlLib;
 using System.IO.Pipes;
 using Microsoft.Win32;
 
-using LibCSharp;
-using PowerPointLabs;
 using System.Runtime.CompilerServices;
 using System.Windows.Media.Animation;
 using System.Windows.Documents;

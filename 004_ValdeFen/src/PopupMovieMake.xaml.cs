@@ -1,9 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using LGMultiTouchDriver;
 
-using LibCSharp;
-using PowerPointLabs;
 
 namespace ValdeFen
 {

@@ -115,12 +115,12 @@ namespace ValdeFen
                             // InkAndGesture.
                             if (PowerInkWindow.Instance.canvas.EditingMode != InkCanvasEditingMode.InkAndGesture)
                             {
-                                if (ProductMode == RegHelperCom.enumProductMode.PenLited2012)
+                                if (ProductMode == RegHelperCom.enumProductMode.SBMODE)
                                 {
                                     PowerInkWindow.Instance.mainBottomMenu2013.procSbPenNoSelect(true);
                                     PowerInkWindow.Instance.mainRightMenu2013.procSbPenNoSelect(true);
                                 }
-                                else if (ProductMode == RegHelperCom.enumProductMode.PenEdgeUD)
+                                else if (ProductMode == RegHelperCom.enumProductMode.EDGE)
                                 {
                                     PowerInkWindow.Instance.mainBottomMenuEdgeUD.procSbPenNoSelect(true);
                                     PowerInkWindow.Instance.mainRightMenuEdgeUD.procSbPenNoSelect(true);
@@ -178,7 +178,7 @@ namespace ValdeFen
                         {
                             // Entering Select clears the pen choice and all eraser radio buttons
                             // on both product menus.
-                            if (ProductMode == RegHelperCom.enumProductMode.PenLited2012)
+                            if (ProductMode == RegHelperCom.enumProductMode.SBMODE)
                             {
                                 PowerInkWindow.Instance.mainBottomMenu2013.procSbPenNoSelect(true);
                                 PowerInkWindow.Instance.mainRightMenu2013.procSbPenNoSelect(true);
@@ -193,7 +193,7 @@ namespace ValdeFen
                                 PowerInkWindow.Instance.mainRightMenu2013.rdoEraserNormalDouble.IsChecked = false;
                                 PowerInkWindow.Instance.mainRightMenu2013.rdoEraserObject.IsChecked = false;
                             }
-                            else if (ProductMode == RegHelperCom.enumProductMode.PenEdgeUD)
+                            else if (ProductMode == RegHelperCom.enumProductMode.EDGE)
                             {
                                 PowerInkWindow.Instance.mainBottomMenuEdgeUD.procSbPenNoSelect(true);
                                 PowerInkWindow.Instance.mainRightMenuEdgeUD.procSbPenNoSelect(true);
@@ -238,7 +238,7 @@ namespace ValdeFen
 
                 // After the mode-specific work, returning to ink clears the eraser radio buttons
                 // on every palette of the active product.
-                if (ProductMode == RegHelperCom.enumProductMode.PenLited2012)                
+                if (ProductMode == RegHelperCom.enumProductMode.SBMODE)                
                 {
                     switch (value)
                     {
@@ -263,7 +263,7 @@ namespace ValdeFen
                     }
                     
                 }
-                else if (ProductMode == RegHelperCom.enumProductMode.PenEdgeUD)
+                else if (ProductMode == RegHelperCom.enumProductMode.EDGE)
                 {
                     switch (value)
                     {

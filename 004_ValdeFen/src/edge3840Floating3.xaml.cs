@@ -39,7 +39,7 @@ namespace ValdeFen
 
         public EDGE3840Floating()
         {
-            if (RegiHelperSrc.ProductMode == RegHelperCom.enumProductMode.Basic)
+            if (RegiHelperSrc.ProductMode == RegHelperCom.enumProductMode.Basic || RegiHelperSrc.ProductMode == RegHelperCom.enumProductMode.EDGE)
             {
                 InitializeComponent();
                 if ("DalteVex.exe".IndexOf(@"TeldaVan") > -1)

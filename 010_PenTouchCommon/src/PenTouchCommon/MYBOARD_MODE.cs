@@ -9,5 +9,8 @@ namespace PenTouchCommon
     /// The numeric values are fixed explicitly, so casts to and from int keep their meaning even if
     /// members are reordered.
     /// </summary>
-    public enum MYBOARD_MODE { BOARD = 0, DESKTOP = 1, PRESENTATION = 2, MY_BOARD = BOARD, WINPEN_MODE = DESKTOP }
+    public enum MYBOARD_MODE { BOARD = 0, DESKTOP = 1, PRESENTATION = 2, MY_BOARD = BOARD, WINPEN_MODE = DESKTOP,
+        WINDOWS = DESKTOP, DESKTOP_MODE = DESKTOP, WHITE_MODE = BOARD, CAPTURE_MODE = PRESENTATION,
+        MYBOARD_MODE_WINDOWS = DESKTOP, MYBOARD_MODE_BOARD = BOARD, MYBOARD_MODE_PRESENT = PRESENTATION,
+        HLINE_MODE = 20 }
 }

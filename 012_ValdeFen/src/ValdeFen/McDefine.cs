@@ -31,6 +31,15 @@ namespace ValdeFen
     public enum MyBrushTypes
     {
         None = 0,
+        // Names the 2013 and EDGE menus use for the same brushes.
+        normal = PenBrush, pen_Solid = PenBrush, pressure = PressureBrush, PRESSURE = PressureBrush, pen_Pressure = PressureBrush,
+        highlight = HighlightBrush, pen_Transparent = HighlightBrush,
+        rectangle = RectangleShapeBrush, hori_Rectangle = RectangleShapeBrush, circle = EllipseShapeBrush, hori_Ellipse = EllipseShapeBrush,
+        arrow = ArrowRight, hori_Indicate = ArrowRight, flatdotted = HorizLineShapeBrush, hori_Horizontal = HorizLineShapeBrush,
+        smalldotted = VertiLineShapeBrush, hori_HorizontalFill = VertiLineShapeBrush, straitline = LineShapeBrush, hori_Line = LineShapeBrush,
+        wave = SawToothShapeBrush, hori_Wave = SawToothShapeBrush, triangle = TriangleShapeBrush, hori_Triangle = TriangleShapeBrush,
+        righttriangle = RightAngledTriangle, hori_RightAngleTriangle = RightAngledTriangle, pentagram = PolygonBrush, hori_Polygon = PolygonBrush,
+        diagramrevision = DiagramRevisionBrush, hori_Pen_1pt = DiagramRevisionBrush, dottedline = DottedLine, pen_Circle = DottedLine,
         PenBrush = 1,
         PressureBrush = 2,
         PressureBrush2 = 3,

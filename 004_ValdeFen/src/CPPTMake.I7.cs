@@ -1,0 +1,75 @@
+using System;
+using System.Windows;
+using Microsoft.Office.Core;
+using PowerPoint = Microsoft.Office.Interop.PowerPoint;
+
+namespace ValdeFen
+{
+    /// <summary>
+    /// A PowerPoint slide show run beside the board (PowerPoint through its interop): started
+    /// from a presentation file, jumped to a slide from the slide navigator (pptNaviAniControl).
+    /// </summary>
+    public partial class CPPTMake
+    {
+        /// <summary>The running slide show, null when none.</summary>
+        public static CPPTMake Instance { get; private set; }
+
+        /// <summary>The PowerPoint application the show runs in.</summary>
+        public static PowerPoint.Application objApp;
+
+        private readonly PowerPoint.Presentation presentation;
+
+        /// <summary>Whether the slide's first animation had already run before the last jump.</summary>
+        public bool beforeAnimationEnabled;
+
+        private CPPTMake(PowerPoint.Presentation presentation)
+        {
+            this.presentation = presentation;
+        }
+
+        /// <summary>Number of slides of the presentation.</summary>
+        public int nMaxPage
+        {
+            get { return presentation.Slides.Count; }
+        }
+
+        /// <summary>The slide (1-based) the show stands on.</summary>
+        public int CurrentShowPosition
+        {
+            get { return presentation.SlideShowWindow.View.CurrentShowPosition; }
+        }
+
+        /// <summary>
+        /// Opens the presentation in PowerPoint (read-only, no window) and runs its slide show.
+        /// Null when PowerPoint cannot be started or the file cannot be opened; the reason is shown.
+        /// </summary>
+        public static CPPTMake StartSlideShow(string file)
+        {
+            try
+            {
+                if (objApp == null)
+                    objApp = new PowerPoint.Application();
+                PowerPoint.Presentation presentation = objApp.Presentations.Open(file, MsoTriState.msoTrue, MsoTriState.msoFalse, MsoTriState.msoFalse);
+                presentation.SlideShowSettings.Run();
+                Instance = new CPPTMake(presentation);
+                return Instance;
+            }
+            catch (Exception ex)
+            {
+                objApp = null;
+                Instance = null;
+                MessageBox.Show(ex.Message, file, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                return null;
+            }
+        }
+
+        /// <summary>Shows slide page (1-based) from its first animation step.</summary>
+        public static void GoToAndFirstAnimation(int page)
+        {
+            if (Instance == null)
+                return;
+            Instance.beforeAnimationEnabled = false;
+            Instance.presentation.SlideShowWindow.View.GotoSlide(page, MsoTriState.msoTrue);
+        }
+    }
+}

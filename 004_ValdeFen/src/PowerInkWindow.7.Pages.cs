@@ -1,0 +1,156 @@
+using System;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+using PenTouchCommon;
+
+namespace ValdeFen
+{
+    /// <summary>
+    /// What the menus, the navigator and the content library do with the pages of the page
+    /// explorer: turn pages, put an image or a document on the board, save.
+    /// </summary>
+    public partial class PowerInkWindow
+    {
+        private static readonly string[] ImageExtensions = { ".bmp", ".gif", ".jpg", ".jpeg", ".png" };
+
+        /// <summary>The page before the current one (in the page explorer's order), if any.</summary>
+        public void PageUp()
+        {
+            PageHolder page = NeighbourPage(-1);
+            if (page != null)
+                pageExplorer.GotoPage(page);
+        }
+
+        /// <summary>The page after the current one, if any.</summary>
+        public void PageDown()
+        {
+            PageHolder page = NeighbourPage(1);
+            if (page != null)
+                pageExplorer.GotoPage(page);
+        }
+
+        private PageHolder NeighbourPage(int step)
+        {
+            if (CurSli == null)
+                return null;
+            Panel panel = CurSli.Parent as Panel;
+            if (panel == null)
+                return null;
+            int index = panel.Children.IndexOf(CurSli) + step;
+            if (index < 0 || index >= panel.Children.Count)
+                return null;
+            return panel.Children[index] as PageHolder;
+        }
+
+        /// <summary>Puts the image file on the current page (as the page explorer inserts images).</summary>
+        public void InsertImage(string path)
+        {
+            pageExplorer.InsertImage(path, 0);
+        }
+
+        /// <summary>Makes the image file the current page's background.</summary>
+        public void ReplaceImage(string path)
+        {
+            pageExplorer.ReplaceImage(path, 0);
+        }
+
+        /// <summary>
+        /// The menus' save buttons, by name: the board file (BDF), the current page as JPG, every
+        /// page as JPG, or PDF.
+        /// </summary>
+        public void btnSaveMode_Click(object sender, RoutedEventArgs e)
+        {
+            flushStrokesAll(null);
+            string name = sender is FrameworkElement ? ((FrameworkElement)sender).Name : "";
+            if (name.EndsWith("PDF"))
+                pageExplorer.ExportToPdf();
+            else if (name.EndsWith("JPG1") || name.EndsWith("JPGAll"))
+                pageExplorer.miExportToJpg_Click(sender, e);
+            else
+                pageExplorer.miSaveAs_Click(sender, e);
+        }
+
+        private static readonly string[] SlideShowExtensions = { ".ppt", ".pptx", ".pps", ".ppsx", ".pptm" };
+
+        /// <summary>The slide navigator shown over a running slide show.</summary>
+        public pptNaviAniControl pptNaviCtrl;
+
+        /// <summary>
+        /// A document dropped on the presentation button: a PowerPoint file runs as a slide show
+        /// with the slide navigator over it; other documents become pages shown in presentation mode.
+        /// </summary>
+        public void OpenOfficeProxy(string file)
+        {
+            if (!File.Exists(file))
+                return;
+            if (Array.IndexOf(SlideShowExtensions, Path.GetExtension(file).ToLowerInvariant()) > -1)
+            {
+                CPPTMake show = CPPTMake.StartSlideShow(file);
+                if (show == null)
+                    return;
+                if (pptNaviCtrl == null)
+                {
+                    pptNaviCtrl = new pptNaviAniControl();
+                    Canvas.SetLeft(pptNaviCtrl, SWidth() / 2);
+                    Canvas.SetTop(pptNaviCtrl, SHeight() - 120);
+                    gridFloating.Children.Add(pptNaviCtrl);
+                }
+                pptNaviCtrl.spinPage.Maximum = show.nMaxPage;
+                pptNaviCtrl.spinPage.Value = 1;
+                pptNaviCtrl.Visibility = Visibility.Visible;
+                if (Fix2TopmostTimer == null)
+                {
+                    Fix2TopmostTimer = new System.Windows.Threading.DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
+                    Fix2TopmostTimer.Tick += (s, e) => { Topmost = false; Topmost = true; };
+                }
+                Fix2TopmostTimer.Start();
+                ToBeWindowMode = MYBOARD_MODE.PRESENTATION;
+                bSkipCapture = true;
+                cmdbGotoMode_Executed(null, null);
+                return;
+            }
+            if (pageExplorer.ImportDocFile(new[] { file }, true))
+            {
+                ToBeWindowMode = MYBOARD_MODE.PRESENTATION;
+                bSkipCapture = true;
+                cmdbGotoMode_Executed(null, null);
+            }
+        }
+
+        /// <summary>True while a slide jump typed in the slide navigator runs.</summary>
+        public bool bKeyDownPPT;
+
+        /// <summary>Keeps the board above the slide show while it runs (the navigator stops it to give the show the focus).</summary>
+        public System.Windows.Threading.DispatcherTimer Fix2TopmostTimer;
+
+        /// <summary>
+        /// Before the slide show leaves a slide, what was written on the board over it is saved as
+        /// a picture (DataRoot\ppt\slide_N.png) and the board is cleared for the next slide.
+        /// </summary>
+        public void PPT_screen_save_invoke()
+        {
+            if (CPPTMake.Instance == null || canvas.Strokes.Count == 0)
+                return;
+            string dir = PowerInkConfig.DataRootPath + Utils.SEPA + "ppt";
+            Directory.CreateDirectory(dir);
+            System.Windows.Media.Imaging.RenderTargetBitmap bitmap = new System.Windows.Media.Imaging.RenderTargetBitmap(
+                (int)Math.Max(1, canvas.ActualWidth), (int)Math.Max(1, canvas.ActualHeight), 96, 96, System.Windows.Media.PixelFormats.Pbgra32);
+            bitmap.Render(canvas);
+            System.Windows.Media.Imaging.PngBitmapEncoder encoder = new System.Windows.Media.Imaging.PngBitmapEncoder();
+            encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(bitmap));
+            using (FileStream stream = File.Create(dir + Utils.SEPA + "slide_" + CPPTMake.Instance.CurrentShowPosition + ".png"))
+                encoder.Save(stream);
+            canvas.Strokes.Clear();
+        }
+
+        /// <summary>A content library file opened: images go on the current page, documents become pages.</summary>
+        public void fileViewer(object sender, string path)
+        {
+            if (Array.IndexOf(ImageExtensions, Path.GetExtension(path).ToLowerInvariant()) > -1)
+                InsertImage(path);
+            else
+                pageExplorer.ImportDocFile(new[] { path }, true);
+        }
+    }
+}
