@@ -6,17 +6,11 @@ using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 namespace ValdeFen
 {
     /// <summary>
-    /// A PowerPoint slide show run beside the board (PowerPoint through its interop): started
-    /// from a presentation file, jumped to a slide from the slide navigator (pptNaviAniControl).
+    /// A PowerPoint slide show run beside the board (objApp, Instance): started from a
+    /// presentation file, jumped to a slide from the slide navigator (pptNaviAniControl).
     /// </summary>
     public partial class CPPTMake
     {
-        /// <summary>The running slide show, null when none.</summary>
-        public static CPPTMake Instance { get; private set; }
-
-        /// <summary>The PowerPoint application the show runs in.</summary>
-        public static PowerPoint.Application objApp;
-
         private readonly PowerPoint.Presentation presentation;
 
         /// <summary>Whether the slide's first animation had already run before the last jump.</summary>
@@ -52,6 +46,7 @@ namespace ValdeFen
                 PowerPoint.Presentation presentation = objApp.Presentations.Open(file, MsoTriState.msoTrue, MsoTriState.msoFalse, MsoTriState.msoFalse);
                 presentation.SlideShowSettings.Run();
                 Instance = new CPPTMake(presentation);
+                strLatestFile = file;
                 return Instance;
             }
             catch (Exception ex)

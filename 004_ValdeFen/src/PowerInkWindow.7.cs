@@ -332,55 +332,10 @@ namespace ValdeFen
 
         #endregion
 
-        #region pen state shown by the menus
+        #region two-person board
 
         /// <summary>The two-person board, when one is shown.</summary>
         public Panel2ManBoard m_Panel2ManBoard;
-
-        private static readonly string[] ColorButtonNames = { "rdoColorBlack", "rdoColorWhite", "rdoColorRed", "rdoColorBlue", "rdoColorGreen", "rdoColorYellow", "rdoColorOrange", "rdoColorPurple", "rdoColorDarkBlue" };
-
-        /// <summary>Checks, in every menu and palette, the colour button of the pen colour (the picker button when none matches).</summary>
-        public void mainMenuPenColorSetting(Color color)
-        {
-            foreach (UserControl menu in new UserControl[] { mainBottomMenu2013, paletteMenu2013, mainBottomMenuEdgeUD, paletteMenuUD })
-            {
-                if (menu.Content == null)
-                    continue;
-                bool found = false;
-                foreach (string name in ColorButtonNames)
-                {
-                    ToggleButton button = menu.FindName(name) as ToggleButton;
-                    if (button == null)
-                        continue;
-                    bool same = (Color)ColorConverter.ConvertFromString(name.Substring("rdoColor".Length)) == color;
-                    button.IsChecked = same;
-                    found |= same;
-                }
-                ToggleButton picker = menu.FindName("rdoColorSelect") as ToggleButton;
-                if (picker != null)
-                    picker.IsChecked = !found;
-            }
-        }
-
-        /// <summary>Shows the pen width in every menu and palette: the thickness button nearest it (index 0 looks it up).</summary>
-        public void mainMenuPenThicknessSetting(int index, double width)
-        {
-            if (index == 0)
-            {
-                index = 1;
-                for (int i = 2; i <= 6; i++)
-                    if (Math.Abs(RegiHelperSrc.Instance.GetPenWidth(i) - width) < Math.Abs(RegiHelperSrc.Instance.GetPenWidth(index) - width))
-                        index = i;
-            }
-            if (mainBottomMenu2013.Content != null)
-                mainBottomMenu2013.doPenThickNess(index);
-            if (paletteMenu2013.Content != null)
-                paletteMenu2013.doPenThickNess(index);
-            if (mainBottomMenuEdgeUD.Content != null)
-                mainBottomMenuEdgeUD.doPenThickNess(index);
-            if (paletteMenuUD.Content != null)
-                paletteMenuUD.doPenThickNess(index);
-        }
 
         #endregion
 

@@ -9,26 +9,6 @@ namespace ValdeFen
         /// <summary>Default widths of the six pen thickness buttons.</summary>
         private static readonly int[] PenWidthDefaults = { 2, 4, 6, 10, 15, 20 };
 
-        // Backing fields of RegiHelperSrc.3.cs (pen buttons, canvas editing mode, board size and
-        // gesture settings the 2013 and EDGE menus use).
-        private const double BOARD_INCH75 = 75;
-        private bool mIsRdoPen2013Normal, mIsRdoPen2013Pressure, mIsRdoPen2013Highlight;
-        private bool mMainPaletteIsMultiOn;
-        private bool? mIsUseStrokeObjectMoveGesture;
-        private System.Windows.Controls.InkCanvasEditingMode m_CanvasEditingMode = System.Windows.Controls.InkCanvasEditingMode.Ink;
-        private double cm2toPixel, onemmtoPixel;
-        private double? m_spnEboardSizeInch, m_spnSizeCm, m_spnWriteingDataObjectify, m_spnWriteingObjectInitilize;
-        private bool? m_IsHColorMemoryUse;
-        private bool m_PenTypeBtnActivate;
-        private string m_GestureSetSelectedAreaShow = "";
-
-        /// <summary>"Use" when a stroke or object on the board may be moved by a gesture.</summary>
-        public string RGBoardDataMoveGestureSet
-        {
-            get { return Convert.ToString(ReadValue("RGBoardDataMoveGestureSet", "")); }
-            set { WriteValue("RGBoardDataMoveGestureSet", value ?? ""); NotifyPropertyChanged("RGBoardDataMoveGestureSet"); }
-        }
-
         private bool m_bMovieMakerFlag;
         private double m_D3boardCustomColorPickerWidth115 = 115d;
         private int m_Angle;
