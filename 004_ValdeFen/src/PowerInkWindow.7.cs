@@ -73,8 +73,6 @@ namespace ValdeFen
             foreach (UserControl menu in new UserControl[] { mainBottomMenu2013, mainRightMenu2013, paletteMenu2013, mainBottomMenuEdgeUD, mainRightMenuEdgeUD, paletteMenuUD })
                 WireMenu7(menu);
 
-            CommandBindings.Add(new CommandBinding(Commands.PenColorCmd, PenColorCmd_Executed));
-            CommandBindings.Add(new CommandBinding(Commands.EraserCmd, EraserCmd_Executed));
             CommandBindings.Add(new CommandBinding(ApplicationCommands.Undo, (s, a) => canvas.Undo()));
             CommandBindings.Add(new CommandBinding(ApplicationCommands.Redo, (s, a) => canvas.Redo()));
         }
@@ -145,8 +143,12 @@ namespace ValdeFen
         /// <summary>The answer to "continue the cut?" at the last mode switch (None when not asked).</summary>
         public MessageBoxResult resultQ_Cut_Continue = MessageBoxResult.None;
 
-        /// <summary>True once the window has been shown; the menus sync their pens only after that.</summary>
-        public static bool isLoadCompleted;
+        /// <summary>True once the window has been shown; the menus sync their pens only after that (RegHelperCom's flag).</summary>
+        public static bool isLoadCompleted
+        {
+            get { return RegHelperCom.Instance.isLoadCompleted; }
+            set { RegHelperCom.Instance.isLoadCompleted = value; }
+        }
 
         /// <summary>True while a screen capture runs (the shared flag of RegHelperCom).</summary>
         public bool bCapture
@@ -213,15 +215,13 @@ namespace ValdeFen
 
         #region pens, colours, erasers
 
-        private static MyBrushTypes mMainPaletteBrushType = MyBrushTypes.PenBrush;
-
-        /// <summary>The brush the palettes draw with; the canvas takes it as its brush.</summary>
+        /// <summary>The brush the palettes draw with (the shared one of RegHelperCom); the canvas takes it as its brush.</summary>
         public static MyBrushTypes MainPaletteBrushType
         {
-            get { return mMainPaletteBrushType; }
+            get { return RegHelperCom.MainPaletteBrushType; }
             set
             {
-                mMainPaletteBrushType = value;
+                RegHelperCom.MainPaletteBrushType = value;
                 if (Instance != null && Instance.canvas != null)
                     Instance.canvas.CurrentBrushType = value;
             }
@@ -254,13 +254,11 @@ namespace ValdeFen
         {
             get
             {
-                if (mGrayScaleEffect0 == null)
-                    mGrayScaleEffect0 = new ValdeFen.Effect.GrayscaleEffect0();
-                return mGrayScaleEffect0;
+                if (RegHelperCom.Instance.dsGrayScaleEffect0 == null)
+                    RegHelperCom.Instance.dsGrayScaleEffect0 = new ValdeFen.Effect.GrayscaleEffect0();
+                return RegHelperCom.Instance.dsGrayScaleEffect0;
             }
         }
-
-        private static System.Windows.Media.Effects.Effect mGrayScaleEffect0;
 
         /// <summary>True while the canvas erases (by point or by stroke).</summary>
         public bool isEraseMode()
@@ -283,40 +281,23 @@ namespace ValdeFen
             return best;
         }
 
-        private void PenColorCmd_Executed(object sender, ExecutedRoutedEventArgs e)
-        {
-            Color color;
-            if (e.Parameter is Color)
-                color = (Color)e.Parameter;
-            else if (e.Parameter is string)
-                color = (Color)ColorConverter.ConvertFromString((string)e.Parameter);
-            else
-                return;
-            RegHelperCom.MainPaletteDrawingAttributes.Color = color;
-            canvas.DefaultDrawingAttributes.Color = color;
-            if (canvas.EditingMode != InkCanvasEditingMode.Ink && canvas.EditingMode != InkCanvasEditingMode.InkAndGesture)
-                canvas.EditingMode = InkCanvasEditingMode.Ink;
-        }
-
         /// <summary>"1", "2", "3": point eraser of half, normal, double size; "4": stroke eraser.</summary>
-        private void EraserCmd_Executed(object sender, ExecutedRoutedEventArgs e)
+        public void SetEraserKind(string kind)
         {
             isEraserProcess = true;
             try
             {
                 flushStrokesAll(null);
-                string kind = Convert.ToString(e.Parameter);
                 if (kind == "4")
                 {
-                    canvas.EditingMode = InkCanvasEditingMode.EraseByStroke;
+                    SetEditingMode7(InkCanvasEditingMode.EraseByStroke);
                 }
                 else
                 {
                     double size = RegiHelperSrc.Instance.GetPenWidth(6) * (kind == "1" ? 0.5 : kind == "3" ? 2 : 1);
                     canvas.EraserShape = new RectangleStylusShape(size, size);
-                    canvas.EditingMode = InkCanvasEditingMode.EraseByPoint;
+                    SetEditingMode7(InkCanvasEditingMode.EraseByPoint);
                 }
-                RegiHelperSrc.Instance.CanvasEditingMode = canvas.EditingMode;
             }
             finally
             {
@@ -397,7 +378,7 @@ namespace ValdeFen
                 return;
             foreach (string[] b in PenColorButtons)
             {
-                string color = b[1];
+                Color color = (Color)ColorConverter.ConvertFromString(b[1]);
                 OnMenuClick(menu, b[0], (s, e) => Commands.PenColorCmd.Execute(color, (IInputElement)s));
             }
             foreach (string[] b in BoardColorButtons)
@@ -435,7 +416,7 @@ namespace ValdeFen
             OnMenuClick(menu, "btnPagePre", (s, e) => PageUp());
             OnMenuClick(menu, "btnPageNext", (s, e) => PageDown());
             foreach (string name in new[] { "rdoFuncSelect", "chkSelect", "rdoEraserSelect" })
-                OnMenuClick(menu, name, (s, e) => { canvas.EditingMode = InkCanvasEditingMode.Select; RegiHelperSrc.Instance.CanvasEditingMode = InkCanvasEditingMode.Select; });
+                OnMenuClick(menu, name, (s, e) => SetEditingMode7(InkCanvasEditingMode.Select));
             foreach (string name in new[] { "btnFuncScreenNavi", "chkFuncScreenNavi", "btnScreenNavigate" })
                 OnMenuClick(menu, name, (s, e) => ShowScreenNavi());
             foreach (string name in new[] { "btnFuncMagnify", "chkFuncMagnify", "btnZoomViewer" })
@@ -456,18 +437,29 @@ namespace ValdeFen
             if (type == MyBrushTypes.PenBrush || type == MyBrushTypes.PressureBrush || type == MyBrushTypes.HighlightBrush)
                 latestBrushType = type;
             canvas.DefaultDrawingAttributes.IsHighlighter = type == MyBrushTypes.HighlightBrush;
-            canvas.EditingMode = InkCanvasEditingMode.Ink;
-            RegiHelperSrc.Instance.CanvasEditingMode = InkCanvasEditingMode.Ink;
+            SetEditingMode7(InkCanvasEditingMode.Ink);
             if (mainBottomMenu2013.Content != null)
                 mainBottomMenu2013.changePenState(true);
             if (mainBottomMenuEdgeUD.Content != null)
                 mainBottomMenuEdgeUD.changePenState(true);
         }
 
-        /// <summary>The pen width of thickness button index (1..6), for the canvas and the palettes.</summary>
+        /// <summary>
+        /// The board's editing mode: the canvas, the shared state the edition menus follow
+        /// (RegHelperCom) and the settings' record that updates the 2013 and EDGE menus.
+        /// </summary>
+        private void SetEditingMode7(InkCanvasEditingMode mode)
+        {
+            canvas.EditingMode = mode;
+            RegHelperCom.Instance.EditingMode = mode;
+            RegiHelperSrc.Instance.CanvasEditingMode = mode;
+        }
+
+        /// <summary>The pen width of thickness button index (1..6), for the canvas, new pages and the palettes.</summary>
         private void SetPenThickness7(int index)
         {
             int width = RegiHelperSrc.Instance.GetPenWidth(index);
+            RegiHelper.Instance.PenWidthS = width;
             canvas.DefaultDrawingAttributes.Width = width;
             canvas.DefaultDrawingAttributes.Height = width;
             RegHelperCom.MainPaletteDrawingAttributes.Width = width;

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using PenTouchCommon;
 
 namespace ValdeFen
 {
@@ -37,11 +38,11 @@ namespace ValdeFen
         /// <summary>The edge the bottom menu docks to in this session: 2 top, 3 bottom.</summary>
         public static int ProgramMainArray_instance { get; set; } = 3;
 
-        /// <summary>Size factor of the 2013 menus and palette (1 = designed size).</summary>
+        /// <summary>Size factor of the 2013 menus and palette (1 = designed size; the shared setting of RegHelperCom).</summary>
         public double MenuSizeRatio
         {
-            get { return ReadDouble7("MenuSizeRatio", 1d); }
-            set { WriteValue("MenuSizeRatio", value.ToString(CultureInfo.InvariantCulture)); NotifyPropertyChanged("MenuSizeRatio"); }
+            get { return RegHelperCom.Instance.MenuSizeRatio; }
+            set { RegHelperCom.Instance.MenuSizeRatio = value; NotifyPropertyChanged("MenuSizeRatio"); }
         }
 
         /// <summary>Size factor of the EDGE (UD) menus and palette (1 = designed size).</summary>
@@ -51,11 +52,11 @@ namespace ValdeFen
             set { WriteValue("MenuSizeRatioUD", value.ToString(CultureInfo.InvariantCulture)); NotifyPropertyChanged("MenuSizeRatioUD"); }
         }
 
-        /// <summary>Whether the main menu closes its open panel after an action.</summary>
+        /// <summary>Whether the main menu closes its open panel after an action (the shared setting of RegHelperCom).</summary>
         public bool IsMainMenuAutoHide
         {
-            get { return ReadBool7("IsMainMenuAutoHide", false); }
-            set { WriteValue("IsMainMenuAutoHide", value ? 1 : 0); NotifyPropertyChanged("IsMainMenuAutoHide"); }
+            get { return RegHelperCom.Instance.IsMainMenuAutoHide; }
+            set { RegHelperCom.Instance.IsMainMenuAutoHide = value; NotifyPropertyChanged("IsMainMenuAutoHide"); }
         }
 
         /// <summary>Whether the floating palette starts unpinned (it closes after a choice).</summary>

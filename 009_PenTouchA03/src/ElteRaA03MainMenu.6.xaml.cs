@@ -4,21 +4,14 @@ using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 
-using PowerInkLib;
 using PenTouchCommon;
 using ValdeFen;
 using ValdeFen.Commands;
-using ValdeFen.PenGridControl;
 using System.Windows.Controls.Primitives;
-using PowerInkLib.Ctrls.PalettePickerControl;
 using System.Windows.Threading;
-using PowerInkLib.Ctrls.EquationControl;
 using MyCtrlLib;
 using Microsoft.Win32;
 using System.Windows.Interop;
-using PowerInkLib.Ctrls.SignControl;
-using ValdeFen.Dics;
-using MyCtrlLib.MiusCtrl;
 
 namespace PenTouchA03
 {
@@ -595,11 +588,11 @@ namespace PenTouchA03
                         // Select mode changes none of these buttons.
                         if (this.rdoUCMainMenu.IsChecked == false)
                         {
-                            this.myStoryboardTmp = (Storyboard)Resources["sbPenNoSelectEdit"];
+                            myStoryboardTmp = (Storyboard)Resources["sbPenNoSelectEdit"];
                             this.rdoFuncPenNormal.IsChecked = false;
                             this.rdoFuncPenPressure.IsChecked = false;
                             this.rdoFuncPenHighlight.IsChecked = false;
-                            this.myStoryboardTmp.Begin(this);
+                            myStoryboardTmp.Begin(this);
                             eraseSelOff();
                             this.rdoFuncDocument.IsChecked = false;
                             // 係数式・化学式を開くチェックリセット
