@@ -1,25 +1,37 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 
 namespace ValdeFen
 {
     /// <summary>
-    /// A content library view (the floating ContentsLibControl, or the library tab of PageNavi2018)
-    /// as the main window's library handlers reach it: focus, which list is shown, double-click
-    /// state and dragging an item from a list onto the board.
+    /// What the content library panels share: the content library control and the page navigator, which
+    /// shows the same library in its tabs, hand out their trees and lists and take the library's calls
+    /// through these members.
     /// </summary>
     public interface IContentsLibControl
     {
-        bool getIsFocused();
-
-        void Focus2();
-
-        /// <summary>True while the contents list (not the clip art list) is shown.</summary>
-        bool getGrdCon_Visibility();
-
-        void setIsDoubleClicked(bool v);
-
-        /// <summary>Starts dragging the item of parent under lclPoint; true when it was dropped.</summary>
-        bool DragSubProcess_call(RoutedEventArgs e, ListView parent, ref Point lclPoint);
+        BindingExpressionBase SetBinding2(DependencyProperty dp, BindingBase binding);
+        TreeView getContentLibTreeView();
+        TreeView getContentLibTreeView_Clip();
+        ListView getListView();
+        ListView getListView_Clip();
+        void setIsTreeViewOpening(bool b);
+        void setVisibility2(Visibility v);
+        Visibility getVisibility2();
+        void setGrdCon_Visibility(Visibility v);
+        void setGrdClip_Visibility(Visibility v);
+        void CaptureMouse_call();
+        void CaptureStylus_call();
+        void ReleaseMouseCapture_call();
+        void ReleaseStylusCapture_call();
+        object getListView_SelectedItem();
+        object getListView_Clip_SelectedItem();
+        void setListView_SelectedIndex(int v);
+        void setListView_Clip_SelectedIndex(int v);
+        bool getIsVisible2();
+        int getX(bool v);
+        void doA03Action(int act_id, bool orHide = false);
+        void setOffsetY(double y);
     }
 }
