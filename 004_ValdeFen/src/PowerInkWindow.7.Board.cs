@@ -22,7 +22,15 @@ namespace ValdeFen
         /// <summary>Scrolls the board (gridCanvas) when it is zoomed or extended beyond the screen.</summary>
         public ScrollViewer zoomView;
 
-        private readonly ScaleTransform zoomScale = new ScaleTransform(1, 1);
+        /// <summary>The board's zoom: the scale of gridCanvas's layout transform (zoomTo sets it).</summary>
+        private double ZoomScale
+        {
+            get
+            {
+                ScaleTransform scale = gridCanvas.LayoutTransform as ScaleTransform;
+                return scale != null ? scale.ScaleX : 1.0;
+            }
+        }
 
         private const double ZOOM_STEP = 1.25;
         private const double ZOOM_MAX = 4.0;
@@ -30,7 +38,7 @@ namespace ValdeFen
         /// <summary>True when the board is zoomed in: the navigator's move buttons then do not extend it.</summary>
         public bool IsZoom
         {
-            get { return zoomScale.ScaleX > 1.0; }
+            get { return ZoomScale > 1.0; }
         }
 
         /// <summary>True while the navigator's wheel mode lets the board be moved instead of drawn on.</summary>
@@ -55,7 +63,6 @@ namespace ValdeFen
         {
             int index = LayoutRoot.Children.IndexOf(gridCanvas);
             LayoutRoot.Children.Remove(gridCanvas);
-            gridCanvas.LayoutTransform = zoomScale;
             gridCanvas.HorizontalAlignment = HorizontalAlignment.Left;
             gridCanvas.VerticalAlignment = VerticalAlignment.Top;
             zoomView = new ScrollViewer();
@@ -68,7 +75,7 @@ namespace ValdeFen
 
         public double getZoomScale(bool bDevicePixels)
         {
-            return bDevicePixels ? zoomScale.ScaleX * ratioX : zoomScale.ScaleX;
+            return bDevicePixels ? ZoomScale * ratioX : ZoomScale;
         }
 
         /// <summary>The board starts at the view's left and top edge: no padding.</summary>
@@ -95,12 +102,12 @@ namespace ValdeFen
 
         public void ZoomPlus()
         {
-            SetZoom(Math.Min(zoomScale.ScaleX * ZOOM_STEP, ZOOM_MAX));
+            SetZoom(Math.Min(ZoomScale * ZOOM_STEP, ZOOM_MAX));
         }
 
         public void ZoomMinus()
         {
-            SetZoom(Math.Max(zoomScale.ScaleX / ZOOM_STEP, 1.0));
+            SetZoom(Math.Max(ZoomScale / ZOOM_STEP, 1.0));
         }
 
         /// <summary>Back to 100 %; bScrollHome also scrolls to the board's top left.</summary>
@@ -130,16 +137,15 @@ namespace ValdeFen
             }
             double scale = Math.Min(CWidth() / bounds.Width, CHeight() / bounds.Height);
             SetZoom(Math.Max(1.0, Math.Min(scale, ZOOM_MAX)));
-            Point target = new Point(bounds.Left * zoomScale.ScaleX, bounds.Top * zoomScale.ScaleY);
+            Point target = new Point(bounds.Left * ZoomScale, bounds.Top * ZoomScale);
             zoomViewScrollTo(ref target);
         }
 
         private void SetZoom(double scale)
         {
-            double centreX = (zoomView.HorizontalOffset + zoomView.ViewportWidth / 2) / zoomScale.ScaleX;
-            double centreY = (zoomView.VerticalOffset + zoomView.ViewportHeight / 2) / zoomScale.ScaleY;
-            zoomScale.ScaleX = scale;
-            zoomScale.ScaleY = scale;
+            double centreX = (zoomView.HorizontalOffset + zoomView.ViewportWidth / 2) / ZoomScale;
+            double centreY = (zoomView.VerticalOffset + zoomView.ViewportHeight / 2) / ZoomScale;
+            zoomTo(scale);
             zoomView.UpdateLayout();
             Point target = new Point(centreX * scale - zoomView.ViewportWidth / 2, centreY * scale - zoomView.ViewportHeight / 2);
             zoomViewScrollTo(ref target);
@@ -169,8 +175,8 @@ namespace ValdeFen
             double y = zoomView.VerticalOffset - dy;
             if (bExtend)
             {
-                double needWidth = (x + zoomView.ViewportWidth) / zoomScale.ScaleX;
-                double needHeight = (y + zoomView.ViewportHeight) / zoomScale.ScaleY;
+                double needWidth = (x + zoomView.ViewportWidth) / ZoomScale;
+                double needHeight = (y + zoomView.ViewportHeight) / ZoomScale;
                 if (needWidth > canvas.Width)
                     canvas.Width = needWidth;
                 if (needHeight > canvas.Height)
@@ -194,16 +200,19 @@ namespace ValdeFen
         {
             if (canvas == null)
                 return;
-            double width = CWidth() / zoomScale.ScaleX;
-            double height = CHeight() / zoomScale.ScaleY;
+            double width = CWidth() / ZoomScale;
+            double height = CHeight() / ZoomScale;
             if (double.IsNaN(canvas.Width) || canvas.Width < width)
                 canvas.Width = width;
             if (double.IsNaN(canvas.Height) || canvas.Height < height)
                 canvas.Height = height;
         }
 
+        /// <summary>Keeps the view's position (zoomViewInit returns to it) and the board at least as large as the view.</summary>
         public void zoomView_ScrollChanged(object sender, ScrollChangedEventArgs e)
         {
+            zoomView_HorizontalOffset = zoomView.HorizontalOffset;
+            zoomView_VerticalOffset = zoomView.VerticalOffset;
             if (e.ViewportWidthChange != 0 || e.ViewportHeightChange != 0)
                 canvasInkPresenterSizeSync();
         }
