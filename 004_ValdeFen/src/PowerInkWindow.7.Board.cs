@@ -276,32 +276,10 @@ namespace ValdeFen
 
         #region desktop snapshot
 
-        /// <summary>Takes a picture of the screen as the board's background (the "snapshot desktop" command).</summary>
+        /// <summary>Takes a picture of the screen as the board's background (cmdbSnapshotDesktop_Executed).</summary>
         public CommandBinding cmdbSnapshotDesktop;
 
         public static readonly RoutedUICommand SnapshotDesktopCmd = new RoutedUICommand("SnapshotDesktop", "SnapshotDesktopCmd", typeof(PowerInkWindow));
-
-        /// <summary>The screen under the window, captured while the window is hidden, as the board's background.</summary>
-        public void SnapshotDesktop()
-        {
-            bCapture = true;
-            Visibility oldVisibility = Visibility;
-            Opacity = 0;
-            try
-            {
-                Dispatcher.Invoke(DispatcherPriority.Render, new Action(delegate { }));
-                CaptureScreen capture = new CaptureScreen();
-                IntPtr hBitmap = (IntPtr)capture.ScreenCapture();
-                BitmapSource image = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-                capture.Cleanup();
-                canvas.Background = new ImageBrush(image);
-            }
-            finally
-            {
-                Opacity = 1;
-                bCapture = false;
-            }
-        }
 
         #endregion
 
@@ -362,7 +340,7 @@ namespace ValdeFen
             AdornerMenuInvoker.OkClicked += SelectDialog_OkClicked;
             gridFloating.Children.Add(AdornerMenuInvoker);
 
-            cmdbSnapshotDesktop = new CommandBinding(SnapshotDesktopCmd, (s, e) => SnapshotDesktop());
+            cmdbSnapshotDesktop = new CommandBinding(SnapshotDesktopCmd, cmdbSnapshotDesktop_Executed);
             CommandBindings.Add(cmdbSnapshotDesktop);
         }
 

@@ -124,24 +124,11 @@ namespace ValdeFen
         /// <summary>Keeps the board above the slide show while it runs (the navigator stops it to give the show the focus).</summary>
         public System.Windows.Threading.DispatcherTimer Fix2TopmostTimer;
 
-        /// <summary>
-        /// Before the slide show leaves a slide, what was written on the board over it is saved as
-        /// a picture (DataRoot\ppt\slide_N.png) and the board is cleared for the next slide.
-        /// </summary>
+        /// <summary>Before the slide show leaves a slide, what was written over it is kept for that slide and the board cleared.</summary>
         public void PPT_screen_save_invoke()
         {
-            if (CPPTMake.Instance == null || canvas.Strokes.Count == 0)
-                return;
-            string dir = PowerInkConfig.DataRootPath + Utils.SEPA + "ppt";
-            Directory.CreateDirectory(dir);
-            System.Windows.Media.Imaging.RenderTargetBitmap bitmap = new System.Windows.Media.Imaging.RenderTargetBitmap(
-                (int)Math.Max(1, canvas.ActualWidth), (int)Math.Max(1, canvas.ActualHeight), 96, 96, System.Windows.Media.PixelFormats.Pbgra32);
-            bitmap.Render(canvas);
-            System.Windows.Media.Imaging.PngBitmapEncoder encoder = new System.Windows.Media.Imaging.PngBitmapEncoder();
-            encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(bitmap));
-            using (FileStream stream = File.Create(dir + Utils.SEPA + "slide_" + CPPTMake.Instance.CurrentShowPosition + ".png"))
-                encoder.Save(stream);
-            canvas.Strokes.Clear();
+            if (CPPTMake.Instance != null)
+                savePPTPageStroke(CPPTMake.Instance.CurrentShowPosition, true);
         }
 
         /// <summary>A content library file opened: images go on the current page, documents become pages.</summary>

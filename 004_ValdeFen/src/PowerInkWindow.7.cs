@@ -185,7 +185,7 @@ namespace ValdeFen
             MYBOARD_MODE mode = ToBeWindowMode;
             oldMode = CurrentWindowMode;
             if (mode == MYBOARD_MODE.PRESENTATION && oldMode == MYBOARD_MODE.DESKTOP && !bSkipCapture)
-                SnapshotDesktop();
+                cmdbSnapshotDesktop_Executed(null, null);
             bSkipCapture = false;
 
             CurrentWindowMode = mode;
@@ -422,7 +422,7 @@ namespace ValdeFen
             foreach (string name in new[] { "btnFuncMagnify", "chkFuncMagnify", "btnZoomViewer" })
                 OnMenuClick(menu, name, (s, e) => ZoomPlus());
             foreach (string name in new[] { "btnPTCapture", "chkScreenCapture", "btnFuncScreenBoard" })
-                OnMenuClick(menu, name, (s, e) => SnapshotDesktop());
+                OnMenuClick(menu, name, (s, e) => cmdbSnapshotDesktop_Executed(s, null));
             OnMenuClick(menu, "btnScreenRec", (s, e) => OpenMovieMaker());
             OnMenuClick(menu, "chkContentsLib", (s, e) => ShowContentsLib());
             foreach (string name in new[] { "btnBGBoardEducation", "btnBgEducation" })
