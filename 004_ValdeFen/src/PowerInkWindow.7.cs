@@ -38,6 +38,8 @@ namespace ValdeFen
         {
             base.OnInitialized(e);
 
+            // Desktop mode shows the desktop through the window (WindowStyle None allows it).
+            AllowsTransparency = true;
             WrapBoardInZoomView();
 
             gridFloating = new Canvas();
@@ -176,9 +178,10 @@ namespace ValdeFen
         }
 
         /// <summary>
-        /// Switches to ToBeWindowMode. Board and presentation modes draw on the board (desktop mode
-        /// leaves the screen clickable); presentation and desktop modes take a capture of the
-        /// screen first unless bSkipCapture says a caller already did. Every menu takes the mode.
+        /// Switches to ToBeWindowMode. Board and presentation modes draw on the board; desktop mode
+        /// hides it and lets the desktop show and take clicks through the transparent window.
+        /// Presentation mode coming from the desktop draws on a capture of the screen, unless
+        /// bSkipCapture says a caller already took one. Every menu takes the mode.
         /// </summary>
         public void cmdbGotoMode_Executed(object sender, ExecutedRoutedEventArgs e)
         {
@@ -188,8 +191,7 @@ namespace ValdeFen
                 cmdbSnapshotDesktop_Executed(null, null);
             bSkipCapture = false;
 
-            CurrentWindowMode = mode;
-            RegHelperCom.Instance.CurrentWindowMode = mode;
+            SetEditionBoardMode(mode);
             if (canvas != null)
             {
                 canvas.IsHitTestVisible = mode != MYBOARD_MODE.DESKTOP;
