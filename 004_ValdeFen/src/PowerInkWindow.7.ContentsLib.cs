@@ -56,7 +56,7 @@ namespace ValdeFen
             }
         }
 
-        /// <summary>A thumbnail of the image file: 70 pixels wide for clip art, 35 for the list; null when it cannot be read.</summary>
+        /// <summary>A thumbnail of the image file: 70 pixels wide for clip art, 35 for the list; the file kind's icon when it cannot be read.</summary>
         public static ImageSource Bitmap2ImageSource_Clip(string path, string ext, bool isClip)
         {
             try
@@ -73,7 +73,7 @@ namespace ValdeFen
             catch (Exception ex)
             {
                 Console.Error.WriteLine("[Bitmap2ImageSource_Clip] " + path + ": " + ex.Message);
-                return null;
+                return Bitmap2ImageSource(ext, "");
             }
         }
 
@@ -103,17 +103,23 @@ namespace ValdeFen
             }
         }
 
+        /// <summary>Fills a library tree: its root item (made when the view has none) holds the folder and its sub folders.</summary>
         private void FillRoot(object sender, string dir, string header)
         {
             TreeView tree = sender as TreeView;
-            if (tree == null || tree.Items.Count == 0)
+            if (tree == null)
                 return;
-            TreeViewItem root = tree.Items[0] as TreeViewItem;
-            if (root == null || root.Tag != null)
+            TreeViewItem root = tree.Items.Count > 0 ? tree.Items[0] as TreeViewItem : null;
+            if (root == null)
+            {
+                root = new TreeViewItem { Header = header };
+                tree.Items.Add(root);
+            }
+            if (dir.Equals(root.Tag as string))
                 return;
             root.Name = "Root";
-            root.Header = header;
             root.Tag = dir;
+            root.Items.Clear();
             subDirectoryInspect(ref root, 1);
             root.IsExpanded = true;
             root.IsSelected = true;
@@ -261,29 +267,19 @@ namespace ValdeFen
                 fileViewer_Clip(sender, (string)button.Tag);
         }
 
-        /// <summary>Puts the clip art picture on the current page, centred in the view.</summary>
+        /// <summary>Puts the clip art picture on the current page, a quarter into the visible part of the board.</summary>
         public void fileViewer_Clip(object sender, string path)
         {
-            ImageSource source;
-            try
-            {
-                BitmapImage bitmap = new BitmapImage();
-                bitmap.BeginInit();
-                bitmap.CacheOption = BitmapCacheOption.OnLoad;
-                bitmap.UriSource = new Uri(path);
-                bitmap.EndInit();
-                source = bitmap;
-            }
-            catch (Exception ex)
-            {
-                MessageBox.Show(ex.Message, Title);
-                return;
-            }
-            Image image = new Image { Source = source, Width = source.Width, Height = source.Height, Tag = path };
+            AttachImageInView(path, true);
+        }
+
+        /// <summary>An image of the library or the clip art as an item of the current page (viewer_ImageAttachedEvent2).</summary>
+        private void AttachImageInView(string path, bool isClipArt)
+        {
             double scale = getZoomScale(false);
-            InkCanvas.SetLeft(image, (zoomView.HorizontalOffset + CWidth() / 2) / scale - source.Width / 2);
-            InkCanvas.SetTop(image, (zoomView.VerticalOffset + CHeight() / 2) / scale - source.Height / 2);
-            canvas.Children.Add(image);
+            Point pos = new Point((zoomView.HorizontalOffset + CWidth() / 4) / scale, (zoomView.VerticalOffset + CHeight() / 4) / scale);
+            viewer_ImageAttachedEvent2(canvas, path, 0, new Point(0, 0), pos, new Point(0, 0), new Point(1, 1),
+                isClipArt, false, false, false, false);
         }
 
         /// <summary>Opens the content library folder in the file explorer.</summary>

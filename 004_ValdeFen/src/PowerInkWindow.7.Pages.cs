@@ -134,8 +134,10 @@ namespace ValdeFen
         /// <summary>A content library file opened: images go on the current page, documents become pages.</summary>
         public void fileViewer(object sender, string path)
         {
+            if (!File.Exists(path))
+                return;
             if (Array.IndexOf(ImageExtensions, Path.GetExtension(path).ToLowerInvariant()) > -1)
-                InsertImage(path);
+                AttachImageInView(path, false);
             else
                 pageExplorer.ImportDocFile(new[] { path }, true);
         }
