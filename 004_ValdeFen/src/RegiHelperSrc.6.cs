@@ -44,7 +44,6 @@ namespace ValdeFen
         public const string UDATA_P_SO = "udata.pso";
 
         #region values kept under another name (one value each)
-        public double MenuSizeRatio { get { return RegHelperCom.Instance.MenuSizeRatio; } set { RegHelperCom.Instance.MenuSizeRatio = value; NotifyPropertyChanged("MenuSizeRatio"); } }
         public double MenuSizeRatio_Lite { get { return RegHelperCom.Instance.MenuSizeRatio_Lite; } set { RegHelperCom.Instance.MenuSizeRatio_Lite = value; NotifyPropertyChanged("MenuSizeRatio_Lite"); } }
         public double MenuSizeRatio2016 { get { return RegHelperCom.Instance.MenuSizeRatio2016; } set { RegHelperCom.Instance.MenuSizeRatio2016 = value; NotifyPropertyChanged("MenuSizeRatio2016"); } }
         public double MenuSizeRatio2018 { get { return RegHelperCom.Instance.MenuSizeRatio2018; } set { RegHelperCom.Instance.MenuSizeRatio2018 = value; NotifyPropertyChanged("MenuSizeRatio2018"); } }

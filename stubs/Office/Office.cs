@@ -53,6 +53,8 @@ namespace Microsoft.Office.Interop.PowerPoint
     public interface _Presentation
     {
         Slides Slides { get; }
+        SlideShowWindow SlideShowWindow { get; }
+        SlideShowSettings SlideShowSettings { get; }
         void Close();
         void ExportAsFixedFormat(string Path, PpFixedFormatType FixedFormatType, PpFixedFormatIntent Intent,
             MsoTriState FrameSlides, PpPrintHandoutOrder HandoutOrder, PpPrintOutputType OutputType,
@@ -73,6 +75,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     {
         public Application() { throw OfficeHost.NotInstalled("PowerPoint"); }
         public virtual Presentations Presentations { get { throw OfficeHost.NotInstalled("PowerPoint"); } }
+        public virtual Presentation ActivePresentation { get { throw OfficeHost.NotInstalled("PowerPoint"); } }
         public virtual DocumentWindows Windows { get { throw OfficeHost.NotInstalled("PowerPoint"); } }
         public virtual COMAddIns COMAddIns { get { throw OfficeHost.NotInstalled("PowerPoint"); } }
         public virtual MsoTriState Visible { get { throw OfficeHost.NotInstalled("PowerPoint"); } set { throw OfficeHost.NotInstalled("PowerPoint"); } }
