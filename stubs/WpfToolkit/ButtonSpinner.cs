@@ -27,7 +27,7 @@ namespace Microsoft.Windows.Controls
     public class ButtonSpinner : ContentControl
     {
         private const string TemplateXaml =
-            "<ControlTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'" +
+            "<ControlTemplate TargetType='ContentControl' xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'" +
             " xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'>" +
             "<Border Background='{TemplateBinding Background}' BorderBrush='Gray' BorderThickness='1'>" +
             "<DockPanel>" +
