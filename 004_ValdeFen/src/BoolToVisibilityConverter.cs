@@ -7,12 +7,14 @@ namespace ValdeFen
 {
     /// <summary>
     /// Visible when the bool equals the parameter ("True"/"False", True by default), Hidden
-    /// otherwise. A value set on the element is not written back.
+    /// otherwise and for null. A value set on the element is not written back.
     /// </summary>
     public class BoolToVisibilityConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
+            if (value == null)
+                return Visibility.Hidden;
             bool wanted = parameter == null || System.Convert.ToBoolean(parameter, CultureInfo.InvariantCulture);
             return System.Convert.ToBoolean(value, CultureInfo.InvariantCulture) == wanted ? Visibility.Visible : Visibility.Hidden;
         }

@@ -268,14 +268,17 @@ namespace ValdeFen
             }
         }
 
-        /// <summary>True unless the site offers a version above this program's.</summary>
-        public bool UpdateIsLatestVer
+        /// <summary>
+        /// Whether this program is at least the version the site offers; null until a version has
+        /// been read (or when the reply is no version number).
+        /// </summary>
+        public bool? UpdateIsLatestVer
         {
             get
             {
                 Version latest;
                 if (m_UpdateLatestVersion == null || !Version.TryParse(m_UpdateLatestVersion, out latest))
-                    return true;
+                    return null;
                 return latest <= System.Reflection.Assembly.GetEntryAssembly().GetName().Version;
             }
             set { }
