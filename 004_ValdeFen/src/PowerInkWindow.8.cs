@@ -43,13 +43,13 @@ namespace ValdeFen
                 case RegHelperCom.enumProductMode.ElteRa2016:
                     mainCenter2016 = new ElteRa2016MainMenu();
                     mainCenter2016.EvtApplyCustomBgColor += ApplyBoardColor;
-                    mainCenter2016.EvtPreSelectedStrokeAndObjectRemove += ClearSelection;
+                    mainCenter2016.EvtPreSelectedStrokeAndObjectRemove += preSelectedStrokeAndObjectRemove;
                     AddEditionMenu(mainCenter2016);
                     break;
                 case RegHelperCom.enumProductMode.ElteRaA01:
                     mainCenterA01 = new ElteRaA01MainMenu();
                     mainCenterA01.EvtApplyCustomBgColor += ApplyBoardColor;
-                    mainCenterA01.EvtPreSelectedStrokeAndObjectRemove += ClearSelection;
+                    mainCenterA01.EvtPreSelectedStrokeAndObjectRemove += preSelectedStrokeAndObjectRemove;
                     AddEditionMenu(mainCenterA01);
                     break;
                 case RegHelperCom.enumProductMode.PenTouch_A01:
@@ -75,10 +75,10 @@ namespace ValdeFen
                     mainCenterA03.confMode = () => RegiHelperSrc.Instance.ConfMode;
                     mainCenterA03.changeACEBoard(RegiHelperSrc.Instance.ConfMode);
                     mainCenterA03.EvtApplyCustomBgColor += ApplyBoardColor;
-                    mainCenterA03.EvtPreSelectedStrokeAndObjectRemove += ClearSelection;
+                    mainCenterA03.EvtPreSelectedStrokeAndObjectRemove += preSelectedStrokeAndObjectRemove;
                     mainCenterA03.LatestPenBrush += i => mainBottomA03.changePenState();
                     mainBottomA03.EvtApplyCustomBgColor += ApplyBoardColor;
-                    mainBottomA03.EvtPreSelectedStrokeAndObjectRemove += ClearSelection;
+                    mainBottomA03.EvtPreSelectedStrokeAndObjectRemove += preSelectedStrokeAndObjectRemove;
                     mainBottomA03.LatestPenBrush += i => mainCenterA03.changePenState();
                     mainBottomA03.DoPenCaligraphy += () => SetPen(MyBrushTypes.Calligraphy);
                     mainBottomA03.DoPenHighlight += () => SetPen(MyBrushTypes.Highlighter);
@@ -100,7 +100,7 @@ namespace ValdeFen
                 case RegHelperCom.enumProductMode.PenLite:
                     mainCenterLite = new ElteRaLiteMainMenu();
                     mainCenterLite.EvtApplyCustomBgColor += ApplyBoardColor;
-                    mainCenterLite.EvtPreSelectedStrokeAndObjectRemove += ClearSelection;
+                    mainCenterLite.EvtPreSelectedStrokeAndObjectRemove += preSelectedStrokeAndObjectRemove;
                     AddEditionMenu(mainCenterLite);
                     break;
             }

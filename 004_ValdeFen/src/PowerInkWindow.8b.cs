@@ -38,27 +38,82 @@ namespace ValdeFen
                 pageExplorer.ImportRunning += importing => SetEditionPageList(!importing);
             }
             SyncEditionPageButtons();
-            JoinEditionMenusToBoard7();
+            JoinEditionMenusToBoard();
         }
 
-        /// <summary>Joins of the menus' events that run through the board members of PowerInkWindow.7 (PowerInkWindow.8c.cs).</summary>
-        partial void JoinEditionMenusToBoard7();
+        /// <summary>
+        /// The menus' events that the 2013 and EDGE menus carry out by calling the board members of
+        /// PowerInkWindow.7, joined to those same members: the selection's held strokes back on the
+        /// board (flushStrokesAll), the special menu of the logo and special buttons (ShowSpecialMenu),
+        /// the keyboard hook removed before closing (RemoveHookProcedure), the palette's stay-open
+        /// state (MainPaletteIsActOn) and the PowerPoint slide show (OpenOfficeProxy).
+        /// </summary>
+        private void JoinEditionMenusToBoard()
+        {
+            if (mainCenter2016 != null)
+            {
+                mainCenter2016.EvtFlushStrokesAll += () => flushStrokesAll(null, null);
+                mainCenter2016.ShowPopup += () => ShowSpecialMenu(true);
+                mainCenter2016.RemoveHookProcedureInvoke += RemoveHookProcedure;
+            }
+            if (mainCenterA01 != null)
+            {
+                mainCenterA01.EvtFlushStrokesAll += () => flushStrokesAll(null, null);
+                mainCenterA01.ShowPopup += () => ShowSpecialMenu(true);
+                mainCenterA01.RemoveHookProcedureInvoke += RemoveHookProcedure;
+                mainCenterA01.btnPowerPPT.Click += (s, e) => OpenPowerPointShow();
+            }
+            if (paletteA01 != null)
+            {
+                // As the 2013 palette's ISActOn; first set from the setting that the palette hides by itself.
+                paletteA01.ActedFix += isActed => MainPaletteIsActOn = isActed;
+                paletteA01.SetFirst(RegiHelperSrc.Instance.CheckedPaletteAutoHide);
+            }
+            if (mainCenterA03 != null)
+            {
+                mainCenterA03.EvtFlushStrokesAll += () => flushStrokesAll(null, null);
+                mainCenterA03.ShowPopup += () => ShowSpecialMenu(true);
+                mainCenterA03.RemoveHookProcedureInvoke += RemoveHookProcedure;
+                mainCenterA03.btnPowerPPT.Click += (s, e) => OpenPowerPointShow();
+            }
+            if (mainBottomA03 != null)
+            {
+                mainBottomA03.EvtFlushStrokesAll += () => flushStrokesAll(null, null);
+                mainBottomA03.ShowPopup += () => ShowSpecialMenu(true);
+                mainBottomA03.RemoveHookProcedureInvoke += RemoveHookProcedure;
+            }
+            if (mainCenterLite != null)
+            {
+                mainCenterLite.EvtFlushStrokesAll += () => flushStrokesAll(null, null);
+                mainCenterLite.ShowPopup += () => ShowSpecialMenu(true);
+                mainCenterLite.RemoveHookProcedureInvoke += RemoveHookProcedure;
+            }
+        }
+
+        /// <summary>The PowerPoint show button: a presentation the user picks runs as a slide show with the board over it.</summary>
+        private void OpenPowerPointShow()
+        {
+            Microsoft.Win32.OpenFileDialog dlg = new Microsoft.Win32.OpenFileDialog();
+            dlg.Filter = "PowerPoint|*.ppt;*.pptx;*.pps;*.ppsx;*.pptm";
+            if (dlg.ShowDialog(this) == true)
+                OpenOfficeProxy(dlg.FileName);
+        }
 
         /// <summary>The page, document and print buttons of the edition menus (by name) and what the navigator does for them.</summary>
         private void AddEditionPageActions(Dictionary<string, Action> actions)
         {
             foreach (string n in new[] { "", "1", "2", "3", "4", "5", "6" })
             {
-                actions.Add("btnPagePre" + n, () => GoEditionPage(-1));
-                actions.Add("btnPageNext" + n, () => GoEditionPage(1));
+                actions.Add("btnPagePre" + n, PageUp);
+                actions.Add("btnPageNext" + n, PageDown);
             }
             foreach (string n in new[] { "", "2", "3", "4", "5", "6" })
             {
                 actions.Add("btnPageList" + n, ShowEditionPageList);
                 actions.Add("btnPageList4WinMode" + n, ShowEditionPageList);
             }
-            actions.Add("btnPrevPage", () => GoEditionPage(-1));
-            actions.Add("btnNextPage", () => GoEditionPage(1));
+            actions.Add("btnPrevPage", PageUp);
+            actions.Add("btnNextPage", PageDown);
             actions.Add("btnOpenDocument", OpenEditionDocuments);
             actions.Add("btnOpenPPT", () => ClickNavigatorButton("btnAddPpt"));
             actions.Add("btnOpenXPS", () => ClickNavigatorButton("btnAddXps"));
@@ -67,16 +122,6 @@ namespace ValdeFen
             actions.Add("btnPrintPageSaveAll", () => PrintEditionPages(true, true));
             actions.Add("btnPrintPageOriOne", () => PrintEditionPages(false, false));
             actions.Add("btnPrintPageOriAll", () => PrintEditionPages(false, true));
-        }
-
-        /// <summary>The page step pages before (negative) or after the current one, when there is one.</summary>
-        private void GoEditionPage(int step)
-        {
-            if (pageExplorer == null)
-                return;
-            int index = pageExplorer.getPageIndex() + step;
-            if (0 <= index && index < EditionPageCount())
-                pageExplorer.GoPageIndex(index);
         }
 
         private int EditionPageCount()
@@ -130,13 +175,14 @@ namespace ValdeFen
 
         /// <summary>
         /// The menus' save buttons, by their Tag: the board file (IWB), the current page as a JPEG
-        /// file (JPG1), every page as JPEG files (JPGAll), or a PDF document (PDF). The page shown is
-        /// kept in the navigator first.
+        /// file (JPG1), every page as JPEG files (JPGAll), or a PDF document (PDF). The selection's
+        /// strokes go back on the board and the page shown is kept in the navigator first.
         /// </summary>
         private void SaveEditionDocument(object tag)
         {
             if (pageExplorer == null)
                 return;
+            flushStrokesAll(null);
             pageExplorer.SaveCanvas(CurSli, canvas);
             switch (tag as string)
             {
