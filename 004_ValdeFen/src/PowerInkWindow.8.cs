@@ -43,13 +43,13 @@ namespace ValdeFen
                 case RegHelperCom.enumProductMode.ElteRa2016:
                     mainCenter2016 = new ElteRa2016MainMenu();
                     mainCenter2016.EvtApplyCustomBgColor += ApplyBoardColor;
-                    mainCenter2016.EvtPreSelectedStrokeAndObjectRemove += ClearSelection;
+                    mainCenter2016.EvtPreSelectedStrokeAndObjectRemove += preSelectedStrokeAndObjectRemove;
                     AddEditionMenu(mainCenter2016);
                     break;
                 case RegHelperCom.enumProductMode.ElteRaA01:
                     mainCenterA01 = new ElteRaA01MainMenu();
                     mainCenterA01.EvtApplyCustomBgColor += ApplyBoardColor;
-                    mainCenterA01.EvtPreSelectedStrokeAndObjectRemove += ClearSelection;
+                    mainCenterA01.EvtPreSelectedStrokeAndObjectRemove += preSelectedStrokeAndObjectRemove;
                     AddEditionMenu(mainCenterA01);
                     break;
                 case RegHelperCom.enumProductMode.PenTouch_A01:
@@ -75,10 +75,10 @@ namespace ValdeFen
                     mainCenterA03.confMode = () => RegiHelperSrc.Instance.ConfMode;
                     mainCenterA03.changeACEBoard(RegiHelperSrc.Instance.ConfMode);
                     mainCenterA03.EvtApplyCustomBgColor += ApplyBoardColor;
-                    mainCenterA03.EvtPreSelectedStrokeAndObjectRemove += ClearSelection;
+                    mainCenterA03.EvtPreSelectedStrokeAndObjectRemove += preSelectedStrokeAndObjectRemove;
                     mainCenterA03.LatestPenBrush += i => mainBottomA03.changePenState();
                     mainBottomA03.EvtApplyCustomBgColor += ApplyBoardColor;
-                    mainBottomA03.EvtPreSelectedStrokeAndObjectRemove += ClearSelection;
+                    mainBottomA03.EvtPreSelectedStrokeAndObjectRemove += preSelectedStrokeAndObjectRemove;
                     mainBottomA03.LatestPenBrush += i => mainCenterA03.changePenState();
                     mainBottomA03.DoPenCaligraphy += () => SetPen(MyBrushTypes.Calligraphy);
                     mainBottomA03.DoPenHighlight += () => SetPen(MyBrushTypes.Highlighter);
@@ -100,13 +100,14 @@ namespace ValdeFen
                 case RegHelperCom.enumProductMode.PenLite:
                     mainCenterLite = new ElteRaLiteMainMenu();
                     mainCenterLite.EvtApplyCustomBgColor += ApplyBoardColor;
-                    mainCenterLite.EvtPreSelectedStrokeAndObjectRemove += ClearSelection;
+                    mainCenterLite.EvtPreSelectedStrokeAndObjectRemove += preSelectedStrokeAndObjectRemove;
                     AddEditionMenu(mainCenterLite);
                     break;
             }
             RegHelperCom.Instance.isLoadCompleted = true;
             SetEditionBoardMode(CurrentWindowMode);
             SyncEditionMenus();
+            JoinEditionMenusToPages();
         }
 
         /// <summary>Shows the board's pen colour and thickness on the edition menus.</summary>
@@ -210,6 +211,7 @@ namespace ValdeFen
                 int width = i;
                 actions.Add("rdoThickness" + i, () => SetPenWidth(width));
             }
+            AddEditionPageActions(actions);
             return actions;
         }
 
@@ -285,6 +287,7 @@ namespace ValdeFen
             if (mainCenterA03 != null) mainCenterA03.SetBoardMode(mode);
             if (mainBottomA03 != null) mainBottomA03.SetBoardMode(mode);
             if (mainCenterLite != null) mainCenterLite.SetBoardMode(mode);
+            SetEditionPageListMode(mode);
         }
 
         /// <summary>The menus change the pen and the editing mode in RegHelperCom; the board follows.</summary>
