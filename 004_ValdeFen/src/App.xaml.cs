@@ -554,7 +554,7 @@ namespace ValdeFen
 
 					ProcessStartInfo proc = new ProcessStartInfo();
 					proc.UseShellExecute = true;
-					proc.FileName = "DalteVex.exe";
+					proc.FileName = "ValdeFen.exe";
 					proc.WorkingDirectory = RegiHelperSrc.Instance.AppRootPath;
 					// Args always holds at least the executable path, so this is true even when no
 					// extra argument exists; Arguments is then an empty string.
@@ -613,7 +613,7 @@ namespace ValdeFen
 								args.Add("/runas:true");
 								ProcessStartInfo proc = new ProcessStartInfo();
 								proc.UseShellExecute = true;
-								proc.FileName = "DalteVex.exe";
+								proc.FileName = "ValdeFen.exe";
 								proc.WorkingDirectory = RegiHelperSrc.Instance.AppRootPath;
 								proc.Verb = "runas";
 								if (Args.Length > 0) {
