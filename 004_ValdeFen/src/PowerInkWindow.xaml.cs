@@ -148,6 +148,8 @@ namespace ValdeFen
         {
             if (this.canvas != null && this.canvas != canvas)
                 gridCanvas.Children.Remove(this.canvas);
+            if (this.canvas != null)
+                canvas.EraserShape = this.canvas.EraserShape;
             this.canvas = canvas;
             CurSli = sli;
             if (sli != null)
@@ -157,7 +159,9 @@ namespace ValdeFen
             canvas.Height = SHeight();
             canvas.HorizontalAlignment = HorizontalAlignment.Left;
             canvas.VerticalAlignment = VerticalAlignment.Top;
-            canvas.EditingMode = InkCanvasEditingMode.Ink;
+            canvas.EditingMode = RegHelperCom.Instance.EditingMode;
+            canvas.CurrentBrushType = RegHelperCom.MainPaletteBrushType;
+            canvas.DefaultDrawingAttributes = RegHelperCom.MainPaletteDrawingAttributes.Clone();
             canvas.DefaultDrawingAttributes.Width = RegiHelper.Instance.PenWidthS;
             canvas.DefaultDrawingAttributes.Height = RegiHelper.Instance.PenWidthS;
             canvas.DefaultDrawingAttributes.FitToCurve = true;
