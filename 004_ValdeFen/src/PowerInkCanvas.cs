@@ -202,6 +202,7 @@ namespace ValdeFen
             InkCanvas.SetLeft(tb, (x + centX) / ratioX);
             InkCanvas.SetTop(tb, (y + centY) / ratioX);
             Children.Add(tb);
+            CommandStack.Enqueue(new TextBoxAddOrRemovedCI(CommandStack, Children, false, tb, null, editingOperationCount));
             return tb;
         }
 

@@ -307,10 +307,18 @@ namespace ValdeFen
             }
         }
 
-        /// <summary>The custom board colour the colour pickers chose.</summary>
+        /// <summary>The custom board colour the colour pickers chose; undo brings back the colour before.</summary>
         public void ApplyCustomBgColor(Color color)
         {
+            SolidColorBrush old = canvas.Background as SolidColorBrush;
+            canvas.CommandStack.Enqueue(new BackgroundColorAddedOrRemovedCI(canvas.CommandStack, canvas.EditingMode,
+                new DrawBackgroundColor(ToArgb(color)), new DrawBackgroundColor(ToArgb(old != null ? old.Color : Colors.White)), 0));
             canvas.Background = new SolidColorBrush(color);
+        }
+
+        private static int ToArgb(Color c)
+        {
+            return c.A << 24 | c.R << 16 | c.G << 8 | c.B;
         }
 
         #endregion

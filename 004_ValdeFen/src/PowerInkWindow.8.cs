@@ -42,13 +42,13 @@ namespace ValdeFen
             {
                 case RegHelperCom.enumProductMode.ElteRa2016:
                     mainCenter2016 = new ElteRa2016MainMenu();
-                    mainCenter2016.EvtApplyCustomBgColor += ApplyBoardColor;
+                    mainCenter2016.EvtApplyCustomBgColor += ApplyCustomBgColor;
                     mainCenter2016.EvtPreSelectedStrokeAndObjectRemove += preSelectedStrokeAndObjectRemove;
                     AddEditionMenu(mainCenter2016);
                     break;
                 case RegHelperCom.enumProductMode.ElteRaA01:
                     mainCenterA01 = new ElteRaA01MainMenu();
-                    mainCenterA01.EvtApplyCustomBgColor += ApplyBoardColor;
+                    mainCenterA01.EvtApplyCustomBgColor += ApplyCustomBgColor;
                     mainCenterA01.EvtPreSelectedStrokeAndObjectRemove += preSelectedStrokeAndObjectRemove;
                     AddEditionMenu(mainCenterA01);
                     break;
@@ -57,7 +57,7 @@ namespace ValdeFen
                 case RegHelperCom.enumProductMode.PenTouch_W01:
                     paletteA01 = new ElteRaA01Palette();
                     paletteA01.CustomColorChanged += SetPenColor;
-                    paletteA01.BgBoardCustomColorChanged += ApplyBoardColor;
+                    paletteA01.BgBoardCustomColorChanged += ApplyCustomBgColor;
                     AddEditionMenu(paletteA01);
                     paletteA01.SetFirst(true);
                     paletteA01.changeColorStyle(!RegHelperCom.Instance.DynamicColorMode);
@@ -74,10 +74,10 @@ namespace ValdeFen
                     mainBottomA03.DoPTMode += () => SetEditionBoardMode(MYBOARD_MODE.PRESENTATION);
                     mainCenterA03.confMode = () => RegiHelperSrc.Instance.ConfMode;
                     mainCenterA03.changeACEBoard(RegiHelperSrc.Instance.ConfMode);
-                    mainCenterA03.EvtApplyCustomBgColor += ApplyBoardColor;
+                    mainCenterA03.EvtApplyCustomBgColor += ApplyCustomBgColor;
                     mainCenterA03.EvtPreSelectedStrokeAndObjectRemove += preSelectedStrokeAndObjectRemove;
                     mainCenterA03.LatestPenBrush += i => mainBottomA03.changePenState();
-                    mainBottomA03.EvtApplyCustomBgColor += ApplyBoardColor;
+                    mainBottomA03.EvtApplyCustomBgColor += ApplyCustomBgColor;
                     mainBottomA03.EvtPreSelectedStrokeAndObjectRemove += preSelectedStrokeAndObjectRemove;
                     mainBottomA03.LatestPenBrush += i => mainCenterA03.changePenState();
                     mainBottomA03.DoPenCaligraphy += () => SetPen(MyBrushTypes.Calligraphy);
@@ -99,7 +99,7 @@ namespace ValdeFen
                     break;
                 case RegHelperCom.enumProductMode.PenLite:
                     mainCenterLite = new ElteRaLiteMainMenu();
-                    mainCenterLite.EvtApplyCustomBgColor += ApplyBoardColor;
+                    mainCenterLite.EvtApplyCustomBgColor += ApplyCustomBgColor;
                     mainCenterLite.EvtPreSelectedStrokeAndObjectRemove += preSelectedStrokeAndObjectRemove;
                     AddEditionMenu(mainCenterLite);
                     break;
@@ -187,11 +187,11 @@ namespace ValdeFen
                 { "rdoEraserSelect", () => RegHelperCom.Instance.EditingMode = InkCanvasEditingMode.Select },
                 { "btnEraserAll", () => canvas.Strokes.Clear() },
                 { "btnFuncScreenBoard", ToggleScreenBoard },
-                { "btnBGBoardWhite", () => ApplyBoardColor(Colors.White) },
-                { "btnBGBoardBlue", () => ApplyBoardColor(Colors.Blue) },
-                { "btnBGBoardGreen", () => ApplyBoardColor(Colors.Green) },
-                { "btnBGBoardOrange", () => ApplyBoardColor(Colors.Orange) },
-                { "btnBGBoardBlack", () => ApplyBoardColor(Colors.Black) },
+                { "btnBGBoardWhite", () => ApplyCustomBgColor(Colors.White) },
+                { "btnBGBoardBlue", () => ApplyCustomBgColor(Colors.Blue) },
+                { "btnBGBoardGreen", () => ApplyCustomBgColor(Colors.Green) },
+                { "btnBGBoardOrange", () => ApplyCustomBgColor(Colors.Orange) },
+                { "btnBGBoardBlack", () => ApplyCustomBgColor(Colors.Black) },
             };
             foreach (string undo in new[] { "btnUndo2", "btnUndo2a", "btnUndo22" })
                 actions.Add(undo, () => canvas.Undo());
