@@ -434,6 +434,8 @@ namespace ValdeFen
             foreach (string name in new[] { "btnPTCapture", "chkScreenCapture", "btnFuncScreenBoard" })
                 OnMenuClick(menu, name, (s, e) => cmdbSnapshotDesktop_Executed(s, null));
             OnMenuClick(menu, "btnScreenRec", (s, e) => OpenMovieMaker());
+            OnMenuClick(menu, "chkEffectGrayscale", (s, e) => gridCanvas.Effect = ((CheckBox)s).IsChecked == true ? new ValdeFen.Effect.GrayscaleEffect() : null);
+            OnMenuClick(menu, "chkEffectInvert", (s, e) => gridCanvas.Effect = ((CheckBox)s).IsChecked == true ? ValdeFen.Effect.GrayscaleAndNegativeEffect.Instance : null);
             OnMenuClick(menu, "chkContentsLib", (s, e) => ShowContentsLib());
             foreach (string name in new[] { "btnBGBoardEducation", "btnBgEducation" })
                 OnMenuClick(menu, name, (s, e) => ShowEducationBG());
