@@ -431,8 +431,9 @@ namespace ValdeFen
                 OnMenuClick(menu, name, (s, e) => ShowScreenNavi());
             foreach (string name in new[] { "btnFuncMagnify", "chkFuncMagnify", "btnZoomViewer" })
                 OnMenuClick(menu, name, (s, e) => ZoomPlus());
-            foreach (string name in new[] { "btnPTCapture", "chkScreenCapture", "btnFuncScreenBoard" })
+            foreach (string name in new[] { "btnPTCapture", "chkScreenCapture" })
                 OnMenuClick(menu, name, (s, e) => cmdbSnapshotDesktop_Executed(s, null));
+            OnMenuClick(menu, "btnFuncScreenBoard", (s, e) => ToggleScreenBoard());
             OnMenuClick(menu, "btnScreenRec", (s, e) => OpenMovieMaker());
             OnMenuClick(menu, "chkEffectGrayscale", (s, e) => gridCanvas.Effect = ((CheckBox)s).IsChecked == true ? new ValdeFen.Effect.GrayscaleEffect() : null);
             OnMenuClick(menu, "chkEffectInvert", (s, e) => gridCanvas.Effect = ((CheckBox)s).IsChecked == true ? ValdeFen.Effect.GrayscaleAndNegativeEffect.Instance : null);
