@@ -114,7 +114,7 @@ namespace ValdeFen
         private void SyncEditionMenus()
         {
             Color color = RegHelperCom.MainPaletteDrawingAttributes.Color;
-            int thickness = RegHelperCom.Instance.getPenthicknessIndex();
+            int thickness = getPenthicknessIndex();
             if (mainCenter2016 != null) { mainCenter2016.setColor(color); mainCenter2016.setPenTichkness(thickness); }
             if (mainCenterA01 != null) { mainCenterA01.setColor(color); mainCenterA01.setPenTichkness(thickness); }
             if (mainCenterA03 != null) { mainCenterA03.setColor(color); mainCenterA03.setPenTichkness(thickness); }
@@ -179,11 +179,11 @@ namespace ValdeFen
                 { "rdoColor3", () => SetPenColor(RegHelperCom.Instance.DynamicColor3) },
                 { "rdoColor4", () => SetPenColor(RegHelperCom.Instance.DynamicColor4) },
                 { "rdoColor5", () => SetPenColor(RegHelperCom.Instance.DynamicColor5) },
-                { "rdoEraserNormalHalf", () => SetEraser(InkCanvasEditingMode.EraseByPoint, 5d) },
-                { "rdoEraserNormal", () => SetEraser(InkCanvasEditingMode.EraseByPoint, 10d) },
-                { "rdoEraserNormalDouble", () => SetEraser(InkCanvasEditingMode.EraseByPoint, 20d) },
-                { "btnEraserGenuine", () => SetEraser(InkCanvasEditingMode.EraseByPoint, 10d) },
-                { "rdoEraserObject", () => SetEraser(InkCanvasEditingMode.EraseByStroke, 10d) },
+                { "rdoEraserNormalHalf", () => SetEraserKind("1") },
+                { "rdoEraserNormal", () => SetEraserKind("2") },
+                { "rdoEraserNormalDouble", () => SetEraserKind("3") },
+                { "btnEraserGenuine", () => SetEraserKind("2") },
+                { "rdoEraserObject", () => SetEraserKind("4") },
                 { "rdoEraserSelect", () => RegHelperCom.Instance.EditingMode = InkCanvasEditingMode.Select },
                 { "btnEraserAll", () => canvas.Strokes.Clear() },
                 { "btnFuncScreenBoard", ToggleScreenBoard },
@@ -224,11 +224,7 @@ namespace ValdeFen
 
         private void SetPenWidth(int width)
         {
-            RegiHelper.Instance.PenWidthS = width;
-            RegHelperCom.MainPaletteDrawingAttributes.Width = width;
-            RegHelperCom.MainPaletteDrawingAttributes.Height = width;
-            canvas.DefaultDrawingAttributes.Width = width;
-            canvas.DefaultDrawingAttributes.Height = width;
+            SetPenThickness7(width);
             SyncEditionMenus();
         }
 

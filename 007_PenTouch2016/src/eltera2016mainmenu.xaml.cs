@@ -1926,7 +1926,7 @@ namespace PenTouch2016
         {
             if (page_idx == -1)
             {
-                doPenThickNess(RegHelperCom.Instance.getPenthicknessIndex());
+                doPenThickNess(PowerInkWindow.Instance.getPenthicknessIndex());
             }
         }
 

@@ -1789,7 +1789,7 @@ namespace PenTouchA01
 
         private void pageCountInit(int page_idx = -1)
         {
-            if (page_idx == -1) doPenThickNess(RegHelperCom.Instance.getPenthicknessIndex());//1スタート
+            if (page_idx == -1) doPenThickNess(PowerInkWindow.Instance.getPenthicknessIndex());//1スタート
         }
 
         bool onScrollViewerSizeChanged = false;

@@ -1937,7 +1937,7 @@ namespace PenTouchA03
         {
             if (page_idx == -1)
             {
-                doPenThickNess(RegHelperCom.Instance.getPenthicknessIndex());
+                doPenThickNess(PowerInkWindow.Instance.getPenthicknessIndex());
             }
         }
 

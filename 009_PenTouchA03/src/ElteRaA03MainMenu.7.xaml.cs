@@ -209,7 +209,7 @@ namespace PenTouchA03
         {
             if (page_idx == -1)
             {
-                doPenThickNess(RegHelperCom.Instance.getPenthicknessIndex());
+                doPenThickNess(ValdeFen.PowerInkWindow.Instance.getPenthicknessIndex());
             }
         }
 
