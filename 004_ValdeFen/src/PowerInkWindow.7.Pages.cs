@@ -65,7 +65,9 @@ namespace ValdeFen
             string name = sender is FrameworkElement ? ((FrameworkElement)sender).Name : "";
             if (name.EndsWith("PDF"))
                 pageExplorer.ExportToPdf();
-            else if (name.EndsWith("JPG1") || name.EndsWith("JPGAll"))
+            else if (name.EndsWith("JPG1"))
+                SaveEditionPageAsJpeg();
+            else if (name.EndsWith("JPGAll"))
                 pageExplorer.miExportToJpg_Click(sender, e);
             else
                 pageExplorer.miSaveAs_Click(sender, e);
