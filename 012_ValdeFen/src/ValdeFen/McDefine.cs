@@ -36,7 +36,7 @@ namespace ValdeFen
         highlight = HighlightBrush, pen_Transparent = HighlightBrush,
         rectangle = RectangleShapeBrush, hori_Rectangle = RectangleShapeBrush, circle = EllipseShapeBrush, hori_Ellipse = EllipseShapeBrush,
         arrow = ArrowRight, hori_Indicate = ArrowRight, flatdotted = HorizLineShapeBrush, hori_Horizontal = HorizLineShapeBrush,
-        smalldotted = VertiLineShapeBrush, hori_HorizontalFill = VertiLineShapeBrush, straitline = LineShapeBrush, hori_Line = LineShapeBrush,
+        straitline = LineShapeBrush, hori_Line = LineShapeBrush,
         wave = SawToothShapeBrush, hori_Wave = SawToothShapeBrush, triangle = TriangleShapeBrush, hori_Triangle = TriangleShapeBrush,
         righttriangle = RightAngledTriangle, hori_RightAngleTriangle = RightAngledTriangle, pentagram = PolygonBrush, hori_Polygon = PolygonBrush,
         diagramrevision = DiagramRevisionBrush, hori_Pen_1pt = DiagramRevisionBrush, dottedline = DottedLine, pen_Circle = DottedLine,
@@ -83,8 +83,8 @@ namespace ValdeFen
         Ellipse = EllipseShapeBrush, ShapeCircle = EllipseShapeBrush,
         Triangle = TriangleShapeBrush, ShapeTriangle = TriangleShapeBrush,
         RightAngleTriangle = RightAngledTriangle, RightTriangle = RightAngledTriangle, ShapeRecTriangle = RightAngledTriangle,
-        Polygon = PolygonBrush, Star = StarBrush, ShapePolygonStar = StarBrush,
-        DiagramRevision = DiagramRevisionBrush,
+        Polygon = PolygonBrush, Star = PolygonBrush, ShapePolygonStar = PolygonBrush,
+        DiagramRevision = DiagramRevisionBrush, DiagramRevision2 = DiagramRevisionBrush, DiagramCreation = DiagramRevisionBrush, SelLine = DiagramRevisionBrush,
         Horizontal = HorizLineShapeBrush, HorizontalLine = HorizLineShapeBrush, HorizonLine1 = HorizLineShapeBrush, ShapeLineHorz = HorizLineShapeBrush,
         Vertical = VertiLineShapeBrush, VerticalLine = VertiLineShapeBrush,
         Line = LineShapeBrush, Straight = LineShapeBrush, Strait = LineShapeBrush, StraitTool = LineShapeBrush,
@@ -92,12 +92,11 @@ namespace ValdeFen
         Wave = SawToothShapeBrush, WaveTool = SawToothShapeBrush, ShapeWaveLine = SawToothShapeBrush,
         Indicate = ArrowRight, FreeHandIndicate = ArrowRight, ShapeArrows = ArrowRight,
         MyDottedLine = DottedLine, ShapeDottedLine = DottedLine,
-        // Brushes the edition menus name that have no member above.
+        // Brushes the menus name that have no member above.
         HorizonLine2 = 28,
-        DiagramRevision2 = 29,
-        DiagramCreation = 30,
-        SelLine = 31,
-        ShapeLine = 32
+        ShapeLine = 29,
+        smalldotted = 30,
+        hori_HorizontalFill = 31
     };
 
     /// <summary>
