@@ -49,7 +49,9 @@ namespace ValdeFen
         public double MenuSizeRatio2018 { get { return RegHelperCom.Instance.MenuSizeRatio2018; } set { RegHelperCom.Instance.MenuSizeRatio2018 = value; NotifyPropertyChanged("MenuSizeRatio2018"); } }
         public double MenuSizeRatio2018Sft { get { return RegHelperCom.Instance.MenuSizeRatio2018Sft; } set { RegHelperCom.Instance.MenuSizeRatio2018Sft = value; NotifyPropertyChanged("MenuSizeRatio2018Sft"); } }
 
-        public static int ProgramMainArray_Static { get { return RegHelperCom.ProgramMainArray_Static; } set { RegHelperCom.ProgramMainArray_Static = value; } }
+        /// <summary>The main menu's place (ProgramMainArray) as the index of the settings window's list: 0 Left, 1 Right, 2 Center, -1 for another place.</summary>
+        public static int ProgramMainArray_Static { get { return Array.IndexOf(MainArrayPlaces, Instance.ProgramMainArray); } set { Instance.ProgramMainArray = value >= 0 && value < MainArrayPlaces.Length ? MainArrayPlaces[value] : "Bottom"; } }
+        private static readonly string[] MainArrayPlaces = { "Left", "Right", "Center" };
         public static int ProgramMainArray_Static_Lite { get { return RegHelperCom.ProgramMainArray_Static_Lite; } set { RegHelperCom.ProgramMainArray_Static_Lite = value; } }
         public static int ProgramMainArray_Static_LiteA03 { get { return RegHelperCom.ProgramMainArray_Static_LiteA03; } set { RegHelperCom.ProgramMainArray_Static_LiteA03 = value; } }
         public static int LanguageIndex { get { return PowerInkConfig.LanguageIndex; } set { PowerInkConfig.LanguageIndex = value; } }
@@ -122,7 +124,7 @@ namespace ValdeFen
                 }
             }
             MenuSizeRatio = MenuSizeRatio_Lite = MenuSizeRatio2016 = MenuSizeRatio2018 = MenuSizeRatio2018Sft = 1.0;
-            ProgramMainArray_Static = 0;
+            ProgramMainArray = "Bottom";
             ProgramMainArray_Static_Lite = 0;
             ProgramMainArray_Static_LiteA03 = 0;
             NotifyPropertyChanged("");

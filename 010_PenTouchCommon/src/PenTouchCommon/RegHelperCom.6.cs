@@ -7,7 +7,7 @@ namespace PenTouchCommon
 {
     /// <summary>
     /// The settings window's shared values beside RegHelperCom.8: the two extra dynamic colours,
-    /// the A03 menu font size, the UClass agent's name and the 2013 menus' position.
+    /// the A03 menu font size and the UClass agent's name.
     /// </summary>
     public partial class RegHelperCom
     {
@@ -26,13 +26,6 @@ namespace PenTouchCommon
         {
             string path = Convert.ToString(PowerInkConfig.ReadOrInit("UClassAgentPath", "UClassAgent.exe"));
             return full ? path : Path.GetFileName(path);
-        }
-
-        /// <summary>Where the 2013 main menu sits (0 left, 1 right, 2 centre).</summary>
-        public static int ProgramMainArray_Static
-        {
-            get { return Convert.ToInt32(PowerInkConfig.ReadOrInit("ProgramMainArray_Static", 0)); }
-            set { PowerInkConfig.Write("ProgramMainArray_Static", value); }
         }
     }
 }
