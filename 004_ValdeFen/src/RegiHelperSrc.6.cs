@@ -283,7 +283,6 @@ namespace ValdeFen
                     return null;
                 return latest <= System.Reflection.Assembly.GetEntryAssembly().GetName().Version;
             }
-            set { }
         }
 
         /// <summary>Run the updater at the next start (UpdaterStatus "1").</summary>
