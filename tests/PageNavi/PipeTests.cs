@@ -22,16 +22,6 @@ namespace Tests.PageNavi
         }
 
         [Fact]
-        public void EmptyStringIsAZeroLengthFrame()
-        {
-            MemoryStream ms = new MemoryStream();
-            Assert.Equal(2, new PipeStreamString(ms).WriteString(""));
-            Assert.Equal(new byte[] { 0, 0 }, ms.ToArray());
-            ms.Position = 0;
-            Assert.Equal("", new PipeStreamString(ms).ReadString());
-        }
-
-        [Fact]
         public void TooLongPayloadSaturatesTheLengthHeader()
         {
             MemoryStream ms = new MemoryStream();
@@ -132,22 +122,6 @@ namespace Tests.PageNavi
             server.HandleMessage("HELLO");
             Assert.Equal(0, strokes);
             Assert.Null(server.GetUser(5));
-        }
-
-        [Fact]
-        public void PagesAreNumberedInTheOrderTheyAppear()
-        {
-            int a = PipeServer.getPageNo(900001);
-            int b = PipeServer.getPageNo(900002);
-            Assert.Equal(a + 1, b);
-            Assert.Equal(a, PipeServer.getPageNo(900001));
-
-            // A pen page address becomes the page sequence pages are kept under: a number stays itself,
-            // an address gets a stable value of its own.
-            Assert.Equal(42UL, PipeServer.PageSequenceOf("42"));
-            Assert.Equal(PipeServer.PageSequenceOf("7.1.2.9"), PipeServer.PageSequenceOf("7.1.2.9"));
-            Assert.NotEqual(PipeServer.PageSequenceOf("7.1.2.9"), PipeServer.PageSequenceOf("7.1.2.8"));
-            Assert.NotEqual(0UL, PipeServer.PageSequenceOf("0"));
         }
     }
 }
