@@ -1,68 +1,21 @@
 using System.Windows;
-using System.Windows.Controls;
 using PenTouchCommon;
 
 namespace ValdeFen
 {
     /// <summary>
-    /// The side menu of the EDGE (3840x2160) product mode. The bottom menu hands it every board mode change
-    /// (SetBoardMode); the settings clear its pen and eraser buttons when the canvas starts erasing.
-    /// Like the bottom menu it is built only in that product mode.
+    /// The side menu of the EDGE (3840x2160) product mode: the 2013 side menu's view and rules, built
+    /// only in that mode; its pen buttons sync with the canvas through the EDGE bottom menu.
     /// </summary>
-    public partial class EDGE3840x2160Right : UserControl
+    public class EDGE3840x2160Right : FloatingMainRightMenu2013
     {
-        private MYBOARD_MODE mMyBoardMode;
-
-        public EDGE3840x2160Right()
+        public EDGE3840x2160Right() : base(RegHelperCom.enumProductMode.EDGE)
         {
-            if (RegiHelperSrc.ProductMode == RegHelperCom.enumProductMode.EDGE)
-                InitializeComponent();
         }
 
-        public MYBOARD_MODE MyBoardMode
-        {
-            get { return mMyBoardMode; }
-        }
-
-        /// <summary>Erasers work on the board only: in windows mode they are disabled and the pens cleared.</summary>
-        internal void SetBoardMode(MYBOARD_MODE mode)
-        {
-            mMyBoardMode = mode;
-            if (LayoutRoot == null)
-                return;
-            grdErasers.IsEnabled = mode != MYBOARD_MODE.MYBOARD_MODE_WINDOWS;
-            if (mode == MYBOARD_MODE.MYBOARD_MODE_WINDOWS)
-                procSbPenNoSelect(true);
-        }
-
-        /// <summary>With bForce every pen button is cleared; without it only in windows mode.</summary>
-        internal void procSbPenNoSelect(bool bForce = false)
-        {
-            if (LayoutRoot == null)
-                return;
-            if (bForce || mMyBoardMode == MYBOARD_MODE.MYBOARD_MODE_WINDOWS)
-            {
-                rdoFuncPenNormal.IsChecked = false;
-                rdoFuncPenPressure.IsChecked = false;
-                rdoFuncPenHighlight.IsChecked = false;
-            }
-        }
-
-        /// <summary>A pen button syncs with the canvas through the bottom menu, as its own pen buttons do.</summary>
-        private void rdoFuncPen_Click(object sender, RoutedEventArgs e)
+        protected override void rdoFuncPen_Click(object sender, RoutedEventArgs e)
         {
             PowerInkWindow.Instance.mainBottomMenuEdgeUD.changePenState();
-        }
-
-        private void UserControl_Loaded(object sender, RoutedEventArgs e)
-        {
-            string programMainArray = RegiHelperSrc.Instance.ProgramMainArray;
-            if (programMainArray == "Left" || programMainArray == "Right" || programMainArray == "Center")
-            {
-                HorizontalAlignment = programMainArray == "Left" ? HorizontalAlignment.Left
-                    : programMainArray == "Right" ? HorizontalAlignment.Right : HorizontalAlignment.Center;
-                Visibility = Visibility.Visible;
-            }
         }
     }
 }

@@ -13,9 +13,14 @@ namespace ValdeFen
     {
         private MYBOARD_MODE mMyBoardMode;
 
-        public FloatingMainRightMenu2013()
+        public FloatingMainRightMenu2013() : this(RegHelperCom.enumProductMode.SBMODE)
         {
-            if (RegiHelperSrc.ProductMode == RegHelperCom.enumProductMode.SBMODE)
+        }
+
+        /// <summary>The menu is built only in the product mode it belongs to.</summary>
+        protected FloatingMainRightMenu2013(RegHelperCom.enumProductMode productMode)
+        {
+            if (RegiHelperSrc.ProductMode == productMode)
                 InitializeComponent();
         }
 
@@ -49,7 +54,7 @@ namespace ValdeFen
         }
 
         /// <summary>A pen button syncs with the canvas through the bottom menu, as its own pen buttons do.</summary>
-        private void rdoFuncPen_Click(object sender, RoutedEventArgs e)
+        protected virtual void rdoFuncPen_Click(object sender, RoutedEventArgs e)
         {
             PowerInkWindow.Instance.mainBottomMenu2013.changePenState();
         }
