@@ -523,13 +523,19 @@ namespace ValdeFen
         /// <summary>Waits (pumping the dispatcher) up to 30 s for the previous XPS page import to end; true when it did.</summary>
         private bool xpsTimerIsNullWaitWhile()
         {
+            return WaitUntil(() => xpsTimer_is_null);
+        }
+
+        /// <summary>Waits (pumping the dispatcher) up to 30 s until done() holds; its last answer.</summary>
+        internal static bool WaitUntil(Func<bool> done)
+        {
             DateTime until = DateTime.Now.AddSeconds(30);
-            while (!xpsTimer_is_null && DateTime.Now < until)
+            while (!done() && DateTime.Now < until)
             {
                 System.Windows.Forms.Application.DoEvents();
                 System.Threading.Thread.Sleep(50);
             }
-            return xpsTimer_is_null;
+            return done();
         }
 
         /// <summary>Shows the page list while a document's pages are being added.</summary>

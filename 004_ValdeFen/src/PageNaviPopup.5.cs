@@ -364,13 +364,7 @@ namespace ValdeFen
         /// </summary>
         private bool xpsTimerIsNullWaitWhile()
         {
-            DateTime until = DateTime.Now.AddSeconds(30);
-            while (!xpsTimer_is_null && DateTime.Now < until)
-            {
-                System.Windows.Forms.Application.DoEvents();
-                System.Threading.Thread.Sleep(50);
-            }
-            return xpsTimer_is_null;
+            return PageNavi2018.WaitUntil(() => xpsTimer_is_null);
         }
 
         /// <summary>
