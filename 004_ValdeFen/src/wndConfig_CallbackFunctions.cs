@@ -15,6 +15,7 @@ using System.Web;
 
 
 
+using Excel = Microsoft.Office.Interop.Excel;
 using System.Data.OleDb;
 
 
