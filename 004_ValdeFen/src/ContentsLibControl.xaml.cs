@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
+using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 using MyCtrlLib;
 using ValdeFen;
 using System.Windows.Media.Effects;

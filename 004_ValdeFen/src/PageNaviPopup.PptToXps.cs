@@ -13,6 +13,7 @@ namespace ValdeFen
 	using System.Runtime.InteropServices;
 	using Microsoft.Office.Core;
 	using PenTouchCommon;
+	using Fluent;
 	using Excel = Microsoft.Office.Interop.Excel;
 	using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 	using Color = System.Windows.Media.Color;

@@ -23,6 +23,7 @@ using System.Windows.Xps.Packaging;
 using System.Printing;
 using System.Windows.Documents;
 using System.Windows.Threading;
+using PenTouchA03;
 
 namespace ValdeFen
 {

@@ -9,6 +9,7 @@ using System.IO.Compression;
 using System.Windows.Controls;
 using Microsoft.Windows.Controls;
 using System.Windows.Ink;
+using Microsoft.Office.Interop.PowerPoint;
 using PenTouchCommon;
 using System.Xml.Serialization;
 using Microsoft.Win32;

@@ -10,6 +10,7 @@ using System.Drawing.Printing;
 using System.Windows.Threading;
 using ValdeFen;
 using Microsoft.Win32;
+using PDFLibNet;
 using System.Windows.Media.Animation;
 using MyCtrlLib;
 using System.IO.Compression;
