@@ -24,7 +24,7 @@ namespace PenTouchCommon
         /// <summary>The UClass agent program: its full path, or its file name (e.g. "UClassAgent.exe").</summary>
         public string getUClassAgentExeName(bool full)
         {
-            string path = Convert.ToString(PowerInkConfig.ReadOrInit("UClassAgentPath", "UClassAgent.exe"));
+            string path = getUClassAgentName(true);
             return full ? path : Path.GetFileName(path);
         }
     }
