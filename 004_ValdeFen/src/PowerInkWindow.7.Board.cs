@@ -78,15 +78,15 @@ namespace ValdeFen
             return bDevicePixels ? ZoomScale * ratioX : ZoomScale;
         }
 
-        /// <summary>The board starts at the view's left and top edge: no padding.</summary>
+        /// <summary>The padding of the board's view (zoomView) before the board, which positions on the board allow for.</summary>
         public double getZoomviewPaddingLeft()
         {
-            return 0d;
+            return zoomView.Padding.Left;
         }
 
         public double getZoomviewPaddingTop()
         {
-            return 0d;
+            return zoomView.Padding.Top;
         }
 
         /// <summary>The width of the board's view (the window's client width).</summary>
