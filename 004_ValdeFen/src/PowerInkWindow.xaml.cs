@@ -61,15 +61,13 @@ namespace ValdeFen
         /// <summary>Viewers of the pen users' pages shown on the board.</summary>
         public Dictionary<UIElement, PageHolder> DicViewer = new Dictionary<UIElement, PageHolder>();
 
-        private MYBOARD_MODE mCurrentWindowMode;
-
-        /// <summary>Board, desktop or presentation mode; the settings icons follow it.</summary>
+        /// <summary>Board, desktop or presentation mode (kept in RegHelperCom, where the menus read it); the settings icons follow it.</summary>
         public MYBOARD_MODE CurrentWindowMode
         {
-            get { return mCurrentWindowMode; }
+            get { return RegHelperCom.Instance.CurrentWindowMode; }
             set
             {
-                mCurrentWindowMode = value;
+                RegHelperCom.Instance.CurrentWindowMode = value;
                 RegiHelperSrc.Instance.ModeChanged();
             }
         }
@@ -80,7 +78,7 @@ namespace ValdeFen
         {
             Instance = this;
             Cmd.Parse(App.Args);
-            mCurrentWindowMode = Cmd.firstBoardMode;
+            RegHelperCom.Instance.CurrentWindowMode = Cmd.firstBoardMode;
             InitializeComponent();
 
             CurrentScreen = System.Windows.Forms.Screen.FromPoint(System.Windows.Forms.Cursor.Position);
