@@ -504,20 +504,22 @@ namespace ValdeFen
             }
         }
 
-        /// <summary>Takes the page range of the open dialog: all pages, or From..To (1-based).</summary>
+        /// <summary>Takes the page range of the open dialog (PageRangeOf).</summary>
         private void PrintPageSetting(windowOpenDocSel dlg)
         {
-            IsPdfPart = dlg.rdoPart.IsChecked == true && dlg.stpPageRange.Visibility == Visibility.Visible;
-            if (IsPdfPart)
-            {
-                PartFrom = Math.Max(1, dlg.cboFromPage.SelectedIndex + 1);
-                PartTo = Math.Max(PartFrom, dlg.cboToPage.SelectedIndex + 1);
-            }
-            else
-            {
-                PartFrom = 1;
-                PartTo = 1;
-            }
+            IsPdfPart = PageRangeOf(dlg, out PartFrom, out PartTo);
+        }
+
+        /// <summary>
+        /// The page range chosen in the open dialog (1-based): From..To when a part is chosen (true), else
+        /// 1..the last page it lists.
+        /// </summary>
+        internal static bool PageRangeOf(windowOpenDocSel dlg, out int from, out int to)
+        {
+            bool part = dlg.rdoPart.IsChecked == true && dlg.stpPageRange.Visibility == Visibility.Visible;
+            from = part ? Math.Max(1, dlg.cboFromPage.SelectedIndex + 1) : 1;
+            to = part ? Math.Max(from, dlg.cboToPage.SelectedIndex + 1) : Math.Max(1, dlg.cboToPage.Items.Count);
+            return part;
         }
 
         /// <summary>Waits (pumping the dispatcher) up to 30 s for the previous XPS page import to end; true when it did.</summary>

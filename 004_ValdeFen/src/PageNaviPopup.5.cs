@@ -350,12 +350,10 @@ namespace ValdeFen
             return small;
         }
 
-        /// <summary>Takes the page range chosen in the open dialog: pages From..To, or all pages (1..the last one listed).</summary>
+        /// <summary>Takes the page range chosen in the open dialog (PageNavi2018.PageRangeOf).</summary>
         private void PrintPageSetting(windowOpenDocSel dlg)
         {
-            IsPdfPart = dlg.rdoPart.IsChecked == true && dlg.stpPageRange.Visibility == Visibility.Visible;
-            PartFrom = IsPdfPart ? Math.Max(1, dlg.cboFromPage.SelectedIndex + 1) : 1;
-            PartTo = IsPdfPart ? Math.Max(PartFrom, dlg.cboToPage.SelectedIndex + 1) : Math.Max(1, dlg.cboToPage.Items.Count);
+            IsPdfPart = PageNavi2018.PageRangeOf(dlg, out PartFrom, out PartTo);
         }
 
         /// <summary>
