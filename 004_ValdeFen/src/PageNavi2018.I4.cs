@@ -581,6 +581,12 @@ namespace ValdeFen
             }
         }
 
+        /// <summary>The File menu's TIFF export (every page as a TIFF file in a folder the user picks).</summary>
+        private void miExportToTiff_Click(object sender, RoutedEventArgs e)
+        {
+            ExportToTiff();
+        }
+
         /// <summary>Every page as a JPEG file in a folder the user picks.</summary>
         private void ExportToJpegFolder()
         {
