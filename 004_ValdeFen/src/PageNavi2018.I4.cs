@@ -383,8 +383,9 @@ namespace ValdeFen
         #region documents
         /// <summary>
         /// Opens each file as pages by its kind: board and whiteboard files replace the pages, documents and
-        /// images are added. With bSkipDocSelDialog the page range dialog is not shown (all pages, one page
-        /// each). Returns whether any file was taken.
+        /// images are added, video and sound (the library's media kinds) go on the current page as a player.
+        /// With bSkipDocSelDialog the page range dialog is not shown (all pages, one page each). Returns
+        /// whether any file was taken.
         /// </summary>
         public bool ImportDocFile(string[] files, bool bSkipDocSelDialog = false)
         {
@@ -441,6 +442,18 @@ namespace ValdeFen
                     case ".tif":
                     case ".tiff":
                         ImportImage(file, 0);
+                        break;
+                    case ".avi":
+                    case ".mov":
+                    case ".mpeg":
+                    case ".mpg":
+                    case ".wmv":
+                    case ".mp4":
+                    case ".asf":
+                    case ".mp3":
+                    case ".wma":
+                    case ".wav":
+                        PowerInkWindow.Instance.AttachMediaInView(Path.GetFullPath(file));
                         break;
                     default:
                         continue;
