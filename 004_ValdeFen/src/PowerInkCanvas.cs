@@ -33,6 +33,7 @@ namespace ValdeFen
             CommandStack = new CommandStack(this);
             Strokes.StrokesChanged += Strokes_StrokesChanged;
             StrokesReplaced += PowerInkCanvas_StrokesReplaced;
+            Unloaded += (sender, e) => RemoveItemFrames();
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -139,6 +140,7 @@ namespace ValdeFen
         protected override void OnPreviewMouseDown(MouseButtonEventArgs e)
         {
             editingOperationCount++;
+            RemoveItemFrames();
             base.OnPreviewMouseDown(e);
         }
 
