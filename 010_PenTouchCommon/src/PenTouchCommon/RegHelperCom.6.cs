@@ -7,7 +7,7 @@ namespace PenTouchCommon
 {
     /// <summary>
     /// The settings window's shared values beside RegHelperCom.8: the two extra dynamic colours,
-    /// the A03 menu font size, the UClass agent's name and the 2013 menus' position.
+    /// the A03 menu font size and the UClass agent's name.
     /// </summary>
     public partial class RegHelperCom
     {
@@ -24,15 +24,8 @@ namespace PenTouchCommon
         /// <summary>The UClass agent program: its full path, or its file name (e.g. "UClassAgent.exe").</summary>
         public string getUClassAgentExeName(bool full)
         {
-            string path = Convert.ToString(PowerInkConfig.ReadOrInit("UClassAgentPath", "UClassAgent.exe"));
+            string path = getUClassAgentName(true);
             return full ? path : Path.GetFileName(path);
-        }
-
-        /// <summary>Where the 2013 main menu sits (0 left, 1 right, 2 centre).</summary>
-        public static int ProgramMainArray_Static
-        {
-            get { return Convert.ToInt32(PowerInkConfig.ReadOrInit("ProgramMainArray_Static", 0)); }
-            set { PowerInkConfig.Write("ProgramMainArray_Static", value); }
         }
     }
 }
