@@ -47,6 +47,7 @@ namespace ValdeFen
         private void RotateThumb_DragStarted(object sender, DragStartedEventArgs e)
         {
             this.designerItem = this.DataContext as DrawingItemAdorner;
+            this.canvas = PowerInkWindow.Instance.canvas;
 
             if (this.designerItem.IsMaximized)
                 return;
