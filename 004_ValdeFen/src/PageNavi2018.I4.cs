@@ -383,8 +383,9 @@ namespace ValdeFen
         #region documents
         /// <summary>
         /// Opens each file as pages by its kind: board and whiteboard files replace the pages, documents and
-        /// images are added. With bSkipDocSelDialog the page range dialog is not shown (all pages, one page
-        /// each). Returns whether any file was taken.
+        /// images are added, video and sound (the library's media kinds) go on the current page as a player.
+        /// With bSkipDocSelDialog the page range dialog is not shown (all pages, one page each). Returns
+        /// whether any file was taken.
         /// </summary>
         public bool ImportDocFile(string[] files, bool bSkipDocSelDialog = false)
         {
@@ -441,6 +442,18 @@ namespace ValdeFen
                     case ".tif":
                     case ".tiff":
                         ImportImage(file, 0);
+                        break;
+                    case ".avi":
+                    case ".mov":
+                    case ".mpeg":
+                    case ".mpg":
+                    case ".wmv":
+                    case ".mp4":
+                    case ".asf":
+                    case ".mp3":
+                    case ".wma":
+                    case ".wav":
+                        PowerInkWindow.Instance.AttachMediaInView(Path.GetFullPath(file));
                         break;
                     default:
                         continue;
@@ -504,32 +517,40 @@ namespace ValdeFen
             }
         }
 
-        /// <summary>Takes the page range of the open dialog: all pages, or From..To (1-based).</summary>
+        /// <summary>Takes the page range of the open dialog (PageRangeOf).</summary>
         private void PrintPageSetting(windowOpenDocSel dlg)
         {
-            IsPdfPart = dlg.rdoPart.IsChecked == true && dlg.stpPageRange.Visibility == Visibility.Visible;
-            if (IsPdfPart)
-            {
-                PartFrom = Math.Max(1, dlg.cboFromPage.SelectedIndex + 1);
-                PartTo = Math.Max(PartFrom, dlg.cboToPage.SelectedIndex + 1);
-            }
-            else
-            {
-                PartFrom = 1;
-                PartTo = 1;
-            }
+            IsPdfPart = PageRangeOf(dlg, out PartFrom, out PartTo);
+        }
+
+        /// <summary>
+        /// The page range chosen in the open dialog (1-based): From..To when a part is chosen (true), else
+        /// 1..the last page it lists.
+        /// </summary>
+        internal static bool PageRangeOf(windowOpenDocSel dlg, out int from, out int to)
+        {
+            bool part = dlg.rdoPart.IsChecked == true && dlg.stpPageRange.Visibility == Visibility.Visible;
+            from = part ? Math.Max(1, dlg.cboFromPage.SelectedIndex + 1) : 1;
+            to = part ? Math.Max(from, dlg.cboToPage.SelectedIndex + 1) : Math.Max(1, dlg.cboToPage.Items.Count);
+            return part;
         }
 
         /// <summary>Waits (pumping the dispatcher) up to 30 s for the previous XPS page import to end; true when it did.</summary>
         private bool xpsTimerIsNullWaitWhile()
         {
+            return WaitUntil(() => xpsTimer_is_null);
+        }
+
+        /// <summary>Waits (pumping the dispatcher) up to 30 s until done() holds; its last answer.</summary>
+        internal static bool WaitUntil(Func<bool> done)
+        {
             DateTime until = DateTime.Now.AddSeconds(30);
-            while (!xpsTimer_is_null && DateTime.Now < until)
+            while (!done() && DateTime.Now < until)
             {
                 System.Windows.Forms.Application.DoEvents();
                 System.Threading.Thread.Sleep(50);
             }
-            return xpsTimer_is_null;
+            return done();
         }
 
         /// <summary>Shows the page list while a document's pages are being added.</summary>
@@ -579,6 +600,12 @@ namespace ValdeFen
                     continue;
                 SaveCanvasAsJpeg(pc, Path.Combine(folder, "page_" + n + ".jpg"));
             }
+        }
+
+        /// <summary>The File menu's TIFF export (every page as a TIFF file in a folder the user picks).</summary>
+        private void miExportToTiff_Click(object sender, RoutedEventArgs e)
+        {
+            ExportToTiff();
         }
 
         /// <summary>Every page as a JPEG file in a folder the user picks.</summary>
