@@ -307,10 +307,18 @@ namespace ValdeFen
             }
         }
 
-        /// <summary>The custom board colour the colour pickers chose.</summary>
+        /// <summary>The custom board colour the colour pickers chose; undo brings back the colour before.</summary>
         public void ApplyCustomBgColor(Color color)
         {
+            SolidColorBrush old = canvas.Background as SolidColorBrush;
+            canvas.CommandStack.Enqueue(new BackgroundColorAddedOrRemovedCI(canvas.CommandStack, canvas.EditingMode,
+                new DrawBackgroundColor(ToArgb(color)), new DrawBackgroundColor(ToArgb(old != null ? old.Color : Colors.White)), 0));
             canvas.Background = new SolidColorBrush(color);
+        }
+
+        private static int ToArgb(Color c)
+        {
+            return c.A << 24 | c.R << 16 | c.G << 8 | c.B;
         }
 
         #endregion
@@ -423,9 +431,12 @@ namespace ValdeFen
                 OnMenuClick(menu, name, (s, e) => ShowScreenNavi());
             foreach (string name in new[] { "btnFuncMagnify", "chkFuncMagnify", "btnZoomViewer" })
                 OnMenuClick(menu, name, (s, e) => ZoomPlus());
-            foreach (string name in new[] { "btnPTCapture", "chkScreenCapture", "btnFuncScreenBoard" })
+            foreach (string name in new[] { "btnPTCapture", "chkScreenCapture" })
                 OnMenuClick(menu, name, (s, e) => cmdbSnapshotDesktop_Executed(s, null));
+            OnMenuClick(menu, "btnFuncScreenBoard", (s, e) => ToggleScreenBoard());
             OnMenuClick(menu, "btnScreenRec", (s, e) => OpenMovieMaker());
+            OnMenuClick(menu, "chkEffectGrayscale", (s, e) => gridCanvas.Effect = ((CheckBox)s).IsChecked == true ? new ValdeFen.Effect.GrayscaleEffect() : null);
+            OnMenuClick(menu, "chkEffectInvert", (s, e) => gridCanvas.Effect = ((CheckBox)s).IsChecked == true ? ValdeFen.Effect.GrayscaleAndNegativeEffect.Instance : null);
             OnMenuClick(menu, "chkContentsLib", (s, e) => ShowContentsLib());
             foreach (string name in new[] { "btnBGBoardEducation", "btnBgEducation" })
                 OnMenuClick(menu, name, (s, e) => ShowEducationBG());
