@@ -228,21 +228,10 @@ namespace ValdeFen
             SyncEditionMenus();
         }
 
-        private void SetEraser(InkCanvasEditingMode mode, double size)
-        {
-            canvas.EraserShape = new EllipseStylusShape(size, size);
-            RegHelperCom.Instance.EditingMode = mode;
-        }
-
         private void ToggleScreenBoard()
         {
             screenBoard.Visibility = screenBoard.Visibility == Visibility.Visible ? Visibility.Collapsed : Visibility.Visible;
             RegiHelperSrc.Instance.screenBoardVisible = screenBoard.Visibility;
-        }
-
-        private void ApplyBoardColor(Color color)
-        {
-            canvas.Background = new SolidColorBrush(color);
         }
 
         private void ClearSelection()

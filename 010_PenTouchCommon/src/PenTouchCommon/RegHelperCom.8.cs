@@ -107,15 +107,6 @@ namespace PenTouchCommon
             get { return new SolidColorBrush(UseSoftkeyCrossColor2 ? DynamicColor5 : DynamicColor3); }
         }
 
-        /// <summary>1 to 6: the pen thickness button that matches the pen width.</summary>
-        public int getPenthicknessIndex()
-        {
-            int width = RegiHelper.Instance.PenWidthS;
-            if (width < 1)
-                return 1;
-            return Math.Min(width, 6);
-        }
-
         #endregion
 
         #region screen
