@@ -425,6 +425,12 @@ namespace ValdeFen
             }
             OnMenuClick(menu, "btnPagePre", (s, e) => PageUp());
             OnMenuClick(menu, "btnPageNext", (s, e) => PageDown());
+            OnMenuClick(menu, "btnPageList", (s, e) => ShowEditionPageList());
+            foreach (string name in new[] { "btnOpenDocument", "btnOpenMov" })
+                OnMenuClick(menu, name, (s, e) => OpenEditionDocuments());
+            OnMenuClick(menu, "btnOpenPPT", (s, e) => ClickNavigatorButton("btnAddPpt"));
+            OnMenuClick(menu, "btnOpenXPS", (s, e) => ClickNavigatorButton("btnAddXps"));
+            OnMenuClick(menu, "btnOpenImg", (s, e) => ClickNavigatorButton("btnImageApp"));
             foreach (string name in new[] { "rdoFuncSelect", "chkSelect", "rdoEraserSelect" })
                 OnMenuClick(menu, name, (s, e) => SetEditingMode7(InkCanvasEditingMode.Select));
             foreach (string name in new[] { "btnFuncScreenNavi", "chkFuncScreenNavi", "btnScreenNavigate" })

@@ -15,9 +15,9 @@ namespace ValdeFen
     /// </summary>
     public partial class PowerInkWindow
     {
-        /// <summary>The kinds of file the navigator's ImportDocFile opens as pages.</summary>
+        /// <summary>The kinds of file the navigator's ImportDocFile opens as pages (video and sound as a player on the page).</summary>
         private const string EditionDocumentFilter =
-            "Documents|*.pdf;*.xps;*.ppt;*.pptx;*.pps;*.ppsx;*.pptm;*.doc;*.docx;*.xls;*.xlsx;*.hwp;*.bdf;*.iwb;*.zip;*.svg;*.jpg;*.jpeg;*.png;*.bmp;*.gif;*.tif;*.tiff|All files (*.*)|*.*";
+            "Documents|*.pdf;*.xps;*.ppt;*.pptx;*.pps;*.ppsx;*.pptm;*.doc;*.docx;*.xls;*.xlsx;*.hwp;*.bdf;*.iwb;*.zip;*.svg;*.jpg;*.jpeg;*.png;*.bmp;*.gif;*.tif;*.tiff;*.avi;*.mov;*.mpeg;*.mpg;*.wmv;*.mp4;*.asf;*.mp3;*.wma;*.wav|All files (*.*)|*.*";
 
         /// <summary>
         /// Joins the menus' save event, the palette's viewer button and the navigator's page events
@@ -115,6 +115,7 @@ namespace ValdeFen
             actions.Add("btnPrevPage", PageUp);
             actions.Add("btnNextPage", PageDown);
             actions.Add("btnOpenDocument", OpenEditionDocuments);
+            actions.Add("btnOpenMov", OpenEditionDocuments);
             actions.Add("btnOpenPPT", () => ClickNavigatorButton("btnAddPpt"));
             actions.Add("btnOpenXPS", () => ClickNavigatorButton("btnAddXps"));
             actions.Add("btnOpenImg", () => ClickNavigatorButton("btnImageApp"));
@@ -160,7 +161,7 @@ namespace ValdeFen
                 button.RaiseEvent(new RoutedEventArgs(ButtonBase.ClickEvent, button));
         }
 
-        /// <summary>Documents, board files and images the user picks, opened as pages by the navigator.</summary>
+        /// <summary>Documents, board files, images and media the user picks, opened by the navigator.</summary>
         private void OpenEditionDocuments()
         {
             if (pageExplorer == null)
