@@ -441,11 +441,33 @@ namespace ValdeFen
                 OnMenuClick(menu, name, (s, e) => cmdbSnapshotDesktop_Executed(s, null));
             OnMenuClick(menu, "btnFuncScreenBoard", (s, e) => ToggleScreenBoard());
             OnMenuClick(menu, "btnScreenRec", (s, e) => OpenMovieMaker());
-            OnMenuClick(menu, "chkEffectGrayscale", (s, e) => gridCanvas.Effect = ((CheckBox)s).IsChecked == true ? new ValdeFen.Effect.GrayscaleEffect() : null);
-            OnMenuClick(menu, "chkEffectInvert", (s, e) => gridCanvas.Effect = ((CheckBox)s).IsChecked == true ? ValdeFen.Effect.GrayscaleAndNegativeEffect.Instance : null);
+            WireEffectBoxes(menu);
             OnMenuClick(menu, "chkContentsLib", (s, e) => ShowContentsLib());
             foreach (string name in new[] { "btnBGBoardEducation", "btnBgEducation" })
                 OnMenuClick(menu, name, (s, e) => ShowEducationBG());
+        }
+
+        /// <summary>
+        /// The board effect boxes: ticked, chkEffectGrayscale puts GrayscaleEffect on the board and
+        /// chkEffectInvert the grey-inverted GrayscaleAndNegativeEffect, and the other box is unticked;
+        /// unticked, no effect.
+        /// </summary>
+        private void WireEffectBoxes(UserControl menu)
+        {
+            CheckBox grayscale = menu.FindName("chkEffectGrayscale") as CheckBox;
+            CheckBox invert = menu.FindName("chkEffectInvert") as CheckBox;
+            if (grayscale != null && invert != null)
+            {
+                grayscale.Click += (s, e) => SetBoardEffect(grayscale, invert, new ValdeFen.Effect.GrayscaleEffect());
+                invert.Click += (s, e) => SetBoardEffect(invert, grayscale, ValdeFen.Effect.GrayscaleAndNegativeEffect.Instance);
+            }
+        }
+
+        private void SetBoardEffect(CheckBox box, CheckBox other, System.Windows.Media.Effects.Effect effect)
+        {
+            if (box.IsChecked == true)
+                other.IsChecked = false;
+            gridCanvas.Effect = box.IsChecked == true ? effect : null;
         }
 
         /// <summary>The palettes' pen kind: the canvas inks with the brush, and the bottom menus show it.</summary>

@@ -134,7 +134,7 @@ namespace ValdeFen
             SyncEditionMenus();
         }
 
-        /// <summary>Shows a menu above the board and joins its pen, colour, thickness, eraser and board buttons.</summary>
+        /// <summary>Shows a menu above the board and joins its pen, colour, thickness, eraser and board buttons and its effect boxes.</summary>
         private void AddEditionMenu(FrameworkElement menu)
         {
             menu.HorizontalAlignment = HorizontalAlignment.Left;
@@ -149,6 +149,7 @@ namespace ValdeFen
                     element.Click += (s, e) => action();
                 }
             }
+            WireEffectBoxes((UserControl)menu);
         }
 
         /// <summary>What the board does for the buttons the edition menus share by name.</summary>
