@@ -283,7 +283,7 @@ namespace ValdeFen
             return best;
         }
 
-        /// <summary>"1", "2", "3": point eraser of half, normal, double size; "4": stroke eraser.</summary>
+        /// <summary>"1", "2", "3": point eraser of half, normal (the settings' EraserSize), double size; "4": stroke eraser.</summary>
         public void SetEraserKind(string kind)
         {
             isEraserProcess = true;
@@ -296,7 +296,7 @@ namespace ValdeFen
                 }
                 else
                 {
-                    double size = RegiHelperSrc.Instance.GetPenWidth(6) * (kind == "1" ? 0.5 : kind == "3" ? 2 : 1);
+                    double size = RegiHelperSrc.Instance.EraserSize * (kind == "1" ? 0.5 : kind == "3" ? 2 : 1);
                     canvas.EraserShape = new RectangleStylusShape(size, size);
                     SetEditingMode7(InkCanvasEditingMode.EraseByPoint);
                 }
