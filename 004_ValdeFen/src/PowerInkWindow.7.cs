@@ -380,7 +380,7 @@ namespace ValdeFen
         /// <summary>
         /// Joins the buttons of a menu or palette (found by their names) to what they name: pen
         /// colour, kind and thickness, erasers, undo and redo, board colours and modes, pages,
-        /// selection, zoom, the screen navigator, capture and recording.
+        /// selection, zoom, the screen navigator, capture and recording; its logo shows the user's logo.
         /// </summary>
         private void WireMenu7(UserControl menu)
         {
@@ -442,6 +442,9 @@ namespace ValdeFen
             OnMenuClick(menu, "btnFuncScreenBoard", (s, e) => ToggleScreenBoard());
             OnMenuClick(menu, "btnScreenRec", (s, e) => OpenMovieMaker());
             WireEffectBoxes(menu);
+            Image logo = menu.FindName("logo") as Image;
+            if (logo != null)
+                logo.SetBinding(Image.SourceProperty, new System.Windows.Data.Binding("ImgUserDefineLogoPng") { Source = RegiHelperSrc.Instance });
             OnMenuClick(menu, "chkContentsLib", (s, e) => ShowContentsLib());
             foreach (string name in new[] { "btnBGBoardEducation", "btnBgEducation" })
                 OnMenuClick(menu, name, (s, e) => ShowEducationBG());
