@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using System.Windows.Ink;
 using System.Windows.Media;
 using PenTouch2016;
 using PenTouchA01;
@@ -233,11 +232,6 @@ namespace ValdeFen
         {
             screenBoard.Visibility = screenBoard.Visibility == Visibility.Visible ? Visibility.Collapsed : Visibility.Visible;
             RegiHelperSrc.Instance.screenBoardVisible = screenBoard.Visibility;
-        }
-
-        private void ClearSelection()
-        {
-            canvas.Select(new StrokeCollection());
         }
 
         /// <summary>
