@@ -155,10 +155,6 @@ namespace ValdeFen
         private PageNaviPopup.EventPageCounterViewer dq;
         private PageNaviPopup.EventSaveCanvasAfterProcess dv;
 
-        /// <summary>A page was chosen: it is shown on the board.</summary>
-        public event Action<PageHolder> PageSelected { add { ds += value; } remove { ds -= value; } }
-        /// <summary>The number of pages changed.</summary>
-        public event Action<int> PageCountChanged { add { dh += value; } remove { dh -= value; } }
         /// <summary>A document import started (true) or ended (false).</summary>
         public event Action<bool> ImportRunning { add { du += value; } remove { du -= value; } }
         public event PageNaviPopup.PageImportHandler PageImporting { add { dl += value; } remove { dl -= value; } }
