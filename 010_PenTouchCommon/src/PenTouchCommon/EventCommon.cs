@@ -11,7 +11,7 @@ namespace PenTouchCommon
     {
         public static EventCommon Instance { get; } = new EventCommon();
 
-        /// <summary>A message from the main program to the menus.</summary>
+        /// <summary>A message from the main program to the menus (the first-commit menus subscribe; nothing in this build raises it: the uClass agent side is not here).</summary>
         public event EventHandler<RoutedEventArgs> Main_to_A01;
 
         /// <summary>A message from a menu to the main program.</summary>
@@ -20,13 +20,6 @@ namespace PenTouchCommon
         public void toMain(int msg)
         {
             EventHandler<RoutedEventArgs> handler = A01_to_Main;
-            if (handler != null)
-                handler(msg, new RoutedEventArgs());
-        }
-
-        public void toA01(int msg)
-        {
-            EventHandler<RoutedEventArgs> handler = Main_to_A01;
             if (handler != null)
                 handler(msg, new RoutedEventArgs());
         }
