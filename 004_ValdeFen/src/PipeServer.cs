@@ -28,11 +28,6 @@ namespace ValdeFen
         public class PenUser
         {
             public int Tid;
-            public int SortOrder;
-            public bool AllowWrite;
-            public bool IsManager;
-            public bool RaiseHand;
-            public bool Connected;
             public string Color;
             public double TipWidth;
             public double TipHeight;
@@ -45,14 +40,11 @@ namespace ValdeFen
         {
             public int Tid;
             public string Page;
-            public ulong StartTime;
-            public ulong EndTime;
             public List<(double X, double Y)> Points = new List<(double X, double Y)>();
         }
 
         public static PipeServer Instance;
 
-        public event Action<PenUser> UserReceived;
         public event Action<PenStroke> StrokeReceived;
 
         private readonly Dictionary<int, PenUser> users = new Dictionary<int, PenUser>();
@@ -205,11 +197,6 @@ namespace ValdeFen
             PenUser u = new PenUser
             {
                 Tid = tid,
-                SortOrder = order,
-                AllowWrite = f[3] == "1",
-                IsManager = f[4] == "1",
-                RaiseHand = f[5] == "1",
-                Connected = f[6] == "1",
                 Color = f[7],
                 TipWidth = tipW,
                 TipHeight = tipH,
@@ -227,9 +214,6 @@ namespace ValdeFen
                 }
                 arr_user_name[tid] = u.NickName;
             }
-            Action<PenUser> h = UserReceived;
-            if (h != null)
-                h(u);
         }
 
         private void PenDown(string[] f)
@@ -239,7 +223,7 @@ namespace ValdeFen
             if (!int.TryParse(f[1], out tid) || !ulong.TryParse(f[2], out time))
                 return;
             lock (openStrokes)
-                openStrokes[tid] = new PenStroke { Tid = tid, StartTime = time };
+                openStrokes[tid] = new PenStroke { Tid = tid };
         }
 
         private void PenMove(string[] f)
@@ -273,7 +257,6 @@ namespace ValdeFen
                     return;
                 openStrokes.Remove(tid);
             }
-            s.EndTime = time;
             if (s.Points.Count == 0)
                 return;
             Action<PenStroke> h = StrokeReceived;

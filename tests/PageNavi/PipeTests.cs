@@ -98,7 +98,6 @@ namespace Tests.PageNavi
 
             Assert.Equal("Kim, Min", PipeServer.arr_user_name[3]);
             Assert.Equal(2.5, server.GetUser(3).TipWidth);
-            Assert.Equal(20, server.GetUser(3).SortOrder);
             Assert.Equal(3, got.Tid);
             Assert.Equal("7.1.2.9", got.Page);
             Assert.Equal(2, got.Points.Count);
