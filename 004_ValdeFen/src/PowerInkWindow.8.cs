@@ -182,7 +182,7 @@ namespace ValdeFen
                 { "rdoEraserNormalHalf", () => SetEraserKind("1") },
                 { "rdoEraserNormal", () => SetEraserKind("2") },
                 { "rdoEraserNormalDouble", () => SetEraserKind("3") },
-                { "btnEraserGenuine", () => SetEraserKind("2") },
+                { "btnEraserGenuine", ToggleVisualEraser },
                 { "rdoEraserObject", () => SetEraserKind("4") },
                 { "rdoEraserSelect", () => RegHelperCom.Instance.EditingMode = InkCanvasEditingMode.Select },
                 { "btnEraserAll", () => canvas.Strokes.Clear() },

@@ -92,6 +92,7 @@ namespace ValdeFen
             screenBoard.VerticalAlignment = VerticalAlignment.Top;
             gridScreenBoard.Children.Add(screenBoard);
             screenBoard.SaveToImageEvent += ScreenBoard_SaveToImageEvent;
+            CreateVisualEraser();
         }
 
         /// <summary>
