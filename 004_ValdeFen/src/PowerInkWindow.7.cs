@@ -283,7 +283,7 @@ namespace ValdeFen
             return best;
         }
 
-        /// <summary>"1", "2", "3": point eraser of half, normal, double size; "4": stroke eraser.</summary>
+        /// <summary>"1", "2", "3": point eraser of half, normal (the settings' EraserSize), double size; "4": stroke eraser.</summary>
         public void SetEraserKind(string kind)
         {
             isEraserProcess = true;
@@ -296,7 +296,7 @@ namespace ValdeFen
                 }
                 else
                 {
-                    double size = RegiHelperSrc.Instance.GetPenWidth(6) * (kind == "1" ? 0.5 : kind == "3" ? 2 : 1);
+                    double size = RegiHelperSrc.Instance.EraserSize * (kind == "1" ? 0.5 : kind == "3" ? 2 : 1);
                     canvas.EraserShape = new RectangleStylusShape(size, size);
                     SetEditingMode7(InkCanvasEditingMode.EraseByPoint);
                 }
@@ -380,7 +380,7 @@ namespace ValdeFen
         /// <summary>
         /// Joins the buttons of a menu or palette (found by their names) to what they name: pen
         /// colour, kind and thickness, erasers, undo and redo, board colours and modes, pages,
-        /// selection, zoom, the screen navigator, capture and recording.
+        /// selection, zoom, the screen navigator, capture and recording; its logo shows the user's logo.
         /// </summary>
         private void WireMenu7(UserControl menu)
         {
@@ -425,6 +425,12 @@ namespace ValdeFen
             }
             OnMenuClick(menu, "btnPagePre", (s, e) => PageUp());
             OnMenuClick(menu, "btnPageNext", (s, e) => PageDown());
+            OnMenuClick(menu, "btnPageList", (s, e) => ShowEditionPageList());
+            foreach (string name in new[] { "btnOpenDocument", "btnOpenMov" })
+                OnMenuClick(menu, name, (s, e) => OpenEditionDocuments());
+            OnMenuClick(menu, "btnOpenPPT", (s, e) => ClickNavigatorButton("btnAddPpt"));
+            OnMenuClick(menu, "btnOpenXPS", (s, e) => ClickNavigatorButton("btnAddXps"));
+            OnMenuClick(menu, "btnOpenImg", (s, e) => ClickNavigatorButton("btnImageApp"));
             foreach (string name in new[] { "rdoFuncSelect", "chkSelect", "rdoEraserSelect" })
                 OnMenuClick(menu, name, (s, e) => SetEditingMode7(InkCanvasEditingMode.Select));
             foreach (string name in new[] { "btnFuncScreenNavi", "chkFuncScreenNavi", "btnScreenNavigate" })
@@ -435,11 +441,36 @@ namespace ValdeFen
                 OnMenuClick(menu, name, (s, e) => cmdbSnapshotDesktop_Executed(s, null));
             OnMenuClick(menu, "btnFuncScreenBoard", (s, e) => ToggleScreenBoard());
             OnMenuClick(menu, "btnScreenRec", (s, e) => OpenMovieMaker());
-            OnMenuClick(menu, "chkEffectGrayscale", (s, e) => gridCanvas.Effect = ((CheckBox)s).IsChecked == true ? new ValdeFen.Effect.GrayscaleEffect() : null);
-            OnMenuClick(menu, "chkEffectInvert", (s, e) => gridCanvas.Effect = ((CheckBox)s).IsChecked == true ? ValdeFen.Effect.GrayscaleAndNegativeEffect.Instance : null);
+            WireEffectBoxes(menu);
+            Image logo = menu.FindName("logo") as Image;
+            if (logo != null)
+                logo.SetBinding(Image.SourceProperty, new System.Windows.Data.Binding("ImgUserDefineLogoPng") { Source = RegiHelperSrc.Instance });
             OnMenuClick(menu, "chkContentsLib", (s, e) => ShowContentsLib());
             foreach (string name in new[] { "btnBGBoardEducation", "btnBgEducation" })
                 OnMenuClick(menu, name, (s, e) => ShowEducationBG());
+        }
+
+        /// <summary>
+        /// The board effect boxes: ticked, chkEffectGrayscale puts GrayscaleEffect on the board and
+        /// chkEffectInvert the grey-inverted GrayscaleAndNegativeEffect, and the other box is unticked;
+        /// unticked, no effect.
+        /// </summary>
+        private void WireEffectBoxes(UserControl menu)
+        {
+            CheckBox grayscale = menu.FindName("chkEffectGrayscale") as CheckBox;
+            CheckBox invert = menu.FindName("chkEffectInvert") as CheckBox;
+            if (grayscale != null && invert != null)
+            {
+                grayscale.Click += (s, e) => SetBoardEffect(grayscale, invert, new ValdeFen.Effect.GrayscaleEffect());
+                invert.Click += (s, e) => SetBoardEffect(invert, grayscale, ValdeFen.Effect.GrayscaleAndNegativeEffect.Instance);
+            }
+        }
+
+        private void SetBoardEffect(CheckBox box, CheckBox other, System.Windows.Media.Effects.Effect effect)
+        {
+            if (box.IsChecked == true)
+                other.IsChecked = false;
+            gridCanvas.Effect = box.IsChecked == true ? effect : null;
         }
 
         /// <summary>The palettes' pen kind: the canvas inks with the brush, and the bottom menus show it.</summary>

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using System.Windows.Ink;
 using System.Windows.Media;
 using PenTouch2016;
 using PenTouchA01;
@@ -134,7 +133,7 @@ namespace ValdeFen
             SyncEditionMenus();
         }
 
-        /// <summary>Shows a menu above the board and joins its pen, colour, thickness, eraser and board buttons.</summary>
+        /// <summary>Shows a menu above the board and joins its pen, colour, thickness, eraser and board buttons and its effect boxes.</summary>
         private void AddEditionMenu(FrameworkElement menu)
         {
             menu.HorizontalAlignment = HorizontalAlignment.Left;
@@ -149,6 +148,7 @@ namespace ValdeFen
                     element.Click += (s, e) => action();
                 }
             }
+            WireEffectBoxes((UserControl)menu);
         }
 
         /// <summary>What the board does for the buttons the edition menus share by name.</summary>
@@ -232,11 +232,6 @@ namespace ValdeFen
         {
             screenBoard.Visibility = screenBoard.Visibility == Visibility.Visible ? Visibility.Collapsed : Visibility.Visible;
             RegiHelperSrc.Instance.screenBoardVisible = screenBoard.Visibility;
-        }
-
-        private void ClearSelection()
-        {
-            canvas.Select(new StrokeCollection());
         }
 
         /// <summary>
