@@ -209,6 +209,8 @@ namespace ValdeFen
             if (!string.IsNullOrEmpty(ph.XamlCanvas))
                 pc = XamlReader.Parse(effectErrorPrevent(ph.XamlCanvas)) as PowerInkCanvas;
             pc = pc ?? new PowerInkCanvas();
+            pc.ReInitCustomStrokes();
+            pc.CommandStack.Clear();
             double w = pc.Width, h = pc.Height;
             mw.CanvasInitialize(pc, ph);
             // A page longer or wider than the screen (a document merged on one page) keeps its size.

@@ -19,8 +19,8 @@ namespace ValdeFen
         public bool IsModified { get; set; }
 
         /// <summary>
-        /// Strokes read back from a saved page are plain strokes; they become the pen strokes again
-        /// (highlighter strokes as highlighter pen strokes), keeping their points and drawing attributes.
+        /// Strokes read back from a saved page are plain strokes; each becomes the stroke class of the
+        /// brush kind it stored (untagged ones a pen or highlighter stroke), keeping its points and drawing attributes.
         /// </summary>
         public void ReInitCustomStrokes()
         {
@@ -29,11 +29,9 @@ namespace ValdeFen
                 Stroke s = Strokes[i];
                 if (s.GetType() != typeof(Stroke))
                     continue;
-                Stroke custom = s.DrawingAttributes.IsHighlighter ? (Stroke)new HighlightPenStroke(s.StylusPoints) : new NormalPenStroke(s.StylusPoints);
-                bool highlighter = s.DrawingAttributes.IsHighlighter;
-                custom.DrawingAttributes = s.DrawingAttributes.Clone();
-                custom.DrawingAttributes.IsHighlighter = highlighter && !(custom is HighlightPenStroke) ? true : custom.DrawingAttributes.IsHighlighter;
-                Strokes[i] = custom;
+                MyBrushTypes kind = s.ContainsPropertyData(CustomStroke.MyBurshTypePropDataId) ? (MyBrushTypes)(int)s.GetPropertyData(CustomStroke.MyBurshTypePropDataId)
+                    : s.DrawingAttributes.IsHighlighter ? MyBrushTypes.HighlightBrush : MyBrushTypes.PenBrush;
+                Strokes[i] = GetCustomStroke(s.StylusPoints, s.DrawingAttributes.Clone(), kind, RefPenPath);
             }
         }
 

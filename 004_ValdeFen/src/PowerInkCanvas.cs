@@ -85,6 +85,7 @@ namespace ValdeFen
                 case MyBrushTypes.PressureBrush:
                 case MyBrushTypes.PressureBrush2:
                     stroke = new PressureStroke(points);
+                    stroke.AddPropertyData(CustomStroke.MyBurshTypePropDataId, (int)type);
                     break;
                 case MyBrushTypes.HighlightBrush:
                     stroke = new HighlightPenStroke(points);
