@@ -39,7 +39,7 @@ namespace ValdeFen
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public CommandStack CommandStack { get; private set; }
 
-        /// <summary>Brush kind of the next strokes; also picks the live renderer.</summary>
+        /// <summary>Brush kind of the next strokes; also picks the live renderer, and the highlighter's see-through flat tip.</summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public MyBrushTypes CurrentBrushType
         {
@@ -47,6 +47,8 @@ namespace ValdeFen
             set
             {
                 currentBrushType = value;
+                DefaultDrawingAttributes.IsHighlighter = value == MyBrushTypes.HighlightBrush;
+                DefaultDrawingAttributes.StylusTip = value == MyBrushTypes.HighlightBrush ? StylusTip.Rectangle : StylusTip.Ellipse;
                 DynamicRenderer = CreateRenderer(value, refPenPath);
             }
         }

@@ -480,7 +480,6 @@ namespace ValdeFen
             MainPaletteBrushType = type;
             if (type == MyBrushTypes.PenBrush || type == MyBrushTypes.PressureBrush || type == MyBrushTypes.HighlightBrush)
                 latestBrushType = type;
-            canvas.DefaultDrawingAttributes.IsHighlighter = type == MyBrushTypes.HighlightBrush;
             SetEditingMode7(InkCanvasEditingMode.Ink);
             if (mainBottomMenu2013.Content != null)
                 mainBottomMenu2013.changePenState(true);

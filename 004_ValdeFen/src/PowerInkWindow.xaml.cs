@@ -159,8 +159,8 @@ namespace ValdeFen
             canvas.HorizontalAlignment = HorizontalAlignment.Left;
             canvas.VerticalAlignment = VerticalAlignment.Top;
             canvas.EditingMode = RegHelperCom.Instance.EditingMode;
-            canvas.CurrentBrushType = RegHelperCom.MainPaletteBrushType;
             canvas.DefaultDrawingAttributes = RegHelperCom.MainPaletteDrawingAttributes.Clone();
+            canvas.CurrentBrushType = RegHelperCom.MainPaletteBrushType;
             canvas.DefaultDrawingAttributes.Width = RegiHelper.Instance.PenWidthS;
             canvas.DefaultDrawingAttributes.Height = RegiHelper.Instance.PenWidthS;
             canvas.DefaultDrawingAttributes.FitToCurve = true;
