@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using PenTouchCommon;
 
 namespace ValdeFen
@@ -110,6 +111,9 @@ namespace ValdeFen
                 ToBeWindowMode = MYBOARD_MODE.PRESENTATION;
                 bSkipCapture = true;
                 cmdbGotoMode_Executed(null, null);
+                // The running show is seen through the board; the canvas, nearly clear, still takes the ink.
+                Background = Brushes.Transparent;
+                canvas.Background = new SolidColorBrush(Color.FromArgb(1, 255, 255, 255));
                 return;
             }
             if (pageExplorer.ImportDocFile(new[] { file }, true))

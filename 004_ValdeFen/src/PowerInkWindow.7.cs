@@ -181,7 +181,7 @@ namespace ValdeFen
         /// Switches to ToBeWindowMode. Board and presentation modes draw on the board; desktop mode
         /// hides it and lets the desktop show and take clicks through the transparent window.
         /// Presentation mode coming from the desktop draws on a capture of the screen, unless
-        /// bSkipCapture says a caller already took one. Every menu takes the mode.
+        /// bSkipCapture says the caller shows its own (document pages, a slide show). Every menu takes the mode.
         /// </summary>
         public void cmdbGotoMode_Executed(object sender, ExecutedRoutedEventArgs e)
         {
