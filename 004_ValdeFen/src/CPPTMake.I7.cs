@@ -47,6 +47,7 @@ namespace ValdeFen
                 presentation.SlideShowSettings.Run();
                 Instance = new CPPTMake(presentation);
                 strLatestFile = file;
+                nLatestPage = 1;
                 return Instance;
             }
             catch (Exception ex)
@@ -58,13 +59,17 @@ namespace ValdeFen
             }
         }
 
-        /// <summary>Shows slide page (1-based) from its first animation step.</summary>
+        /// <summary>Shows slide page (1-based) from its first animation step, with the ink kept for it when the show turns to it.</summary>
         public static void GoToAndFirstAnimation(int page)
         {
             if (Instance == null)
                 return;
             Instance.beforeAnimationEnabled = false;
+            bool turn = page != Instance.CurrentShowPosition;
             Instance.presentation.SlideShowWindow.View.GotoSlide(page, MsoTriState.msoTrue);
+            nLatestPage = page;
+            if (turn && PowerInkWindow.Instance != null)
+                PowerInkWindow.Instance.restorePPTPageStroke(page);
         }
     }
 }
