@@ -137,6 +137,23 @@ namespace ValdeFen
                 savePPTPageStroke(CPPTMake.Instance.CurrentShowPosition, true);
         }
 
+        /// <summary>The keyboard hook's slide turn: keeps the ink of the slide left and shows the next (step 1) or previous (-1) one.</summary>
+        public void TurnSlide(int step)
+        {
+            try
+            {
+                int page = CPPTMake.Instance.CurrentShowPosition + step;
+                if (page < 1 || page > CPPTMake.Instance.nMaxPage)
+                    return;
+                PPT_screen_save_invoke();
+                CPPTMake.GoToAndFirstAnimation(page);
+            }
+            catch (System.Runtime.InteropServices.COMException)
+            {
+                CPPTMake.Instance = null; // the show has ended: the keys turn the board's pages again
+            }
+        }
+
         /// <summary>A content library file opened: images go on the current page, documents become pages.</summary>
         public void fileViewer(object sender, string path)
         {

@@ -540,8 +540,8 @@ namespace ValdeFen
         private Hook keyHook;
 
         /// <summary>
-        /// In presentation mode the arrow and page keys turn the board's pages even while another
-        /// program (the slide show) has the focus, and Escape returns to the board.
+        /// In presentation mode the arrow and page keys turn the slides of a running slide show, else the
+        /// board's pages, even while another program (the slide show) has the focus, and Escape returns to the board.
         /// </summary>
         public void SetHookProcedure()
         {
@@ -556,12 +556,12 @@ namespace ValdeFen
                 {
                     case System.Windows.Forms.Keys.Left:
                     case System.Windows.Forms.Keys.PageUp:
-                        Dispatcher.BeginInvoke(new Action(PageUp));
+                        Dispatcher.BeginInvoke(CPPTMake.Instance != null ? new Action(() => TurnSlide(-1)) : new Action(PageUp));
                         e.Handled = true;
                         break;
                     case System.Windows.Forms.Keys.Right:
                     case System.Windows.Forms.Keys.PageDown:
-                        Dispatcher.BeginInvoke(new Action(PageDown));
+                        Dispatcher.BeginInvoke(CPPTMake.Instance != null ? new Action(() => TurnSlide(1)) : new Action(PageDown));
                         e.Handled = true;
                         break;
                     case System.Windows.Forms.Keys.Escape:
