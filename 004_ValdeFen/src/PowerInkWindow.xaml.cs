@@ -247,14 +247,14 @@ namespace ValdeFen
         }
 
         /// <summary>
-        /// Keeps the current page (XAML of its canvas) in the tmp folder, so a crash does not lose
-        /// it: DataRoot\tmp\_temp.iwb.xaml.
+        /// Keeps the current page (XAML of its canvas) beside the tmp folder, which the next start
+        /// empties, so a crash does not lose it: DataRoot\_temp.iwb.xaml.
         /// </summary>
         public void saveTempIwb()
         {
             if (canvas == null)
                 return;
-            string dir = PowerInkConfig.DataRootPath + Utils.SEPA + "tmp";
+            string dir = PowerInkConfig.DataRootPath;
             Directory.CreateDirectory(dir);
             File.WriteAllText(dir + Utils.SEPA + "_temp.iwb.xaml", XamlWriter.Save(canvas));
         }
