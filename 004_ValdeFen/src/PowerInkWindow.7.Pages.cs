@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using PenTouchCommon;
 
 namespace ValdeFen
@@ -110,6 +111,9 @@ namespace ValdeFen
                 ToBeWindowMode = MYBOARD_MODE.PRESENTATION;
                 bSkipCapture = true;
                 cmdbGotoMode_Executed(null, null);
+                // The running show is seen through the board; the canvas, nearly clear, still takes the ink.
+                Background = Brushes.Transparent;
+                canvas.Background = new SolidColorBrush(Color.FromArgb(1, 255, 255, 255));
                 return;
             }
             if (pageExplorer.ImportDocFile(new[] { file }, true))
@@ -131,6 +135,23 @@ namespace ValdeFen
         {
             if (CPPTMake.Instance != null)
                 savePPTPageStroke(CPPTMake.Instance.CurrentShowPosition, true);
+        }
+
+        /// <summary>The keyboard hook's slide turn: keeps the ink of the slide left and shows the next (step 1) or previous (-1) one.</summary>
+        public void TurnSlide(int step)
+        {
+            try
+            {
+                int page = CPPTMake.Instance.CurrentShowPosition + step;
+                if (page < 1 || page > CPPTMake.Instance.nMaxPage)
+                    return;
+                PPT_screen_save_invoke();
+                CPPTMake.GoToAndFirstAnimation(page);
+            }
+            catch (System.Runtime.InteropServices.COMException)
+            {
+                CPPTMake.Instance = null; // the show has ended: the keys turn the board's pages again
+            }
         }
 
         /// <summary>A content library file opened: images go on the current page, documents become pages.</summary>

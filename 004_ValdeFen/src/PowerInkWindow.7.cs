@@ -181,7 +181,7 @@ namespace ValdeFen
         /// Switches to ToBeWindowMode. Board and presentation modes draw on the board; desktop mode
         /// hides it and lets the desktop show and take clicks through the transparent window.
         /// Presentation mode coming from the desktop draws on a capture of the screen, unless
-        /// bSkipCapture says a caller already took one. Every menu takes the mode.
+        /// bSkipCapture says the caller shows its own (document pages, a slide show). Every menu takes the mode.
         /// </summary>
         public void cmdbGotoMode_Executed(object sender, ExecutedRoutedEventArgs e)
         {
@@ -539,8 +539,8 @@ namespace ValdeFen
         private Hook keyHook;
 
         /// <summary>
-        /// In presentation mode the arrow and page keys turn the board's pages even while another
-        /// program (the slide show) has the focus, and Escape returns to the board.
+        /// In presentation mode the arrow and page keys turn the slides of a running slide show, else the
+        /// board's pages, even while another program (the slide show) has the focus, and Escape returns to the board.
         /// </summary>
         public void SetHookProcedure()
         {
@@ -555,12 +555,12 @@ namespace ValdeFen
                 {
                     case System.Windows.Forms.Keys.Left:
                     case System.Windows.Forms.Keys.PageUp:
-                        Dispatcher.BeginInvoke(new Action(PageUp));
+                        Dispatcher.BeginInvoke(CPPTMake.Instance != null ? new Action(() => TurnSlide(-1)) : new Action(PageUp));
                         e.Handled = true;
                         break;
                     case System.Windows.Forms.Keys.Right:
                     case System.Windows.Forms.Keys.PageDown:
-                        Dispatcher.BeginInvoke(new Action(PageDown));
+                        Dispatcher.BeginInvoke(CPPTMake.Instance != null ? new Action(() => TurnSlide(1)) : new Action(PageDown));
                         e.Handled = true;
                         break;
                     case System.Windows.Forms.Keys.Escape:
