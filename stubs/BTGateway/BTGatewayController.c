@@ -30,7 +30,8 @@ typedef int (__stdcall *TOnPenUp)(BSTR PenSerial, BYTE PenType, LONGLONG EventTi
 typedef int (__stdcall *TOnRemainingBatteryCapacity)(BSTR PenSerial, BYTE PenType, LONGLONG EventTime, BYTE Capacity);
 typedef int (__stdcall *TOnFactoryResetReply)(BSTR PenSerial, BYTE Reply);
 
-/* The callbacks, as PenStation binds them; the ones this stand-in never raises are only kept. */
+/* The callbacks, as PenStation binds them; the bindings of the ones this stand-in never raises are
+   accepted and dropped (KEEP). */
 static TOnPenConnected onPenConnected;
 static TOnPenDisconnected onPenDisconnected;
 static TOnNewCoordinate onNewCoordinate;
@@ -39,7 +40,7 @@ static TOnPenUp onPenUp;
 static TOnRemainingBatteryCapacity onRemainingBatteryCapacity;
 static TOnFactoryResetReply onFactoryResetReply;
 
-#define KEEP(name) static void *kept##name; EXPORT void __stdcall Binding##name(void *cb) { kept##name = cb; }
+#define KEEP(name) EXPORT void __stdcall Binding##name(void *cb) { }
 #define BIND(name, type, var) EXPORT void __stdcall Binding##name(type cb) { var = cb; }
 
 BIND(OnPenConnected, TOnPenConnected, onPenConnected)
@@ -226,7 +227,8 @@ static DWORD WINAPI Play(LPVOID arg)
         SysFreeString(serial);
     }
 
-    /* The end of the scenario: its pens go away. */
+    /* The end of the scenario: its pens go away and the run is no longer current (Stop and Start
+       must not reach it once it is freed). */
     if (!stopped)
     {
         EnterCriticalSection(&lock);
@@ -245,6 +247,7 @@ static DWORD WINAPI Play(LPVOID arg)
         if (current == run)
         {
             penCount = 0;
+            current = NULL;
         }
         LeaveCriticalSection(&lock);
     }
@@ -304,7 +307,6 @@ EXPORT int __stdcall Stop(void)
 typedef struct Reply
 {
     BSTR serial;
-    BYTE mode;
 } Reply;
 
 static DWORD WINAPI BatteryReply(LPVOID arg)
@@ -338,7 +340,7 @@ static DWORD WINAPI FactoryResetReply(LPVOID arg)
 }
 
 /* Answers on a thread of its own, as the pen does; 1 when no such pen is connected. */
-static int Answer(BSTR PenSerial, BYTE mode, LPTHREAD_START_ROUTINE answer)
+static int Answer(BSTR PenSerial, LPTHREAD_START_ROUTINE answer)
 {
     Reply *r;
     if (PenSerial == NULL || !IsConnected(PenSerial))
@@ -347,17 +349,16 @@ static int Answer(BSTR PenSerial, BYTE mode, LPTHREAD_START_ROUTINE answer)
     }
     r = (Reply *)calloc(1, sizeof(Reply));
     r->serial = SysAllocString(PenSerial);
-    r->mode = mode;
     CloseHandle(CreateThread(NULL, 0, answer, r, 0, NULL));
     return 0;
 }
 
 EXPORT int __stdcall RequestRemainingBatteryCapacity(BSTR PenSerial)
 {
-    return Answer(PenSerial, 0, BatteryReply);
+    return Answer(PenSerial, BatteryReply);
 }
 
 EXPORT int __stdcall FactoryReset(BSTR PenSerial, BYTE mode)
 {
-    return Answer(PenSerial, mode, FactoryResetReply);
+    return Answer(PenSerial, FactoryResetReply);
 }

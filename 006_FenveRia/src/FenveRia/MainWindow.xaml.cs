@@ -46,11 +46,6 @@ namespace FenveRia
             InitializeComponent();
 
             penListExtender = new PenListViewExtender(lvPenList);
-            penListExtender.headerText = "Pens";
-            for (int i = 0; i < 13; i++)
-            {
-                penListExtender.AddColumn(new ListViewColumn(i));
-            }
             lvPenList.ItemsSource = globalPen;
             PenHubPenList.PenListSummary += n => txtPenCount.Text = "Pens: " + n;
 
@@ -411,6 +406,11 @@ namespace FenveRia
         private void rdoMode_Checked(object sender, RoutedEventArgs e)
         {
             RegHelper.Instance.Mode = sender == rdoMode3 ? 3 : sender == rdoMode2 ? 2 : 1;
+            foreach (PenHubPenList pen in globalPen)
+            {
+                // The mode's rule, as AllowYN takes its default: outside mode 1 every pen may write.
+                pen.AllowYN = RegHelper.Instance.Mode != 1 || pen.SortOrder == 0 || pen.IsManager;
+            }
             RefreshPens();
         }
 
@@ -424,7 +424,6 @@ namespace FenveRia
         {
             foreach (PenHubPenList pen in globalPen)
             {
-                pen.NotifyPropertyChanged("State");
                 pen.NotifyPropertyChanged("AllowYNColorBG");
                 pen.NotifyPropertyChanged("AllowYNColorFG");
                 pen.NotifyPropertyChanged("RaiseYNColor");

@@ -336,7 +336,6 @@ namespace FenveRia.ap
 		public BTClientAPController()
 		{
 			this.BindingAllEvents();
-			if (TimerList == null) { TimerList = new DispatcherTimer(); TimerList.Tick += this.TimerList_Tick; }
 		}
 
 		/// <summary>
