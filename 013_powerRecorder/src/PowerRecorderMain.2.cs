@@ -47,6 +47,8 @@ namespace powerRecorder
 
         private void PowerRecorderMain_Load(object sender, EventArgs e)
         {
+            // The container list comes first: the saved folder's colour reads the chosen container.
+            InitCodecControls();
             this.isExistSavedFolder = RegHelper.GetContainsName("folder");
 
             this.VisibleChanged += PowerRecorderMain_VisibleChanged;
@@ -180,7 +182,6 @@ namespace powerRecorder
 
             WpfBorderWindow thisWon = new WpfBorderWindow();
             ctrlHost.Child = thisWon;
-            thisWon.OnButtonClick += wpf_OnButtonClick;
 
             // The region window comes from the hosted WPF border, so it has to exist before the
             // ratios are copied to it and its events are wired.
@@ -211,7 +212,6 @@ namespace powerRecorder
             // recorder
             this.rectChangeFunction = new UpdateRecordRectPtr(UpdateRecordRectCallback);
             
-            InitCodecControls();
             InitAudioControls();
             
             // Called once by hand before subscribing so the quality labels match the initial
@@ -310,7 +310,6 @@ namespace powerRecorder
             this.ResizeBegin += PowerRecorderMain_ResizeBegin;
             this.ResizeEnd += PowerRecorderMain_ResizeEnd;
             this.Shown += PowerRecorderMain_Shown;
-            this.SizeChanged += PowerRecorderMain_SizeChanged;
 
             this.StyleChanged += PowerRecorderMain_StyleChanged;
 

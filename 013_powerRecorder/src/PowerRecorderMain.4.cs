@@ -56,7 +56,7 @@ namespace powerRecorder
 
             ComboBox codecList = container.Ext == "mp4" ? cbxCodecListMp4 : container.Ext == "wmv" ? cbxCodecListWmv : cbxCodecListAvi;
             CodecItem codec = (CodecItem)codecList.SelectedItem;
-            ScreenCamcoder_.SetVideoCodec(container.Ext, codec.CodecType, gFPS = Convert.ToInt32(tbFPS.Value), trackBarVideoQuality.Value);
+            ScreenCamcoder_.SetVideoCodec(container.Ext, codec.CodecType, Convert.ToInt32(tbFPS.Value), trackBarVideoQuality.Value);
 
             int outWidth = RecordSizeWidth;
             int outHeight = RecordSizeHeight;
@@ -403,14 +403,13 @@ namespace powerRecorder
             OutputSizeSetting();
         }
 
+        // The start of a recording and SaveProfile read both boxes themselves.
         private void tbFPS_ValueChanged(object sender, EventArgs e)
         {
-            gFPS = Convert.ToInt32(tbFPS.Value);
         }
 
         private void spnMarginInput_ValueChanged(object sender, EventArgs e)
         {
-            spnMarginInput_hiddenValue = spnMarginInput.Value;
         }
 
         private void chkCursorTrace_CheckedChanged(object sender, EventArgs e)

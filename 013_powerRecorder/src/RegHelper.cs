@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Windows.Forms;
 using Microsoft.Win32;
 
 namespace powerRecorder
@@ -65,10 +66,12 @@ namespace powerRecorder
         public static bool DisplayGuideline { get { return GetBool("DisplayGuideline", true); } set { SetValue("DisplayGuideline", value); } }
         public static string InputArea { get { return GetString("InputArea", ""); } set { SetValue("InputArea", value); } }
         public static string ResizePreset { get { return GetString("ResizePreset", ""); } set { SetValue("ResizePreset", value); } }
-        public static string InputAreaWidth { get { return GetString("InputAreaWidth", ""); } set { SetValue("InputAreaWidth", value); } }
-        public static string InputAreaHeight { get { return GetString("InputAreaHeight", ""); } set { SetValue("InputAreaHeight", value); } }
-        public static string ResizeWidth { get { return GetString("ResizeWidth", "0"); } set { SetValue("ResizeWidth", value); } }
-        public static string ResizeHeight { get { return GetString("ResizeHeight", "0"); } set { SetValue("ResizeHeight", value); } }
+        /// <summary>The record size; by default the primary screen's.</summary>
+        public static string InputAreaWidth { get { return GetString("InputAreaWidth", "" + Screen.PrimaryScreen.Bounds.Width); } set { SetValue("InputAreaWidth", value); } }
+        public static string InputAreaHeight { get { return GetString("InputAreaHeight", "" + Screen.PrimaryScreen.Bounds.Height); } set { SetValue("InputAreaHeight", value); } }
+        /// <summary>The output size; empty by default, so that the record size is used.</summary>
+        public static string ResizeWidth { get { return GetString("ResizeWidth", ""); } set { SetValue("ResizeWidth", value); } }
+        public static string ResizeHeight { get { return GetString("ResizeHeight", ""); } set { SetValue("ResizeHeight", value); } }
         public static string CodecTypeMp4 { get { return GetString("CodecTypeMp4", ""); } set { SetValue("CodecTypeMp4", value); } }
         public static string CodecTypeWmv { get { return GetString("CodecTypeWmv", ""); } set { SetValue("CodecTypeWmv", value); } }
         public static string CodecTypeAvi { get { return GetString("CodecTypeAvi", ""); } set { SetValue("CodecTypeAvi", value); } }
@@ -87,7 +90,7 @@ namespace powerRecorder
         /// <summary>Top left of the record area, in pixels.</summary>
         public static int posX { get { return GetInt("posX", 0); } set { SetValue("posX", value); } }
         public static int posY { get { return GetInt("posY", 0); } set { SetValue("posY", value); } }
-        /// <summary>The folder the videos go to without asking; set by the installer or the whiteboard program.</summary>
+        /// <summary>The folder the videos go to without asking; nothing in this product writes it.</summary>
         public static string Folder { get { return GetString("Folder", ""); } set { SetValue("Folder", value); } }
         /// <summary>With the folder in use: 1 writes one fixed file per container there, any other value a date-time name.</summary>
         public static int FileNameVideo { get { return GetInt("FileNameVideo", 0); } set { SetValue("FileNameVideo", value); } }

@@ -9,8 +9,7 @@ using System.Windows.Threading;
 namespace WPFBorder
 {
     /// <summary>
-    /// The WPF control that the recorder form hosts through ElementHost. It owns the region frame
-    /// and passes the clicks of its button on to the form.
+    /// The WPF control that the recorder form hosts through ElementHost. It owns the region frame.
     /// </summary>
     public class WpfBorderWindow : UserControl
     {
@@ -24,25 +23,7 @@ namespace WPFBorder
             }
         }
 
-        public event EventHandler<MyControlEventArgs> OnButtonClick;
-
         private RegionWnd region;
-
-        public WpfBorderWindow()
-        {
-            Button button = new Button();
-            button.Content = "Region";
-            button.Click += (s, e) =>
-            {
-                EventHandler<MyControlEventArgs> handler = OnButtonClick;
-                if (handler != null)
-                {
-                    RegionWnd r = GetRegion();
-                    handler(this, new MyControlEventArgs(string.Format("{0} x {1}", Math.Round(r.Width * RegionWnd.ratioX), Math.Round(r.Height * RegionWnd.ratioX))));
-                }
-            };
-            Content = button;
-        }
 
         /// <summary>The one region frame of this control, created on first use.</summary>
         public RegionWnd GetRegion()
@@ -100,6 +81,7 @@ namespace WPFBorder
                 Topmost = false;
                 Topmost = true;
             };
+            topmostTimer.Start();
         }
 
         /// <summary>The window handle, created if the frame was not shown yet.</summary>

@@ -54,6 +54,9 @@ namespace Tests.PowerRecorder
             Assert.Equal(9, RegHelper.WatermarkLocation);
             Assert.Equal("", RegHelper.InputArea);
             Assert.Equal(30, RegHelper.fps);
+            // An output size never saved must be no number, so that the record size is used.
+            Assert.Equal("", RegHelper.ResizeWidth);
+            Assert.Equal("", RegHelper.ResizeHeight);
 
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(testKey))
             {
