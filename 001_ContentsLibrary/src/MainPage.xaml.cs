@@ -822,10 +822,10 @@ namespace ContentsLibrary
 
         private void iMax_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            // Walks up a fixed chain, Image → Grid → Border → Grid → SCImage. This matches where
-            // the max, min and delete buttons sit inside SCImage's layout, so changing that layout
-            // changes what this chain finds.
-            SCImage objSCImage = (((((sender as System.Windows.Controls.Image).Parent as Grid).Parent as Border).Parent as Grid).Parent) as SCImage;
+            // Walks up a fixed chain, Image → StackPanel → Grid → Border → Grid → SCImage. This
+            // matches where the max, min and delete buttons sit inside SCImage's layout, so changing
+            // that layout changes what this chain finds.
+            SCImage objSCImage = ((((((sender as System.Windows.Controls.Image).Parent as StackPanel).Parent as Grid).Parent as Border).Parent as Grid).Parent) as SCImage;
 
             var op = Interaction.GetBehaviors(objSCImage).OfType<MultiTouchBehavior>().ToList();
             if (op.Count > 0)
@@ -848,7 +848,7 @@ namespace ContentsLibrary
 
         private void iMin_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            SCImage objSCImage = (((((sender as System.Windows.Controls.Image).Parent as Grid).Parent as Border).Parent as Grid).Parent) as SCImage;
+            SCImage objSCImage = ((((((sender as System.Windows.Controls.Image).Parent as StackPanel).Parent as Grid).Parent as Border).Parent as Grid).Parent) as SCImage;
 
             var op = Interaction.GetBehaviors(objSCImage).OfType<MultiTouchBehavior>().ToList();
             if (op.Count > 0)
@@ -866,7 +866,7 @@ namespace ContentsLibrary
             {
                 // Same parent chain as the max/min handlers. Only the final cast to SCImage is
                 // null-checked.
-                SCImage scObj = (((((sender as System.Windows.Controls.Image).Parent as Grid).Parent as Border).Parent as Grid).Parent) as SCImage;
+                SCImage scObj = ((((((sender as System.Windows.Controls.Image).Parent as StackPanel).Parent as Grid).Parent as Border).Parent as Grid).Parent) as SCImage;
 
                 if (scObj != null)
                 {
