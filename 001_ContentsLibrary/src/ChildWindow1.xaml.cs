@@ -510,17 +510,14 @@ namespace ContentsLibrary
 
         public void FirstOneRun()
         {
-            // The size and margin are applied only once per instance, even if Loaded fires again.
-            // flotwin is still reassigned on every load.
+            // The size is applied only once per instance, even if Loaded fires again. flotwin is
+            // still reassigned on every load. The popup's window takes the library's own size.
             if (bFirstOneRun == false)
             {
                 MainPage mainPage = (MainPage)Application.Current.RootVisual;
                 mainPage.flotwin = this;
                 // For example, a MonitorHeight of 1080 gives (1080 - 100) / 1.13, about 867.3.
                 mainPage.flotwin.Height = (mainPage.MonitorHeight - 100) / 1.13;
-
-                Thickness thick = new Thickness(0, 0, mainPage.flotwin.Width, mainPage.flotwin.Height);
-                mainPage.flotwin.Margin = thick;
 
                 bFirstOneRun = true;
             }

@@ -123,15 +123,15 @@ namespace ContentsLibrary
             // The popup's top offset of 80 is subtracted first, then the rest is divided by 1.13.
             // A 1080-pixel-high monitor gives (1080 - 80) / 1.13 ≈ 885.
             flotwin.Height = (MonitorHeight - 80) / 1.13;
-            // Thickness order is left, top, right, bottom. The popup is pushed 80 down, with right
-            // and bottom margins equal to the window's width and to 80 plus its height.
-            Thickness offset = new Thickness(0, 80, this.flotwin.Width,80 + this.flotwin.Height);
-            pop.Margin = offset;
+            // A WPF popup is placed relative to its parent, LayoutRoot: the popup opens 80 down
+            // from its top-left corner.
+            pop.Placement = PlacementMode.Relative;
+            pop.VerticalOffset = 80;
 
-            // The popup is opened before it joins LayoutRoot. The mouse-down handler above re-adds
-            // it whenever the window is pressed.
-            pop.IsOpen = true;
+            // The popup joins LayoutRoot and opens once the page shows in its window. The
+            // mouse-down handler above re-adds it whenever the window is pressed.
             this.LayoutRoot.Children.Add(pop);
+            this.Loaded += (s, e) => pop.IsOpen = true;
         }
 
         public void ReFlashDirectory(string strDeleteDirName)
