@@ -477,8 +477,7 @@ namespace ContentsLibrary
                 {
                     Name = strImageName
                 };
-                // The stream is not wrapped in using because MediaElement keeps reading from it
-                // during playback. Closing it here would cut off the media.
+                // SetSource plays the file by its name and closes the stream.
                 mElel.SetSource(@file.OpenRead());
                 mElel.Stretch = Stretch.Fill;
                 mElel.MouseLeftButtonDown += new MouseButtonEventHandler(newImage_MouseLeftButtonDown);

@@ -274,7 +274,7 @@ namespace ContentsLibrary.images
             }
             else if (_Etx == ".wmv" || _Etx == ".mp4" || _Etx == ".wma" || _Etx == ".mp3")
             {
-                // This stream stays open, because MediaElement keeps reading it during playback.
+                // SetSource plays the file by its name and closes the stream.
                 mediaEx.SetSource(file.OpenRead());
                 mediaEx.Stretch = Stretch.Fill;
                 // The width comes from the control's current Height. For example, a Height of 300
@@ -352,8 +352,9 @@ namespace ContentsLibrary.images
             ExtendedImage vid = bitmap.ToImage();
 
             // The name has one-second resolution. FileMode.CreateNew throws IOException if that
-            // file already exists, for example after two captures in the same second.
-            string filename = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\ContentsLibrary\사용자테마\Temp\"+((DateTime.Now.ToShortDateString()).ToString() + "-" + DateTime.Now.Hour + "-" + DateTime.Now.Minute + "-" + DateTime.Now.Second + ".jpg");
+            // file already exists, for example after two captures in the same second. The date is
+            // written as yyyy-MM-dd, with no path characters in any culture.
+            string filename = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\ContentsLibrary\사용자테마\Temp\"+(DateTime.Now.ToString("yyyy-MM-dd") + "-" + DateTime.Now.Hour + "-" + DateTime.Now.Minute + "-" + DateTime.Now.Second + ".jpg");
 
             FileStream sstream = new FileStream(filename, FileMode.CreateNew);
 

@@ -11,12 +11,6 @@ namespace Liquid
 {
     public class ItemViewerEventArgs : EventArgs
     {
-        public ItemViewerEventArgs(FileItem item)
-        {
-            Item = item;
-        }
-
-        public FileItem Item { get; }
     }
 
     public class ItemViewer : ScrollViewer
@@ -49,7 +43,7 @@ namespace Liquid
             {
                 if (Selected != null) Selected.Background = null;
                 (Selected = item).Background = SystemColors.HighlightBrush;
-                if (e.ClickCount == 2) DoubleClick?.Invoke(this, new ItemViewerEventArgs(item));
+                if (e.ClickCount == 2) DoubleClick?.Invoke(this, new ItemViewerEventArgs());
             };
         }
     }
