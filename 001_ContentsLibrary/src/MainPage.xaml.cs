@@ -123,15 +123,15 @@ namespace ContentsLibrary
             // The popup's top offset of 80 is subtracted first, then the rest is divided by 1.13.
             // A 1080-pixel-high monitor gives (1080 - 80) / 1.13 ≈ 885.
             flotwin.Height = (MonitorHeight - 80) / 1.13;
-            // Thickness order is left, top, right, bottom. The popup is pushed 80 down, with right
-            // and bottom margins equal to the window's width and to 80 plus its height.
-            Thickness offset = new Thickness(0, 80, this.flotwin.Width,80 + this.flotwin.Height);
-            pop.Margin = offset;
+            // A WPF popup is placed relative to its parent, LayoutRoot: the popup opens 80 down
+            // from its top-left corner.
+            pop.Placement = PlacementMode.Relative;
+            pop.VerticalOffset = 80;
 
-            // The popup is opened before it joins LayoutRoot. The mouse-down handler above re-adds
-            // it whenever the window is pressed.
-            pop.IsOpen = true;
+            // The popup joins LayoutRoot and opens once the page shows in its window. The
+            // mouse-down handler above re-adds it whenever the window is pressed.
             this.LayoutRoot.Children.Add(pop);
+            this.Loaded += (s, e) => pop.IsOpen = true;
         }
 
         public void ReFlashDirectory(string strDeleteDirName)
@@ -477,8 +477,7 @@ namespace ContentsLibrary
                 {
                     Name = strImageName
                 };
-                // The stream is not wrapped in using because MediaElement keeps reading from it
-                // during playback. Closing it here would cut off the media.
+                // SetSource plays the file by its name and closes the stream.
                 mElel.SetSource(@file.OpenRead());
                 mElel.Stretch = Stretch.Fill;
                 mElel.MouseLeftButtonDown += new MouseButtonEventHandler(newImage_MouseLeftButtonDown);
@@ -822,10 +821,10 @@ namespace ContentsLibrary
 
         private void iMax_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            // Walks up a fixed chain, Image → Grid → Border → Grid → SCImage. This matches where
-            // the max, min and delete buttons sit inside SCImage's layout, so changing that layout
-            // changes what this chain finds.
-            SCImage objSCImage = (((((sender as System.Windows.Controls.Image).Parent as Grid).Parent as Border).Parent as Grid).Parent) as SCImage;
+            // Walks up a fixed chain, Image → StackPanel → Grid → Border → Grid → SCImage. This
+            // matches where the max, min and delete buttons sit inside SCImage's layout, so changing
+            // that layout changes what this chain finds.
+            SCImage objSCImage = ((((((sender as System.Windows.Controls.Image).Parent as StackPanel).Parent as Grid).Parent as Border).Parent as Grid).Parent) as SCImage;
 
             var op = Interaction.GetBehaviors(objSCImage).OfType<MultiTouchBehavior>().ToList();
             if (op.Count > 0)
@@ -848,7 +847,7 @@ namespace ContentsLibrary
 
         private void iMin_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            SCImage objSCImage = (((((sender as System.Windows.Controls.Image).Parent as Grid).Parent as Border).Parent as Grid).Parent) as SCImage;
+            SCImage objSCImage = ((((((sender as System.Windows.Controls.Image).Parent as StackPanel).Parent as Grid).Parent as Border).Parent as Grid).Parent) as SCImage;
 
             var op = Interaction.GetBehaviors(objSCImage).OfType<MultiTouchBehavior>().ToList();
             if (op.Count > 0)
@@ -866,7 +865,7 @@ namespace ContentsLibrary
             {
                 // Same parent chain as the max/min handlers. Only the final cast to SCImage is
                 // null-checked.
-                SCImage scObj = (((((sender as System.Windows.Controls.Image).Parent as Grid).Parent as Border).Parent as Grid).Parent) as SCImage;
+                SCImage scObj = ((((((sender as System.Windows.Controls.Image).Parent as StackPanel).Parent as Grid).Parent as Border).Parent as Grid).Parent) as SCImage;
 
                 if (scObj != null)
                 {
