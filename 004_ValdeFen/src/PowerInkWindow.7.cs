@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -105,21 +106,43 @@ namespace ValdeFen
                 paletteMenuUD.Show();
         }
 
-        /// <summary>Once the window is shown, the menus take the starting board mode.</summary>
+        /// <summary>
+        /// Once the window is shown, the window and the menus take the starting board mode (without a
+        /// desktop capture), and the file given at start opens.
+        /// </summary>
         protected override void OnContentRendered(EventArgs e)
         {
             base.OnContentRendered(e);
             mainWindowPtr = HWND;
             ToBeWindowMode = CurrentWindowMode;
-            oldMode = CurrentWindowMode;
             isLoadCompleted = true;
-            ApplyBoardModeToMenus(CurrentWindowMode);
+            bSkipCapture = true;
+            cmdbGotoMode_Executed(null, null);
             if (mainBottomMenu2013.Content != null)
                 mainBottomMenu2013.procSbOnLoaded();
             if (mainBottomMenuEdgeUD.Content != null)
             {
                 mainBottomMenuEdgeUD.procSbOnLoaded();
                 mainBottomMenuEdgeUD.invokeFirstView();
+            }
+            OpenStartFile();
+        }
+
+        /// <summary>
+        /// The file given at start (Cmd.CmdOpen) opens as a dropped one: PowerPoint as a slide show,
+        /// the rest as pages, shown on the board when the start mode is desktop.
+        /// </summary>
+        private void OpenStartFile()
+        {
+            if (!File.Exists(Cmd.CmdOpen))
+                return;
+            if (Array.IndexOf(SlideShowExtensions, Path.GetExtension(Cmd.CmdOpen).ToLowerInvariant()) > -1)
+                OpenOfficeProxy(Cmd.CmdOpen);
+            else if (pageExplorer.ImportDocFile(new[] { Cmd.CmdOpen }, true) && CurrentWindowMode == MYBOARD_MODE.DESKTOP)
+            {
+                ToBeWindowMode = MYBOARD_MODE.BOARD;
+                bSkipCapture = true;
+                cmdbGotoMode_Executed(null, null);
             }
         }
 

@@ -38,9 +38,9 @@ namespace Tests.ValdeFen
         }
 
         [Fact]
-        public void UnknownValuesAndMissingFilesChangeNothing()
+        public void UnknownValuesOtherModesAndMissingFilesChangeNothing()
         {
-            Cmd.Parse(new[] { "/mode:sideways", "/mode:7", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) });
+            Cmd.Parse(new[] { "/mode:sideways", "/mode:7", "/mode:HLINE_MODE", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) });
 
             Assert.Equal("", Cmd.CmdOpen);
             Assert.Equal(MYBOARD_MODE.DESKTOP, Cmd.firstBoardMode);

@@ -8,7 +8,8 @@ namespace PenTouchCommon
         /// <summary>
         /// Takes the start options from the command line (App.Args, the arguments alone):
         /// "/open:&lt;file&gt;" or a bare path of an existing file opens it, "/mode:board|desktop|presentation"
-        /// picks the first board mode, "/firstdoc" reopens the last document, "/log" turns logging
+        /// picks the first board mode, "/firstdoc" skips the page-layout dialog when a document is opened (each of its
+        /// pages becomes a page of its own), "/log" turns logging
         /// on and "/noupdate" skips the update check. Other arguments are left to their readers.
         /// </summary>
         public static void Parse(string[] args)
@@ -35,7 +36,7 @@ namespace PenTouchCommon
                         break;
                     case "mode":
                         MYBOARD_MODE mode;
-                        if (Enum.TryParse(value, true, out mode) && Enum.IsDefined(typeof(MYBOARD_MODE), mode))
+                        if (Enum.TryParse(value, true, out mode) && (mode == MYBOARD_MODE.BOARD || mode == MYBOARD_MODE.DESKTOP || mode == MYBOARD_MODE.PRESENTATION))
                             firstBoardMode = mode;
                         break;
                     case "firstdoc":
