@@ -412,8 +412,9 @@ namespace ValdeFen
             matrix.Translate(Canvas.GetLeft(CanvasAdorner) + zoomView.HorizontalOffset - getZoomviewPaddingLeft(),
                 Canvas.GetTop(CanvasAdorner) + zoomView.VerticalOffset - getZoomviewPaddingTop());
             matrix.Scale(1 / scale, 1 / scale);
-            strokes.Transform(matrix, false);
+            strokes.Transform(matrix, true);
             canvas.Strokes.Add(strokes);
+            canvas.CommandStack.EndAction();
 
             CanvasAdornerInnerCanvas.Strokes = new StrokeCollection();
             CanvasAdorner.Visibility = Visibility.Hidden;

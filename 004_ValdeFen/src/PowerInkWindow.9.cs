@@ -9,7 +9,7 @@ namespace ValdeFen
     /// The genuine eraser of the board (MyCtrlLib's VisualEraserControl, as the screen board has
     /// its own): hidden until a menu's btnEraserGenuine shows it, in the middle of the window and
     /// sized by the settings' RealEraserSizeRatio. Dragging it erases the board's strokes under
-    /// it, its erase-all button clears the board, and RegiHelperSrc.visualEraserVisible follows
+    /// it (one undo step a drag), its erase-all button clears the board, and RegiHelperSrc.visualEraserVisible follows
     /// whether it is shown.
     /// </summary>
     public partial class PowerInkWindow
@@ -25,6 +25,8 @@ namespace ValdeFen
             visualEraser = new VisualEraserControl();
             visualEraser.Visibility = Visibility.Hidden;
             visualEraser.PositionChanged += (s, e) => canvas.Strokes.Erase(gridFloating.TransformToVisual(canvas).TransformBounds(e.Region));
+            visualEraser.EraseStarted += (s, e) => canvas.CommandStack.BeginAction();
+            visualEraser.EraseCompleted += (s, e) => canvas.CommandStack.EndAction();
             visualEraser.BtnEraseAll += (s, e) => canvas.Strokes.Clear();
             visualEraser.IsVisibleChanged += (s, e) => RegiHelperSrc.Instance.visualEraserVisible = visualEraser.Visibility;
             gridFloating.Children.Add(visualEraser);

@@ -113,6 +113,8 @@ namespace ValdeFen
                     // the zoom. With Left 100, zoom 2 and a point at x 130, the point lands at 2 *
                     // (130 - 100) = 60.
                     offsetStrokes(PowerInkWindow.Instance.CanvasAdornerInnerCanvas.Strokes, -strokebound.Left, -strokebound.Top, currentZoomScale);
+                    // Taking the strokes off, a clone's copy and putting them back (flushStrokesAll) are one undo step.
+                    PowerInkWindow.Instance.canvas.CommandStack.BeginAction();
                     PowerInkWindow.Instance.canvas.RemoveSelectedItem();
                     ResizeThumb.IsStaticFirst = true;
                     if (ResizeThumb.InstanceOfSelection != null)

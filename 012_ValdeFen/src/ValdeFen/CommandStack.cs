@@ -6,8 +6,9 @@ namespace ValdeFen
 {
     /// <summary>
     /// Undo/redo history of one board canvas. New items go on the undo stack (merged into the top
-    /// one when it accepts them) and clear the redo stack; Undo moves the top item to the redo
-    /// stack and Redo moves it back. Instance is the stack of the canvas being edited.
+    /// one when it accepts them, or folded into the first item of the user action running) and clear
+    /// the redo stack; Undo moves the top item to the redo stack and Redo moves it back. Instance is
+    /// the stack of the canvas being edited.
     /// </summary>
     public class CommandStack
     {
@@ -32,6 +33,28 @@ namespace ValdeFen
             bindedMainCanvas = canvas;
         }
 
+        /// <summary>Set between BeginAction and EndAction.</summary>
+        private bool _inAction;
+
+        /// <summary>The first stroke item of the user action running, which its later stroke changes fold into.</summary>
+        private StrokesAddedOrRemovedCI _actionItem;
+
+        /// <summary>
+        /// Starts one user action made of several stroke changes (a selection edit or clone, one drag
+        /// of the genuine eraser): until EndAction they make one undo step, apart from the steps before.
+        /// </summary>
+        public void BeginAction()
+        {
+            _inAction = true;
+            _actionItem = null;
+        }
+
+        public void EndAction()
+        {
+            _inAction = false;
+            _actionItem = null;
+        }
+
         public bool CanUndo { get { return _undoStack.Count > 0; } }
 
         public bool CanRedo { get { return _redoStack.Count > 0; } }
@@ -40,10 +63,13 @@ namespace ValdeFen
         {
             if (IsUndoRedoing)
                 return;
-            if (_undoStack.Count > 0 && _undoStack.Peek().Merge(item))
+            CommandItem top = _undoStack.Count > 0 ? _undoStack.Peek() : null;
+            if (_inAction ? _actionItem != null && top == _actionItem && _actionItem.Fold(item) : top != null && top.Merge(item))
                 return;
             _undoStack.Push(item);
             _redoStack.Clear();
+            if (_inAction && _actionItem == null)
+                _actionItem = item as StrokesAddedOrRemovedCI;
         }
 
         public void Undo()
@@ -106,8 +132,7 @@ namespace ValdeFen
 
     /// <summary>
     /// Strokes added to and removed from the canvas by one edit. Changes made in the same editing
-    /// operation (e.g. one eraser drag) merge into one item; items of an erase-all undo and redo
-    /// together with the text boxes removed with them.
+    /// operation (e.g. one eraser drag) merge into one item.
     /// </summary>
     public class StrokesAddedOrRemovedCI : CommandItem
     {
@@ -117,14 +142,13 @@ namespace ValdeFen
         private int _editingOperationCount;
         public bool _eraseAll;
 
-        public StrokesAddedOrRemovedCI(CommandStack commandStack, InkCanvasEditingMode editingMode, StrokeCollection added, StrokeCollection removed, int editingOperationCount, bool eraseAll = false)
+        public StrokesAddedOrRemovedCI(CommandStack commandStack, InkCanvasEditingMode editingMode, StrokeCollection added, StrokeCollection removed, int editingOperationCount)
             : base(commandStack)
         {
             _editingMode = editingMode;
             _added = added;
             _removed = removed;
             _editingOperationCount = editingOperationCount;
-            _eraseAll = eraseAll;
         }
 
         public override void Undo()
@@ -132,12 +156,6 @@ namespace ValdeFen
             StrokeCollection strokes = _commandStack.StrokeCollection;
             strokes.Remove(Present(strokes, _added));
             strokes.Add(Absent(strokes, _removed));
-            if (_eraseAll && _commandStack._undoStack.Count > 0)
-            {
-                CommandItem ci = _commandStack._undoStack.Peek();
-                if (ci is StrokesAddedOrRemovedCI && ((StrokesAddedOrRemovedCI)ci)._eraseAll)
-                    _commandStack.Undo();
-            }
         }
 
         public override void Redo()
@@ -153,6 +171,18 @@ namespace ValdeFen
             if (next == null || next._editingMode != _editingMode || next._editingOperationCount != _editingOperationCount || next._eraseAll != _eraseAll)
                 return false;
             if (_editingMode != InkCanvasEditingMode.EraseByPoint && _editingMode != InkCanvasEditingMode.EraseByStroke)
+                return false;
+            return Fold(next);
+        }
+
+        /// <summary>
+        /// Takes the changes of a following item of the same editing operation (no press on the canvas
+        /// between them) into this one.
+        /// </summary>
+        public bool Fold(CommandItem newitem)
+        {
+            StrokesAddedOrRemovedCI next = newitem as StrokesAddedOrRemovedCI;
+            if (next == null || next._editingOperationCount != _editingOperationCount)
                 return false;
             foreach (Stroke s in next._added)
                 _added.Add(s);
