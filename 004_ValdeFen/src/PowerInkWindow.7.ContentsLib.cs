@@ -325,21 +325,22 @@ namespace ValdeFen
         public void ShowSpecialMenu(bool bAll = true)
         {
             ContextMenu menu = new ContextMenu();
-            AddSpecialItem(menu, "Contents library", ShowContentsLib);
-            AddSpecialItem(menu, "Education backgrounds", ShowEducationBG);
-            AddSpecialItem(menu, "Screen recording", OpenMovieMaker);
+            AddSpecialItem(menu, "SpecialMenu.ContentsLib", ShowContentsLib);
+            AddSpecialItem(menu, "SpecialMenu.EducationBG", ShowEducationBG);
+            AddSpecialItem(menu, "SpecialMenu.ScreenRec", OpenMovieMaker);
             if (bAll)
             {
-                AddSpecialItem(menu, "Screen navigator", ShowScreenNavi);
-                AddSpecialItem(menu, "Zoom 100%", () => Zoom1(true, true));
+                AddSpecialItem(menu, "SpecialMenu.ScreenNavi", ShowScreenNavi);
+                AddSpecialItem(menu, "SpecialMenu.Zoom100", () => Zoom1(true, true));
             }
             menu.Placement = System.Windows.Controls.Primitives.PlacementMode.MousePoint;
             menu.IsOpen = true;
         }
 
-        private static void AddSpecialItem(ContextMenu menu, string header, Action action)
+        /// <summary>An item of the special menu, its header the language dictionary's text of key.</summary>
+        private static void AddSpecialItem(ContextMenu menu, string key, Action action)
         {
-            MenuItem item = new MenuItem { Header = header };
+            MenuItem item = new MenuItem { Header = Localization.LocalizationManager.LocalizationProvider.GetValue(key) };
             item.Click += (s, e) => action();
             menu.Items.Add(item);
         }
