@@ -65,12 +65,12 @@ namespace ValdeFen
                 case RegHelperCom.enumProductMode.A03:
                     mainCenterA03 = new ElteRaA03MainMenu();
                     mainBottomA03 = new ElteRaA03BottomMenu();
-                    mainCenterA03.DoWindowMode += () => SetEditionBoardMode(MYBOARD_MODE.DESKTOP);
-                    mainCenterA03.DoWriteMode += () => SetEditionBoardMode(MYBOARD_MODE.BOARD);
-                    mainCenterA03.DoPTMode += () => SetEditionBoardMode(MYBOARD_MODE.PRESENTATION);
-                    mainBottomA03.DoWindowMode += () => SetEditionBoardMode(MYBOARD_MODE.DESKTOP);
-                    mainBottomA03.DoWriteMode += () => SetEditionBoardMode(MYBOARD_MODE.BOARD);
-                    mainBottomA03.DoPTMode += () => SetEditionBoardMode(MYBOARD_MODE.PRESENTATION);
+                    mainCenterA03.DoWindowMode += () => GotoBoardMode(MYBOARD_MODE.DESKTOP);
+                    mainCenterA03.DoWriteMode += () => GotoBoardMode(MYBOARD_MODE.BOARD);
+                    mainCenterA03.DoPTMode += () => GotoBoardMode(MYBOARD_MODE.PRESENTATION);
+                    mainBottomA03.DoWindowMode += () => GotoBoardMode(MYBOARD_MODE.DESKTOP);
+                    mainBottomA03.DoWriteMode += () => GotoBoardMode(MYBOARD_MODE.BOARD);
+                    mainBottomA03.DoPTMode += () => GotoBoardMode(MYBOARD_MODE.PRESENTATION);
                     mainCenterA03.confMode = () => RegiHelperSrc.Instance.ConfMode;
                     mainCenterA03.changeACEBoard(RegiHelperSrc.Instance.ConfMode);
                     mainCenterA03.EvtApplyCustomBgColor += ApplyCustomBgColor;
@@ -81,8 +81,8 @@ namespace ValdeFen
                     mainBottomA03.LatestPenBrush += i => mainCenterA03.changePenState();
                     mainBottomA03.DoPenCaligraphy += () => SetPen(MyBrushTypes.Calligraphy);
                     mainBottomA03.DoPenHighlight += () => SetPen(MyBrushTypes.Highlighter);
-                    mainBottomA03.DoNormalErase += () => RegHelperCom.Instance.EditingMode = InkCanvasEditingMode.EraseByPoint;
-                    mainBottomA03.DoRealErase += () => RegHelperCom.Instance.EditingMode = InkCanvasEditingMode.EraseByPoint;
+                    mainBottomA03.DoNormalErase += () => SetEraserKind("2");
+                    mainBottomA03.DoRealErase += ToggleVisualEraser;
                     mainBottomA03.DoStrokeErase += () => RegHelperCom.Instance.EditingMode = InkCanvasEditingMode.EraseByStroke;
                     mainBottomA03.DoEraseAll += () => canvas.Strokes.Clear();
                     mainBottomA03.DoColor_a += () => ApplyPresentationColor(1, false);
@@ -187,29 +187,39 @@ namespace ValdeFen
                 { "rdoEraserSelect", () => RegHelperCom.Instance.EditingMode = InkCanvasEditingMode.Select },
                 { "btnEraserAll", () => canvas.Strokes.Clear() },
                 { "btnFuncScreenBoard", ToggleScreenBoard },
-                { "btnBGBoardWhite", () => ApplyCustomBgColor(Colors.White) },
-                { "btnBGBoardBlue", () => ApplyCustomBgColor(Colors.Blue) },
-                { "btnBGBoardGreen", () => ApplyCustomBgColor(Colors.Green) },
-                { "btnBGBoardOrange", () => ApplyCustomBgColor(Colors.Orange) },
-                { "btnBGBoardBlack", () => ApplyCustomBgColor(Colors.Black) },
+                { "btnBGBoardEducation", ShowEducationBG },
+                { "btnPTCapture", () => cmdbSnapshotDesktop_Executed(null, null) },
+                { "chkScreenCapture", () => cmdbSnapshotDesktop_Executed(null, null) },
+                { "btnFuncScreenNavi", ShowScreenNavi },
+                { "chkFuncScreenNavi", ShowScreenNavi },
+                { "chkFuncMagnify", ZoomPlus },
+                { "chkContentsLib", ShowContentsLib },
+                { "btnScreenRec", OpenMovieMaker },
             };
+            foreach (string[] b in BoardColorButtons)
+            {
+                Color color = (Color)ColorConverter.ConvertFromString(b[1]);
+                actions[b[0]] = () => ApplyCustomBgColor(color);
+            }
             foreach (string undo in new[] { "btnUndo2", "btnUndo2a", "btnUndo22" })
                 actions.Add(undo, () => canvas.Undo());
             foreach (string redo in new[] { "btnRedo2", "btnRedo2b", "btnRedo22" })
                 actions.Add(redo, () => canvas.Redo());
-            actions.Add("btnWindowMode", () => SetEditionBoardMode(MYBOARD_MODE.DESKTOP));
-            actions.Add("btnBoardMode", () => SetEditionBoardMode(MYBOARD_MODE.BOARD));
-            actions.Add("btnPresentaionMode", () => SetEditionBoardMode(MYBOARD_MODE.PRESENTATION));
+            actions.Add("btnWindowMode", () => GotoBoardMode(MYBOARD_MODE.DESKTOP));
+            actions.Add("btnBoardMode", () => GotoBoardMode(MYBOARD_MODE.BOARD));
+            actions.Add("btnPresentaionMode", () => GotoBoardMode(MYBOARD_MODE.PRESENTATION));
             foreach (string n in new[] { "1", "2", "3", "5" })
             {
-                actions.Add("rdoWindowMode" + n, () => SetEditionBoardMode(MYBOARD_MODE.DESKTOP));
-                actions.Add("rdoBoardMode" + n, () => SetEditionBoardMode(MYBOARD_MODE.BOARD));
-                actions.Add("rdoModePresentation" + n, () => SetEditionBoardMode(MYBOARD_MODE.PRESENTATION));
+                actions.Add("rdoWindowMode" + n, () => GotoBoardMode(MYBOARD_MODE.DESKTOP));
+                actions.Add("rdoBoardMode" + n, () => GotoBoardMode(MYBOARD_MODE.BOARD));
+                actions.Add("rdoModePresentation" + n, () => GotoBoardMode(MYBOARD_MODE.PRESENTATION));
             }
             for (int i = 1; i <= 6; i++)
             {
                 int width = i;
                 actions.Add("rdoThickness" + i, () => SetPenWidth(width));
+                if (3 < i)
+                    actions.Add("rdoThickness" + i + "_2", () => SetPenWidth(width));
             }
             AddEditionPageActions(actions);
             return actions;
@@ -257,7 +267,14 @@ namespace ValdeFen
             }
         }
 
-        /// <summary>Board, desktop or presentation mode, for the window and every edition menu.</summary>
+        /// <summary>The edition menus' mode buttons and events switch the window as the 2013 and EDGE ones do.</summary>
+        private void GotoBoardMode(MYBOARD_MODE mode)
+        {
+            ToBeWindowMode = mode;
+            cmdbGotoMode_Executed(null, null);
+        }
+
+        /// <summary>Board, desktop or presentation mode, for every edition menu (cmdbGotoMode_Executed switches the window).</summary>
         private void SetEditionBoardMode(MYBOARD_MODE mode)
         {
             CurrentWindowMode = mode;
