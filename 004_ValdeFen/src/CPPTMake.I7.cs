@@ -7,7 +7,7 @@ namespace ValdeFen
 {
     /// <summary>
     /// A PowerPoint slide show run beside the board (objApp, Instance): started from a
-    /// presentation file, jumped to a slide from the slide navigator (pptNaviAniControl).
+    /// presentation file, jumped to a slide from the slide navigator (pptNaviAniControl), ended.
     /// </summary>
     public partial class CPPTMake
     {
@@ -57,6 +57,21 @@ namespace ValdeFen
                 MessageBox.Show(ex.Message, file, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return null;
             }
+        }
+
+        /// <summary>Ends the slide show by closing its presentation (nothing to do when it is gone already).</summary>
+        public static void EndSlideShow()
+        {
+            if (Instance == null)
+                return;
+            try
+            {
+                Instance.presentation.Close();
+            }
+            catch (System.Runtime.InteropServices.COMException)
+            {
+            }
+            Instance = null;
         }
 
         /// <summary>Shows slide page (1-based) from its first animation step, with the ink kept for it when the show turns to it.</summary>

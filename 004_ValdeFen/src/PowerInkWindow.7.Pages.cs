@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Ink;
 using System.Windows.Media;
 using PenTouchCommon;
 
@@ -79,9 +80,16 @@ namespace ValdeFen
         /// <summary>The slide navigator shown over a running slide show.</summary>
         public pptNaviAniControl pptNaviCtrl;
 
+        /// <summary>The board page's canvas, ink, background and mode while a slide show runs over it (EndSlideShow puts them back).</summary>
+        private PowerInkCanvas pptBoardCanvas;
+        private StrokeCollection pptBoardStrokes;
+        private Brush pptBoardBackground;
+        private MYBOARD_MODE pptBoardMode;
+
         /// <summary>
         /// A document dropped on the presentation button: a PowerPoint file runs as a slide show
-        /// with the slide navigator over it; other documents become pages shown in presentation mode.
+        /// with the slide navigator over it, its slides' ink apart from the board page's;
+        /// other documents become pages shown in presentation mode.
         /// </summary>
         public void OpenOfficeProxy(string file)
         {
@@ -97,17 +105,27 @@ namespace ValdeFen
                     pptNaviCtrl = new pptNaviAniControl();
                     Canvas.SetLeft(pptNaviCtrl, SWidth() / 2);
                     Canvas.SetTop(pptNaviCtrl, SHeight() - 120);
+                    pptNaviCtrl.SetBinding(VisibilityProperty, new System.Windows.Data.Binding("pptNaviAniPopup_Visibility") { Source = RegiHelperSrc.Instance });
                     gridFloating.Children.Add(pptNaviCtrl);
                 }
                 pptNaviCtrl.spinPage.Maximum = show.nMaxPage;
                 pptNaviCtrl.spinPage.Value = 1;
-                pptNaviCtrl.Visibility = Visibility.Visible;
+                RegiHelperSrc.Instance.pptNaviAniPopup_Visibility = Visibility.Visible;
                 if (Fix2TopmostTimer == null)
                 {
                     Fix2TopmostTimer = new System.Windows.Threading.DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
                     Fix2TopmostTimer.Tick += (s, e) => { Topmost = false; Topmost = true; };
                 }
                 Fix2TopmostTimer.Start();
+                if (pptBoardCanvas == null)
+                {
+                    pptBoardCanvas = canvas;
+                    pptBoardStrokes = canvas.Strokes;
+                    pptBoardBackground = canvas.Background;
+                    pptBoardMode = CurrentWindowMode;
+                    canvas.Strokes = new StrokeCollection();
+                }
+                pptPageStrokes.Clear();
                 ToBeWindowMode = MYBOARD_MODE.PRESENTATION;
                 bSkipCapture = true;
                 cmdbGotoMode_Executed(null, null);
@@ -147,11 +165,35 @@ namespace ValdeFen
                     return;
                 PPT_screen_save_invoke();
                 CPPTMake.GoToAndFirstAnimation(page);
+                if (pptNaviCtrl != null)
+                    pptNaviCtrl.spinPage.Value = page;
             }
             catch (System.Runtime.InteropServices.COMException)
             {
-                CPPTMake.Instance = null; // the show has ended: the keys turn the board's pages again
+                EndSlideShow(); // the show has ended: the keys turn the board's pages again
             }
+        }
+
+        /// <summary>
+        /// The end of a slide show (the navigator's end button, or the show gone): PowerPoint's show
+        /// ends, the board no longer keeps itself on top, the navigator hides, and the board page gets
+        /// back its own ink and background and the window the mode it had before the show.
+        /// </summary>
+        public void EndSlideShow()
+        {
+            CPPTMake.EndSlideShow();
+            if (Fix2TopmostTimer != null)
+                Fix2TopmostTimer.Stop();
+            Topmost = false;
+            RegiHelperSrc.Instance.pptNaviAniPopup_Visibility = Visibility.Collapsed;
+            if (pptBoardCanvas == null)
+                return;
+            pptBoardCanvas.Strokes = pptBoardStrokes;
+            pptBoardCanvas.Background = pptBoardBackground;
+            pptBoardCanvas = null;
+            ToBeWindowMode = pptBoardMode;
+            bSkipCapture = true;
+            cmdbGotoMode_Executed(null, null);
         }
 
         /// <summary>A content library file opened: images go on the current page, documents become pages.</summary>

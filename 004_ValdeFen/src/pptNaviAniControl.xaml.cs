@@ -43,6 +43,22 @@ namespace ValdeFen
         {
         }
 
+        /// <summary>Previous and next slide, as the keys turn them; the end button ends the show.</summary>
+        private void btnPPTPrev_Click(object sender, RoutedEventArgs e)
+        {
+            PowerInkWindow.Instance.TurnSlide(-1);
+        }
+
+        private void btnPptNext_Click(object sender, RoutedEventArgs e)
+        {
+            PowerInkWindow.Instance.TurnSlide(1);
+        }
+
+        private void btnPPTEnd_Click(object sender, RoutedEventArgs e)
+        {
+            PowerInkWindow.Instance.EndSlideShow();
+        }
+
         internal bool isAnimationRed()
         {
             return CPPTMake.Instance.beforeAnimationEnabled;
