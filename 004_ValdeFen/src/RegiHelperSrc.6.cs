@@ -243,28 +243,26 @@ namespace ValdeFen
         private string m_UpdateLatestVersion;
         /// <summary>
         /// The version the update site offers (the first line of its reply), read from the site
-        /// each time the cache is empty; "" with LastError set when it cannot be read.
+        /// at each read, so each press of the check button asks again; "" with LastError set
+        /// when it cannot be read.
         /// </summary>
         public string UpdateLatestVersion
         {
             get
             {
-                if (m_UpdateLatestVersion == null || LastError)
+                try
                 {
-                    try
+                    using (WebClient wc = new WebClient())
                     {
-                        using (WebClient wc = new WebClient())
-                        {
-                            string reply = wc.DownloadString(updateSiteInfo.Value.siteUri);
-                            m_UpdateLatestVersion = reply.Trim().Split('\n')[0].Trim();
-                        }
-                        LastError = false;
+                        string reply = wc.DownloadString(updateSiteInfo.Value.siteUri);
+                        m_UpdateLatestVersion = reply.Trim().Split('\n')[0].Trim();
                     }
-                    catch (Exception)
-                    {
-                        LastError = true;
-                        m_UpdateLatestVersion = "";
-                    }
+                    LastError = false;
+                }
+                catch (Exception)
+                {
+                    LastError = true;
+                    m_UpdateLatestVersion = "";
                 }
                 return m_UpdateLatestVersion;
             }
@@ -283,6 +281,9 @@ namespace ValdeFen
                     return null;
                 return latest <= System.Reflection.Assembly.GetEntryAssembly().GetName().Version;
             }
+            // The result labels bind two-way so that the window's own Visibility settings keep
+            // their bindings; the converter hands nothing back.
+            set { }
         }
 
         /// <summary>Run the updater at the next start (UpdaterStatus "1").</summary>

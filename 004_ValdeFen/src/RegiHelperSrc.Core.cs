@@ -173,9 +173,10 @@ namespace ValdeFen
             get { return PowerInkConfig.AppRootPath; }
         }
 
+        /// <summary>The board data folder (usage reports, education backgrounds, clip art); the data folder by default.</summary>
         public string BoardDataDirectory
         {
-            get { return Convert.ToString(ReadValue("BoardDataDirectory", "")); }
+            get { return Convert.ToString(ReadValue("BoardDataDirectory", PowerInkConfig.DataRootPath)); }
             set { WriteValue("BoardDataDirectory", value ?? ""); NotifyPropertyChanged("BoardDataDirectory"); NotifyPropertyChanged("BoardDataDirectoryColor"); }
         }
 
