@@ -529,8 +529,16 @@ namespace ValdeFen
                 MessageBox.Show(_line1, Application.Current.MainWindow.Title, MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
-            // The recipient list is saved before it is validated or normalised, so the raw text is
-            // what is stored.
+            // The ticked sender, password and recipient list are saved before they are validated
+            // or normalised, so the raw text is what is stored; the password only encrypted.
+            if (chkMailSaveFrom.IsChecked == true)
+            {
+                RegiHelperSrc.Instance.SavedMailFrom = txtMailFrom.Text;
+            }
+            if (chkMailSavePasswd.IsChecked == true)
+            {
+                RegiHelperSrc.Instance.SavedMailPasswd = UtilCrypto.EncryptStringAES(txtMailPasswd.Password, Data.authCode);
+            }
             if (chkMailSaveTo.IsChecked == true)
             {
                 RegiHelperSrc.Instance.SavedMailTo = txtMailTo.Text;

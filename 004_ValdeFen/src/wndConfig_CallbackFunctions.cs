@@ -896,11 +896,11 @@ namespace ValdeFen
         }
 
         /// <summary>
-        /// The custom colour pickers show only when dynamic colour mode is off.
+        /// The custom colour pickers show only when dynamic colour mode is on, as when the window opens.
         /// </summary>
         private void chkDynamicColorMode_Click(object sender, RoutedEventArgs e)
         {
-            if(chkDynamicColorMode.IsChecked == false)
+            if(chkDynamicColorMode.IsChecked == true)
             {
                  stpDynamicColors.Visibility = Visibility.Visible;
             }
