@@ -49,9 +49,9 @@ namespace ValdeFen
         public double MenuSizeRatio2018 { get { return RegHelperCom.Instance.MenuSizeRatio2018; } set { RegHelperCom.Instance.MenuSizeRatio2018 = value; NotifyPropertyChanged("MenuSizeRatio2018"); } }
         public double MenuSizeRatio2018Sft { get { return RegHelperCom.Instance.MenuSizeRatio2018Sft; } set { RegHelperCom.Instance.MenuSizeRatio2018Sft = value; NotifyPropertyChanged("MenuSizeRatio2018Sft"); } }
 
-        /// <summary>The main menu's place (ProgramMainArray) as the index of the settings window's list: 0 Left, 1 Right, 2 Center, -1 for another place.</summary>
+        /// <summary>The main menu's place (ProgramMainArray) as the index of the settings window's list: 0 Left, 1 Right, 2 Center, 3 Bottom, 4 Top.</summary>
         public static int ProgramMainArray_Static { get { return Array.IndexOf(MainArrayPlaces, Instance.ProgramMainArray); } set { Instance.ProgramMainArray = value >= 0 && value < MainArrayPlaces.Length ? MainArrayPlaces[value] : "Bottom"; } }
-        private static readonly string[] MainArrayPlaces = { "Left", "Right", "Center" };
+        private static readonly string[] MainArrayPlaces = { "Left", "Right", "Center", "Bottom", "Top" };
         public static int ProgramMainArray_Static_Lite { get { return RegHelperCom.ProgramMainArray_Static_Lite; } set { RegHelperCom.ProgramMainArray_Static_Lite = value; } }
         public static int ProgramMainArray_Static_LiteA03 { get { return RegHelperCom.ProgramMainArray_Static_LiteA03; } set { RegHelperCom.ProgramMainArray_Static_LiteA03 = value; } }
         public static int LanguageIndex { get { return PowerInkConfig.LanguageIndex; } set { PowerInkConfig.LanguageIndex = value; } }

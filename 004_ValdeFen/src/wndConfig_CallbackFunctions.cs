@@ -600,8 +600,7 @@ namespace ValdeFen
         }
 
         /// <summary>
-        /// Resets stored settings, then copies the default indexes back into the combo boxes. The
-        /// combo boxes are not bound to those values.
+        /// Resets stored settings, then copies the default indexes back into the combo boxes.
         /// </summary>
         private void btnSetDefault_Click(object sender, RoutedEventArgs e)
         {
