@@ -102,10 +102,18 @@ namespace PenTouchCommon
         /// <summary>Whether the visual eraser is shown.</summary>
         public bool IsVisualEraserVisible { get; set; }
 
-        /// <summary>The browser the WebRTC meeting opens in (mirrored from the program's settings).</summary>
-        public string WebRTCBrowserPath { get; set; } = "";
+        /// <summary>The browser the WebRTC meeting opens in: the kept setting WebRTCBrowserPath ("" or a date when none was found).</summary>
+        public string WebRTCBrowserPath
+        {
+            get { return Convert.ToString(PowerInkConfig.ReadOrInit("WebRTCBrowserPath", "")); }
+            set { PowerInkConfig.Write("WebRTCBrowserPath", value); }
+        }
 
-        /// <summary>The address of the WebRTC meeting.</summary>
-        public string UserWebRTC_URL { get; set; } = "";
+        /// <summary>The address of the WebRTC meeting: the kept setting UserWebRTC_URL.</summary>
+        public string UserWebRTC_URL
+        {
+            get { return Convert.ToString(PowerInkConfig.ReadOrInit("UserWebRTC_URL", "https://meeting.example/")); }
+            set { PowerInkConfig.Write("UserWebRTC_URL", value); }
+        }
     }
 }
