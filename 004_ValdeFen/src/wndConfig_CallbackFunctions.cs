@@ -600,8 +600,7 @@ namespace ValdeFen
         }
 
         /// <summary>
-        /// Resets stored settings, then copies the default indexes back into the combo boxes. The
-        /// combo boxes are not bound to those values.
+        /// Resets stored settings, then copies the default indexes back into the combo boxes.
         /// </summary>
         private void btnSetDefault_Click(object sender, RoutedEventArgs e)
         {
@@ -896,11 +895,11 @@ namespace ValdeFen
         }
 
         /// <summary>
-        /// The custom colour pickers show only when dynamic colour mode is off.
+        /// The custom colour pickers show only when dynamic colour mode is on, as when the window opens.
         /// </summary>
         private void chkDynamicColorMode_Click(object sender, RoutedEventArgs e)
         {
-            if(chkDynamicColorMode.IsChecked == false)
+            if(chkDynamicColorMode.IsChecked == true)
             {
                  stpDynamicColors.Visibility = Visibility.Visible;
             }
