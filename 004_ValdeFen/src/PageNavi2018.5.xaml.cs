@@ -171,7 +171,7 @@ namespace ValdeFen
                     timer.Interval = TimeSpan.FromMilliseconds(100);
                     // The slide current at import time is remembered as the pivot before the timer
                     // adds pages.
-                    PowerInkWindow.Instance.PivotSli = PowerInkWindow.Instance.CurSli;
+                    importPivot = PowerInkWindow.Instance.PivotSli = PowerInkWindow.Instance.CurSli;
                     // The flag is cleared before the timer starts, so a second import waits in
                     // xpsTimerIsNullWaitWhile until this timer finishes.
                     xpsTimer_is_null = false;
@@ -396,7 +396,7 @@ namespace ValdeFen
                     DispatcherTimer timer = new DispatcherTimer();
 
                     timer.Interval = TimeSpan.FromMilliseconds(100);
-                    PowerInkWindow.Instance.PivotSli = PowerInkWindow.Instance.CurSli;
+                    importPivot = PowerInkWindow.Instance.PivotSli = PowerInkWindow.Instance.CurSli;
                     xpsTimer_is_null = false;
                     timer.Tick += new EventHandler(xpsTimer_Tick);
                     timer.Start();

@@ -81,6 +81,8 @@ namespace ValdeFen
 							PowerInkWindow.Instance.zoomViewInit(false);
 						};
 						base.Dispatcher.Invoke(method);
+						// Each page moved PivotSli on; the board opens on the page after the one the import started from.
+						PowerInkWindow.Instance.PivotSli = importPivot;
 						PowerInkWindow.Instance.DocTransCompleteFirst();
 						if (CNativeWIN32.isWindows8)
 						{
@@ -540,8 +542,8 @@ namespace ValdeFen
 		}
 
 		/// <summary>
-		/// Hides the panel while the dialog is open; on OK, writes the page list as XAML to the
-		/// chosen file and makes it the current document file.
+		/// Hides the panel while the dialog is open; on OK, keeps the shown page's canvas, writes the
+		/// page list as XAML to the chosen file and makes it the current document file.
 		/// </summary>
 		public void miSaveAs_Click(object sender, RoutedEventArgs e)
 		{
@@ -557,8 +559,9 @@ namespace ValdeFen
 				base.Visibility = Visibility.Visible;
 				return;
 			}
-			PageDocuFile = saveFileDialog.FileName;
+			PageDocuFile = mCurFileDoc = saveFileDialog.FileName;
 			base.Visibility = Visibility.Visible;
+			SaveCurPage();
 			StreamWriter streamWriter = new StreamWriter(PageDocuFile);
 			XamlWriter.Save(scrollview.Content, streamWriter);
 			streamWriter.Close();

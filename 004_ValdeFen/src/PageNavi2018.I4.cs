@@ -46,6 +46,8 @@ namespace ValdeFen
         private PowerInkCanvas canvas;
         private List<PageHolder> sliList;
         private PageHolder pageHolderStart;
+        /// <summary>The page an XPS import inserts after; DocTransCompleteFirst shows the page after it.</summary>
+        private PageHolder importPivot;
         private int m_PageCount;
         private int tmp_PageCount;
         private bool pageRefresh;
@@ -174,6 +176,7 @@ namespace ValdeFen
         public PageNavi2018()
         {
             InitializeComponent();
+            btnUseVisualBrush.IsChecked = PowerInkConfig.UseVisualBrushInPageExplorer;
             ds = ShowPage;
             dh = count => m_PageCount = count;
             du = importing => stpMain1.IsEnabled = !importing;
@@ -200,7 +203,7 @@ namespace ValdeFen
             PowerInkWindow mw = PowerInkWindow.Instance;
             if (ph == null || mw == null)
                 return;
-            if (mw.CurSli != null && mw.CurSli != ph && mw.canvas != null && Pages.Children.Contains(mw.CurSli))
+            if (mw.CurSli != null && mw.canvas != null && Pages.Children.Contains(mw.CurSli))
                 SaveCanvas(mw.CurSli, mw.canvas);
             foreach (PageHolder other in Pages.Children.OfType<PageHolder>())
                 other.IsSelected = other == ph;
@@ -249,11 +252,30 @@ namespace ValdeFen
             dv(sli, dc);
         }
 
-        /// <summary>Keeps the canvas dc as the XAML of page sli and refreshes its thumbnail.</summary>
+        /// <summary>
+        /// Keeps the canvas dc as the XAML of page sli and refreshes its thumbnail: with the Live
+        /// toggle the canvas itself, else a picture of it (the canvas may be emptied once another page is shown).
+        /// </summary>
         private void SaveCanvasIntoPage(PageHolder sli, PowerInkCanvas dc)
         {
             sli.XamlCanvas = XamlWriter.Save(dc);
-            sli.SetBrush(dc);
+            if (PowerInkConfig.UseVisualBrushInPageExplorer || dc.ActualWidth <= 0 || dc.ActualHeight <= 0)
+            {
+                sli.SetBrush(dc);
+                return;
+            }
+            System.Windows.Media.Imaging.RenderTargetBitmap bmp = new System.Windows.Media.Imaging.RenderTargetBitmap(400, 225, 96, 96, PixelFormats.Pbgra32);
+            DrawingVisual visual = new DrawingVisual();
+            using (DrawingContext c = visual.RenderOpen())
+            {
+                c.DrawRectangle(Brushes.White, null, new Rect(0, 0, 400, 225));
+                c.DrawRectangle(new VisualBrush(dc) { Stretch = Stretch.Uniform }, null, new Rect(0, 0, 400, 225));
+            }
+            bmp.Render(visual);
+            string thumb = MakePageIcon("", 400, 225, sli.IconPath);
+            SaveBitmap(bmp, thumb);
+            sli.SetBrush(null);
+            sli.IconPath = thumb;
         }
 
         /// <summary>Adds a page holding the canvas dc after the selected page (the selection stays) and returns it.</summary>
@@ -584,19 +606,20 @@ namespace ValdeFen
             }
         }
 
-        /// <summary>Writes every page as folder\page_N.jpg (N from 1).</summary>
-        private void ExportToJpegAll(string folder)
+        /// <summary>
+        /// Writes every page as folder\N.png (N from 1, padded to the digits of the page count), the
+        /// page images ExportToPdf and ExportToPdfForMail read; ext ".jpg" writes JPEG files.
+        /// </summary>
+        private void ExportToJpegAll(string folder, string ext = ".png")
         {
             Directory.CreateDirectory(folder);
             SaveCurPage();
+            string format = new string('0', ("" + Pages.Children.Count).Length);
             int n = 0;
             foreach (PageHolder ph in Pages.Children.OfType<PageHolder>())
             {
                 n++;
-                PowerInkCanvas pc = string.IsNullOrEmpty(ph.XamlCanvas) ? null : XamlReader.Parse(effectErrorPrevent(ph.XamlCanvas)) as PowerInkCanvas;
-                if (pc == null)
-                    continue;
-                SaveCanvasAsJpeg(pc, Path.Combine(folder, "page_" + n + ".jpg"));
+                SavePageImage(ph, Path.Combine(folder, string.Format("{0:" + format + "}", n) + ext));
             }
         }
 
@@ -613,7 +636,7 @@ namespace ValdeFen
             dlg.SelectedPath = PowerInkConfig.DataRootPath + Utils.SEPA + "output";
             Directory.CreateDirectory(dlg.SelectedPath);
             if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
-                ExportToJpegAll(dlg.SelectedPath);
+                ExportToJpegAll(dlg.SelectedPath, ".jpg");
         }
 
         /// <summary>Every page, one fixed page each, into an XPS document the user names.</summary>
@@ -632,6 +655,7 @@ namespace ValdeFen
                 PowerInkCanvas pc = string.IsNullOrEmpty(ph.XamlCanvas) ? null : XamlReader.Parse(effectErrorPrevent(ph.XamlCanvas)) as PowerInkCanvas;
                 if (pc == null)
                     continue;
+                pc.ReInitCustomStrokes();
                 double w = double.IsNaN(pc.Width) ? PowerInkWindow.SWidth() : pc.Width;
                 double h = double.IsNaN(pc.Height) ? PowerInkWindow.SHeight() : pc.Height;
                 FixedPage page = new FixedPage { Width = w, Height = h };
@@ -653,30 +677,38 @@ namespace ValdeFen
             string folder = PowerInkConfig.DataRootPath + Utils.SEPA + "Mail";
             Directory.CreateDirectory(folder);
             string file = Path.Combine(folder, "page_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".jpg");
-            SaveCanvasAsJpeg(PowerInkWindow.Instance.canvas, file);
+            SavePageImage(PowerInkWindow.Instance.CurSli, file);
             return file;
         }
 
-        private static void SaveCanvasAsJpeg(PowerInkCanvas pc, string file)
+        /// <summary>
+        /// Draws page ph as the exporters do (read back from its XAML, custom strokes restored, laid
+        /// out at its size, rendered) into file: a PNG by its name, else a JPEG.
+        /// </summary>
+        private static void SavePageImage(PageHolder ph, string file)
         {
+            PowerInkCanvas pc = ph == null || string.IsNullOrEmpty(ph.XamlCanvas) ? null : XamlReader.Parse(effectErrorPrevent(ph.XamlCanvas)) as PowerInkCanvas;
+            if (pc == null)
+                return;
+            pc.ReInitCustomStrokes();
             double w = double.IsNaN(pc.Width) || pc.Width <= 0 ? PowerInkWindow.SWidth() : pc.Width;
             double h = double.IsNaN(pc.Height) || pc.Height <= 0 ? PowerInkWindow.SHeight() : pc.Height;
-            if (!pc.IsLoaded)
-            {
-                // A page read back from its XAML has had no layout yet.
-                pc.Measure(new Size(w, h));
-                pc.Arrange(new Rect(0, 0, w, h));
-                pc.UpdateLayout();
-            }
+            pc.Measure(new Size(w, h));
+            pc.Arrange(new Rect(0, 0, w, h));
             System.Windows.Media.Imaging.RenderTargetBitmap bmp = new System.Windows.Media.Imaging.RenderTargetBitmap((int)Math.Ceiling(w), (int)Math.Ceiling(h), 96, 96, PixelFormats.Pbgra32);
-            DrawingVisual visual = new DrawingVisual();
-            using (DrawingContext dc = visual.RenderOpen())
-            {
-                dc.DrawRectangle(pc.Background ?? Brushes.White, null, new Rect(0, 0, w, h));
-                dc.DrawRectangle(new VisualBrush(pc), null, new Rect(0, 0, w, h));
-            }
-            bmp.Render(visual);
-            System.Windows.Media.Imaging.JpegBitmapEncoder encoder = new System.Windows.Media.Imaging.JpegBitmapEncoder();
+            // A see-through page is drawn on white (Render draws over what the bitmap holds).
+            DrawingVisual white = new DrawingVisual();
+            using (DrawingContext c = white.RenderOpen())
+                c.DrawRectangle(Brushes.White, null, new Rect(0, 0, w, h));
+            bmp.Render(white);
+            bmp.Render(pc);
+            SaveBitmap(bmp, file);
+        }
+
+        private static void SaveBitmap(System.Windows.Media.Imaging.BitmapSource bmp, string file)
+        {
+            System.Windows.Media.Imaging.BitmapEncoder encoder = file.EndsWith(".png", StringComparison.OrdinalIgnoreCase)
+                ? (System.Windows.Media.Imaging.BitmapEncoder)new System.Windows.Media.Imaging.PngBitmapEncoder() : new System.Windows.Media.Imaging.JpegBitmapEncoder();
             encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(bmp));
             using (FileStream fs = new FileStream(file, FileMode.Create))
                 encoder.Save(fs);

@@ -109,7 +109,7 @@ namespace ValdeFen
                     vname = null;
                     vvalue = null;
                     wp = new WrapPanel();
-                    PageDocuFile = "";
+                    PageDocuFile = mCurFileDoc = "";
 
                     pageIdx = 0;
                     pageIdx = currentPage;
@@ -250,7 +250,7 @@ namespace ValdeFen
                         currentPage = 1;
                     }
 
-                    this.PageDocuFile = fileName;
+                    this.PageDocuFile = mCurFileDoc = fileName;
                     pw.ToBeWindowMode = MYBOARD_MODE.NORMAL;
                     if (pw.CurrentWindowMode == MYBOARD_MODE.CAPTURE_MODE)
                         pw.bSkipCapture = true;
