@@ -1529,9 +1529,9 @@ namespace ValdeFen
             if (pageIdx <= 0)
             {
                 AddEmplyPage(0);
-                // The fallback casts the scroll viewer's content itself to a holder, not a
-                // WrapPanel child as the page case does.
-                CurSli = (PageHolder)scrollview.Content;
+                // The fallback takes the first holder, as the page case takes a WrapPanel child.
+                CurSli = (PageHolder)((WrapPanel)scrollview.Content).Children[0];
+                sliList.Add(CurSli);
                 CurSli.canvas = new PowerInkCanvas();
                 canvas = CurSli.canvas;
                 canvas.IsModified = true;

@@ -300,9 +300,15 @@ namespace ValdeFen
             return ph;
         }
 
-        /// <summary>Puts an empty white page of the board's size at index (the end when past it).</summary>
-        private void AddEmplyPage(int index)
+        /// <summary>
+        /// Makes sure there is a page at index, as the whiteboard reader takes holder n-1 for its n-th
+        /// page: an empty white page of the board's size is added at the end when the list is shorter.
+        /// With insert the empty page is always put at index (the end when past it).
+        /// </summary>
+        private void AddEmplyPage(int index, bool insert = false)
         {
+            if (!insert && index < Pages.Children.Count)
+                return;
             PowerInkCanvas pc = new PowerInkCanvas();
             pc.Width = PowerInkWindow.SWidth();
             pc.Height = PowerInkWindow.SHeight();
@@ -321,7 +327,7 @@ namespace ValdeFen
             int index = mw.CurSli == null ? Pages.Children.Count : Pages.Children.IndexOf(mw.CurSli) + 1;
             if (index <= 0)
                 index = Pages.Children.Count;
-            AddEmplyPage(index);
+            AddEmplyPage(index, true);
             ds((PageHolder)Pages.Children[Math.Min(index, Pages.Children.Count - 1)]);
         }
 
@@ -389,6 +395,7 @@ namespace ValdeFen
         {
             removeAllPageList();
             static_IwbBackImageLoader.Clear();
+            ViewerAction.Media.Clear();
             NotifyPropertyChanged("PageCount");
         }
 
@@ -421,10 +428,8 @@ namespace ValdeFen
                     case ".bdf":
                     case ".iwb":
                     case ".zip":
-                        OpenDocuFile(file);
-                        break;
                     case ".svg":
-                        resetIWBFileN(file);
+                        OpenDocuFile(file);
                         break;
                     case ".pdf":
                         bSkipPopupForPDF = bSkipDocSelDialog;
@@ -739,11 +744,13 @@ namespace ValdeFen
             return result;
         }
 
+        /// <summary>A link to one of the whiteboard file's media files is placed on the page as its videos are (a frame that opens it).</summary>
         private void DoIwbAProcess(ref PageHolder CurSli, ref PowerInkCanvas canvas, string a_id, string a_requiredExtensions, string a_href)
         {
-            if (canvas == null || string.IsNullOrEmpty(a_href))
+            if (canvas == null || string.IsNullOrEmpty(a_href) || a_href.Length <= iwb_dirfull.Length)
                 return;
-            ViewerAction.AddMedia(a_href);
+            if (ViewerAction.Media.Contains(a_href.Substring(iwb_dirfull.Length + 1).Replace(Utils.SEPA, "/")))
+                canvas.AddWebBrowserWithFlash("", a_href, a_id, a_requiredExtensions, "", "", "", "", "");
         }
 
         private void DoIwbCircleProcess(ref PageHolder CurSli, ref PowerInkCanvas canvas, string circle_cx, string circle_cy, string circle_fill, string circle_fill_opacity, string circle_id, string circle_r, string circle_stroke, string circle_stroke_dasharray, string circle_stroke_linecap, string circle_stroke_opacity, string circle_stroke_width, string circle_transform)
@@ -823,17 +830,21 @@ namespace ValdeFen
         }
 
         /// <summary>
-        /// Reads the unzipped whiteboard file's content (content.xml in iwb_dirfull) into pages: the folder
-        /// becomes the content's media folder and the pages read are left in sliList, the last in CurSli/canvas.
+        /// Reads the unzipped whiteboard file's content (content.xml in iwb_dirfull, or the cleaned
+        /// content2.xml) into pages: the folder becomes the content's media folder and the pages read
+        /// are left in sliList, the last in CurSli/canvas.
         /// </summary>
         private void getSelectedPage()
         {
-            string content = Path.Combine(iwb_dirfull, "content.xml");
-            string media = iwb_dirfull + "_FILES";
+            // resetIWBFileN reads "<base>.svg" beside a "<base>_TOOL" folder, with the media in "<base>_TOOL_FILES".
+            string tool = iwb_dirfull + "_TOOL";
+            string media = tool + "_FILES";
             if (!Directory.Exists(media))
                 Directory.Move(iwb_dirfull, media);
+            Directory.CreateDirectory(tool);
             string svgFile = iwb_dirfull + ".svg";
-            File.Copy(Path.Combine(media, "content.xml"), svgFile, true);
+            string content = Path.Combine(media, "content2.xml");
+            File.Copy(File.Exists(content) ? content : Path.Combine(media, "content.xml"), svgFile, true);
             onImportIWB = true;
             try
             {
@@ -873,23 +884,14 @@ namespace ValdeFen
         private readonly Dictionary<string, string> images = new Dictionary<string, string>();
 
         public void Add(string id, string path) { images[id] = path; }
-        public string Get(string id) { string p; return images.TryGetValue(id, out p) ? p : null; }
         public void Clear() { images.Clear(); }
     }
 
-    /// <summary>The windows opened by a whiteboard file's objects (web pages, media), closed together.</summary>
+    /// <summary>The windows opened by a whiteboard file's objects, closed before another file is read.</summary>
     internal class IwbObjWindowManager
     {
-        private readonly List<Window> windows = new List<Window>();
-
-        public void Add(Window w) { windows.Add(w); }
-
-        public void DeleteAll()
-        {
-            foreach (Window w in windows.ToArray())
-                w.Close();
-            windows.Clear();
-        }
+        /// <summary>The reader opens no window of its own (a media object opens in the program Windows has for it): nothing to close.</summary>
+        public void DeleteAll() { }
     }
 
     /// <summary>The media files of the whiteboard file being read (its _FILES folder), as the file names them.</summary>

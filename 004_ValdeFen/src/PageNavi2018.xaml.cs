@@ -31,13 +31,17 @@ namespace ValdeFen
             {
                 splashprocess = PowerInkWindow.playAniGif(splashprocess);
 
-                if (fi.Extension.ToLower() == ".iwb" || fi.Extension.ToLower() == ".zip")
+                bool svg = fi.Extension.ToLower() == ".svg";
+                if (fi.Extension.ToLower() == ".iwb" || fi.Extension.ToLower() == ".zip" || svg)
                 {
                     CurSli = null;
                     canvas = null;
 
+                    string dirname = "iwb" + CNativeWIN32.getYYYYMMDD_HHmmss();
+                    iwb_dirfull = PowerInkConfig.DataRootPath + Utils.SEPA + "tmp" + Utils.SEPA + dirname;
                     //1.우선압축풀기
-                    string filezip = PowerInkConfig.DataRootPath + Utils.SEPA + "tmp" + Utils.SEPA + CNativeWIN32.TickMillis() + ".zip";
+                    // An SVG file is read as a whiteboard file's content: copied in as content.xml.
+                    string filezip = svg ? iwb_dirfull + Utils.SEPA + "content.xml" : PowerInkConfig.DataRootPath + Utils.SEPA + "tmp" + Utils.SEPA + CNativeWIN32.TickMillis() + ".zip";
                     try
                     {
                         CNativeWIN32.FileCopy_makedir(fileName, filezip);
@@ -68,9 +72,13 @@ namespace ValdeFen
                     
                     Thread.Sleep(1000);
 
-                    string dirname = "iwb" + CNativeWIN32.getYYYYMMDD_HHmmss();
-                    iwb_dirfull = PowerInkConfig.DataRootPath + Utils.SEPA + "tmp" + Utils.SEPA + dirname;
-                    CNativeWIN32.UnZip(iwb_dirfull, filezip);
+                    // The SVG file's media come from the "<name>_FILES" folder beside it.
+                    string svgMedia = Path.Combine(fi.DirectoryName, Path.GetFileNameWithoutExtension(fileName) + "_FILES");
+                    if (!svg)
+                        CNativeWIN32.UnZip(iwb_dirfull, filezip);
+                    else if (Directory.Exists(svgMedia))
+                        foreach (string f in Directory.GetFiles(svgMedia, "*", SearchOption.AllDirectories))
+                            CNativeWIN32.FileCopy_makedir(f, iwb_dirfull + f.Substring(svgMedia.Length));
 
                     string filecontent = iwb_dirfull + Utils.SEPA + "content.xml";
 
