@@ -224,6 +224,7 @@ namespace ValdeFen
             {
                 if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
+                    SetOpenDoc(dlg.FileName, ".doc");
                     ImportWordPdfToXps(dlg.FileName);
                 }
             }
@@ -431,6 +432,7 @@ namespace ValdeFen
             {
                 if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
+                    SetOpenDoc(dlg.FileName, ".xps");
                     ImportXps(dlg.FileName);
                 }
 

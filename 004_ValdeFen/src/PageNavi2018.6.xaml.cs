@@ -657,6 +657,7 @@ namespace ValdeFen
 			{
 				if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 				{
+					SetOpenDoc(openFileDialog.FileName, ".pdf");
 					ImportWordPdfToXps(openFileDialog.FileName);
 				}
 			}
@@ -665,6 +666,28 @@ namespace ValdeFen
 				Utils.MessageBoxShow("File Open Error : " + ex.Message);
 			}
 			base.Visibility = Visibility.Visible;
+		}
+
+		/// <summary>Image files the user picks, each opened as a page (ImportImage).</summary>
+		private void btnImageApp_Click(object sender, RoutedEventArgs e)
+		{
+			System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
+			openFileDialog.Filter = "Image File|*.jpg;*.jpeg;*.png;*.bmp;*.gif;*.tif;*.tiff";
+			openFileDialog.Multiselect = true;
+			try
+			{
+				if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+				{
+					foreach (string fileName in openFileDialog.FileNames)
+					{
+						ImportImage(fileName, 0);
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				Utils.MessageBoxShow("File Open Error : " + ex.Message);
+			}
 		}
 
 		/// <summary>

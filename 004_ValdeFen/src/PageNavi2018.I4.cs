@@ -417,6 +417,13 @@ namespace ValdeFen
         public bool ImportDocFile(string[] files, bool bSkipDocSelDialog = false)
         {
             bool done = false;
+            if (bSkipDocSelDialog)
+            {
+                // Nothing of the last dialog's range or merge choice stays.
+                IsPdfPart = false;
+                PartFrom = 1;
+                IsCombineDocument = false;
+            }
             foreach (string file in files ?? new string[0])
             {
                 if (!File.Exists(file))
@@ -488,9 +495,17 @@ namespace ValdeFen
             return done;
         }
 
+        /// <summary>The document an import starts with and its kind, which the page range dialog reads.</summary>
+        private static void SetOpenDoc(string file, string ext)
+        {
+            openDocFile = file;
+            openDocExt = ext;
+        }
+
         /// <summary>PowerPoint through its XPS (or PDF) export, then imported as pages.</summary>
         private void ImportPptToXps(string docPath)
         {
+            SetOpenDoc(docPath, ".ppt");
             string converted = PptToXps(docPath);
             ImportConverted(converted);
         }
@@ -549,14 +564,15 @@ namespace ValdeFen
         }
 
         /// <summary>
-        /// The page range chosen in the open dialog (1-based): From..To when a part is chosen (true), else
-        /// 1..the last page it lists.
+        /// The page range chosen in the open dialog (1-based): From..To when a part is chosen (true; a
+        /// range given in reverse order is swapped), else 1..the last page it lists.
         /// </summary>
         internal static bool PageRangeOf(windowOpenDocSel dlg, out int from, out int to)
         {
             bool part = dlg.rdoPart.IsChecked == true && dlg.stpPageRange.Visibility == Visibility.Visible;
-            from = part ? Math.Max(1, dlg.cboFromPage.SelectedIndex + 1) : 1;
-            to = part ? Math.Max(from, dlg.cboToPage.SelectedIndex + 1) : Math.Max(1, dlg.cboToPage.Items.Count);
+            int first = Math.Max(1, dlg.cboFromPage.SelectedIndex + 1), last = Math.Max(1, dlg.cboToPage.SelectedIndex + 1);
+            from = part ? Math.Min(first, last) : 1;
+            to = part ? Math.Max(first, last) : Math.Max(1, dlg.cboToPage.Items.Count);
             return part;
         }
 
