@@ -430,65 +430,79 @@ namespace ValdeFen
                     continue;
                 openDocFile = file;
                 openDocExt = Path.GetExtension(file).ToLowerInvariant();
-                switch (openDocExt)
+                try
                 {
-                    case ".bdf":
-                    case ".iwb":
-                    case ".zip":
-                    case ".svg":
-                        OpenDocuFile(file);
-                        break;
-                    case ".pdf":
-                        bSkipPopupForPDF = bSkipDocSelDialog;
-                        ImportPdf(file, false);
-                        break;
-                    case ".xps":
-                        ImportXps(file);
-                        break;
-                    case ".ppt":
-                    case ".pptx":
-                    case ".pps":
-                    case ".ppsx":
-                    case ".pptm":
-                        openDocExt = ".ppt";
-                        ImportPptToXps(file);
-                        break;
-                    case ".doc":
-                    case ".docx":
-                        openDocExt = ".doc";
-                        ImportWordPdfToXps(file);
-                        break;
-                    case ".xls":
-                    case ".xlsx":
-                        openDocExt = ".xls";
-                        ImportXlsToXps(file);
-                        break;
-                    case ".hwp":
-                        ImportHwpToXps(file);
-                        break;
-                    case ".jpg":
-                    case ".jpeg":
-                    case ".png":
-                    case ".bmp":
-                    case ".gif":
-                    case ".tif":
-                    case ".tiff":
-                        ImportImage(file, 0);
-                        break;
-                    case ".avi":
-                    case ".mov":
-                    case ".mpeg":
-                    case ".mpg":
-                    case ".wmv":
-                    case ".mp4":
-                    case ".asf":
-                    case ".mp3":
-                    case ".wma":
-                    case ".wav":
-                        PowerInkWindow.Instance.AttachMediaInView(Path.GetFullPath(file));
-                        break;
-                    default:
-                        continue;
+                    switch (openDocExt)
+                    {
+                        case ".bdf":
+                        case ".iwb":
+                        case ".zip":
+                        case ".svg":
+                            OpenDocuFile(file);
+                            break;
+                        case ".pdf":
+                            bSkipPopupForPDF = bSkipDocSelDialog;
+                            ImportPdf(file, false);
+                            break;
+                        case ".xps":
+                            ImportXps(file);
+                            break;
+                        case ".ppt":
+                        case ".pptx":
+                        case ".pps":
+                        case ".ppsx":
+                        case ".pptm":
+                            openDocExt = ".ppt";
+                            ImportPptToXps(file);
+                            break;
+                        case ".doc":
+                        case ".docx":
+                            openDocExt = ".doc";
+                            ImportWordPdfToXps(file);
+                            break;
+                        case ".xls":
+                        case ".xlsx":
+                            openDocExt = ".xls";
+                            ImportXlsToXps(file);
+                            break;
+                        case ".hwp":
+                            ImportHwpToXps(file);
+                            break;
+                        case ".jpg":
+                        case ".jpeg":
+                        case ".png":
+                        case ".bmp":
+                        case ".gif":
+                        case ".tif":
+                        case ".tiff":
+                            ImportImage(file, 0);
+                            break;
+                        case ".avi":
+                        case ".mov":
+                        case ".mpeg":
+                        case ".mpg":
+                        case ".wmv":
+                        case ".mp4":
+                        case ".asf":
+                        case ".mp3":
+                        case ".wma":
+                        case ".wav":
+                            PowerInkWindow.Instance.AttachMediaInView(Path.GetFullPath(file));
+                            break;
+                        default:
+                            continue;
+                    }
+                }
+                catch (System.Runtime.InteropServices.COMException ex)
+                {
+                    // Office or the HWP control is not there: reported as the converters report it.
+                    office2XpsErrorProcess(ex.Message);
+                    continue;
+                }
+                catch (Exception ex)
+                {
+                    Utils.MessageBoxShowError(ex);
+                    continue;
                 }
                 done = true;
             }

@@ -630,12 +630,14 @@ namespace ValdeFen
             object miss = System.Reflection.Missing.Value;
             object isVisible = false;
 
-            Microsoft.Office.Interop.Excel.Application xslApp = new Microsoft.Office.Interop.Excel.Application();
+            Microsoft.Office.Interop.Excel.Application xslApp = null;
                  
             Microsoft.Office.Interop.Excel.Workbook mybook = null;
 
             try
             {                
+                // Created inside the try, so a missing Excel is reported through office2XpsErrorProcess.
+                xslApp = new Microsoft.Office.Interop.Excel.Application();
                 string filename = xpsFile;
                 Microsoft.Office.Interop.Excel.XlFixedFormatType exportType = Microsoft.Office.Interop.Excel.XlFixedFormatType.xlTypeXPS;
                 Microsoft.Office.Interop.Excel.XlFixedFormatQuality quality = Microsoft.Office.Interop.Excel.XlFixedFormatQuality.xlQualityStandard;
