@@ -272,7 +272,7 @@ namespace ValdeFen
                 c.DrawRectangle(new VisualBrush(dc) { Stretch = Stretch.Uniform }, null, new Rect(0, 0, 400, 225));
             }
             bmp.Render(visual);
-            string thumb = MakePageIcon("", 400, 225, sli.IconPath);
+            string thumb = PowerInkWindow.duplicateNotAllowFileName(MakePageIcon("", 400, 225, sli.IconPath));
             SaveBitmap(bmp, thumb);
             sli.SetBrush(null);
             sli.IconPath = thumb;
