@@ -46,6 +46,8 @@ namespace ValdeFen
         private PowerInkCanvas canvas;
         private List<PageHolder> sliList;
         private PageHolder pageHolderStart;
+        /// <summary>The page an XPS import inserts after; DocTransCompleteFirst shows the page after it.</summary>
+        private PageHolder importPivot;
         private int m_PageCount;
         private int tmp_PageCount;
         private bool pageRefresh;
@@ -174,6 +176,7 @@ namespace ValdeFen
         public PageNavi2018()
         {
             InitializeComponent();
+            btnUseVisualBrush.IsChecked = PowerInkConfig.UseVisualBrushInPageExplorer;
             ds = ShowPage;
             dh = count => m_PageCount = count;
             du = importing => stpMain1.IsEnabled = !importing;
@@ -200,7 +203,7 @@ namespace ValdeFen
             PowerInkWindow mw = PowerInkWindow.Instance;
             if (ph == null || mw == null)
                 return;
-            if (mw.CurSli != null && mw.CurSli != ph && mw.canvas != null && Pages.Children.Contains(mw.CurSli))
+            if (mw.CurSli != null && mw.canvas != null && Pages.Children.Contains(mw.CurSli))
                 SaveCanvas(mw.CurSli, mw.canvas);
             foreach (PageHolder other in Pages.Children.OfType<PageHolder>())
                 other.IsSelected = other == ph;
@@ -249,11 +252,30 @@ namespace ValdeFen
             dv(sli, dc);
         }
 
-        /// <summary>Keeps the canvas dc as the XAML of page sli and refreshes its thumbnail.</summary>
+        /// <summary>
+        /// Keeps the canvas dc as the XAML of page sli and refreshes its thumbnail: with the Live
+        /// toggle the canvas itself, else a picture of it (the canvas may be emptied once another page is shown).
+        /// </summary>
         private void SaveCanvasIntoPage(PageHolder sli, PowerInkCanvas dc)
         {
             sli.XamlCanvas = XamlWriter.Save(dc);
-            sli.SetBrush(dc);
+            if (PowerInkConfig.UseVisualBrushInPageExplorer || dc.ActualWidth <= 0 || dc.ActualHeight <= 0)
+            {
+                sli.SetBrush(dc);
+                return;
+            }
+            System.Windows.Media.Imaging.RenderTargetBitmap bmp = new System.Windows.Media.Imaging.RenderTargetBitmap(400, 225, 96, 96, PixelFormats.Pbgra32);
+            DrawingVisual visual = new DrawingVisual();
+            using (DrawingContext c = visual.RenderOpen())
+            {
+                c.DrawRectangle(Brushes.White, null, new Rect(0, 0, 400, 225));
+                c.DrawRectangle(new VisualBrush(dc) { Stretch = Stretch.Uniform }, null, new Rect(0, 0, 400, 225));
+            }
+            bmp.Render(visual);
+            string thumb = PowerInkWindow.duplicateNotAllowFileName(MakePageIcon("", 400, 225, sli.IconPath));
+            SaveBitmap(bmp, thumb);
+            sli.SetBrush(null);
+            sli.IconPath = thumb;
         }
 
         /// <summary>Adds a page holding the canvas dc after the selected page (the selection stays) and returns it.</summary>
@@ -278,9 +300,15 @@ namespace ValdeFen
             return ph;
         }
 
-        /// <summary>Puts an empty white page of the board's size at index (the end when past it).</summary>
-        private void AddEmplyPage(int index)
+        /// <summary>
+        /// Makes sure there is a page at index, as the whiteboard reader takes holder n-1 for its n-th
+        /// page: an empty white page of the board's size is added at the end when the list is shorter.
+        /// With insert the empty page is always put at index (the end when past it).
+        /// </summary>
+        private void AddEmplyPage(int index, bool insert = false)
         {
+            if (!insert && index < Pages.Children.Count)
+                return;
             PowerInkCanvas pc = new PowerInkCanvas();
             pc.Width = PowerInkWindow.SWidth();
             pc.Height = PowerInkWindow.SHeight();
@@ -299,7 +327,7 @@ namespace ValdeFen
             int index = mw.CurSli == null ? Pages.Children.Count : Pages.Children.IndexOf(mw.CurSli) + 1;
             if (index <= 0)
                 index = Pages.Children.Count;
-            AddEmplyPage(index);
+            AddEmplyPage(index, true);
             ds((PageHolder)Pages.Children[Math.Min(index, Pages.Children.Count - 1)]);
         }
 
@@ -367,6 +395,7 @@ namespace ValdeFen
         {
             removeAllPageList();
             static_IwbBackImageLoader.Clear();
+            ViewerAction.Media.Clear();
             NotifyPropertyChanged("PageCount");
         }
 
@@ -388,82 +417,109 @@ namespace ValdeFen
         public bool ImportDocFile(string[] files, bool bSkipDocSelDialog = false)
         {
             bool done = false;
+            if (bSkipDocSelDialog)
+            {
+                // Nothing of the last dialog's range or merge choice stays.
+                IsPdfPart = false;
+                PartFrom = 1;
+                IsCombineDocument = false;
+            }
             foreach (string file in files ?? new string[0])
             {
                 if (!File.Exists(file))
                     continue;
                 openDocFile = file;
                 openDocExt = Path.GetExtension(file).ToLowerInvariant();
-                switch (openDocExt)
+                try
                 {
-                    case ".bdf":
-                    case ".iwb":
-                    case ".zip":
-                        OpenDocuFile(file);
-                        break;
-                    case ".svg":
-                        resetIWBFileN(file);
-                        break;
-                    case ".pdf":
-                        bSkipPopupForPDF = bSkipDocSelDialog;
-                        ImportPdf(file, false);
-                        break;
-                    case ".xps":
-                        ImportXps(file);
-                        break;
-                    case ".ppt":
-                    case ".pptx":
-                    case ".pps":
-                    case ".ppsx":
-                    case ".pptm":
-                        openDocExt = ".ppt";
-                        ImportPptToXps(file);
-                        break;
-                    case ".doc":
-                    case ".docx":
-                        openDocExt = ".doc";
-                        ImportWordPdfToXps(file);
-                        break;
-                    case ".xls":
-                    case ".xlsx":
-                        openDocExt = ".xls";
-                        ImportXlsToXps(file);
-                        break;
-                    case ".hwp":
-                        ImportHwpToXps(file);
-                        break;
-                    case ".jpg":
-                    case ".jpeg":
-                    case ".png":
-                    case ".bmp":
-                    case ".gif":
-                    case ".tif":
-                    case ".tiff":
-                        ImportImage(file, 0);
-                        break;
-                    case ".avi":
-                    case ".mov":
-                    case ".mpeg":
-                    case ".mpg":
-                    case ".wmv":
-                    case ".mp4":
-                    case ".asf":
-                    case ".mp3":
-                    case ".wma":
-                    case ".wav":
-                        PowerInkWindow.Instance.AttachMediaInView(Path.GetFullPath(file));
-                        break;
-                    default:
-                        continue;
+                    switch (openDocExt)
+                    {
+                        case ".bdf":
+                        case ".iwb":
+                        case ".zip":
+                        case ".svg":
+                            OpenDocuFile(file);
+                            break;
+                        case ".pdf":
+                            bSkipPopupForPDF = bSkipDocSelDialog;
+                            ImportPdf(file, false);
+                            break;
+                        case ".xps":
+                            ImportXps(file);
+                            break;
+                        case ".ppt":
+                        case ".pptx":
+                        case ".pps":
+                        case ".ppsx":
+                        case ".pptm":
+                            openDocExt = ".ppt";
+                            ImportPptToXps(file);
+                            break;
+                        case ".doc":
+                        case ".docx":
+                            openDocExt = ".doc";
+                            ImportWordPdfToXps(file);
+                            break;
+                        case ".xls":
+                        case ".xlsx":
+                            openDocExt = ".xls";
+                            ImportXlsToXps(file);
+                            break;
+                        case ".hwp":
+                            ImportHwpToXps(file);
+                            break;
+                        case ".jpg":
+                        case ".jpeg":
+                        case ".png":
+                        case ".bmp":
+                        case ".gif":
+                        case ".tif":
+                        case ".tiff":
+                            ImportImage(file, 0);
+                            break;
+                        case ".avi":
+                        case ".mov":
+                        case ".mpeg":
+                        case ".mpg":
+                        case ".wmv":
+                        case ".mp4":
+                        case ".asf":
+                        case ".mp3":
+                        case ".wma":
+                        case ".wav":
+                            PowerInkWindow.Instance.AttachMediaInView(Path.GetFullPath(file));
+                            break;
+                        default:
+                            continue;
+                    }
+                }
+                catch (System.Runtime.InteropServices.COMException ex)
+                {
+                    // Office or the HWP control is not there: reported as the converters report it.
+                    office2XpsErrorProcess(ex.Message);
+                    continue;
+                }
+                catch (Exception ex)
+                {
+                    Utils.MessageBoxShowError(ex);
+                    continue;
                 }
                 done = true;
             }
             return done;
         }
 
+        /// <summary>The document an import starts with and its kind, which the page range dialog reads.</summary>
+        private static void SetOpenDoc(string file, string ext)
+        {
+            openDocFile = file;
+            openDocExt = ext;
+        }
+
         /// <summary>PowerPoint through its XPS (or PDF) export, then imported as pages.</summary>
         private void ImportPptToXps(string docPath)
         {
+            SetOpenDoc(docPath, ".ppt");
             string converted = PptToXps(docPath);
             ImportConverted(converted);
         }
@@ -522,14 +578,15 @@ namespace ValdeFen
         }
 
         /// <summary>
-        /// The page range chosen in the open dialog (1-based): From..To when a part is chosen (true), else
-        /// 1..the last page it lists.
+        /// The page range chosen in the open dialog (1-based): From..To when a part is chosen (true; a
+        /// range given in reverse order is swapped), else 1..the last page it lists.
         /// </summary>
         internal static bool PageRangeOf(windowOpenDocSel dlg, out int from, out int to)
         {
             bool part = dlg.rdoPart.IsChecked == true && dlg.stpPageRange.Visibility == Visibility.Visible;
-            from = part ? Math.Max(1, dlg.cboFromPage.SelectedIndex + 1) : 1;
-            to = part ? Math.Max(from, dlg.cboToPage.SelectedIndex + 1) : Math.Max(1, dlg.cboToPage.Items.Count);
+            int first = Math.Max(1, dlg.cboFromPage.SelectedIndex + 1), last = Math.Max(1, dlg.cboToPage.SelectedIndex + 1);
+            from = part ? Math.Min(first, last) : 1;
+            to = part ? Math.Max(first, last) : Math.Max(1, dlg.cboToPage.Items.Count);
             return part;
         }
 
@@ -584,19 +641,20 @@ namespace ValdeFen
             }
         }
 
-        /// <summary>Writes every page as folder\page_N.jpg (N from 1).</summary>
-        private void ExportToJpegAll(string folder)
+        /// <summary>
+        /// Writes every page as folder\N.png (N from 1, padded to the digits of the page count), the
+        /// page images ExportToPdf and ExportToPdfForMail read; ext ".jpg" writes JPEG files.
+        /// </summary>
+        private void ExportToJpegAll(string folder, string ext = ".png")
         {
             Directory.CreateDirectory(folder);
             SaveCurPage();
+            string format = new string('0', ("" + Pages.Children.Count).Length);
             int n = 0;
             foreach (PageHolder ph in Pages.Children.OfType<PageHolder>())
             {
                 n++;
-                PowerInkCanvas pc = string.IsNullOrEmpty(ph.XamlCanvas) ? null : XamlReader.Parse(effectErrorPrevent(ph.XamlCanvas)) as PowerInkCanvas;
-                if (pc == null)
-                    continue;
-                SaveCanvasAsJpeg(pc, Path.Combine(folder, "page_" + n + ".jpg"));
+                SavePageImage(ph, Path.Combine(folder, string.Format("{0:" + format + "}", n) + ext));
             }
         }
 
@@ -613,7 +671,7 @@ namespace ValdeFen
             dlg.SelectedPath = PowerInkConfig.DataRootPath + Utils.SEPA + "output";
             Directory.CreateDirectory(dlg.SelectedPath);
             if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
-                ExportToJpegAll(dlg.SelectedPath);
+                ExportToJpegAll(dlg.SelectedPath, ".jpg");
         }
 
         /// <summary>Every page, one fixed page each, into an XPS document the user names.</summary>
@@ -632,6 +690,7 @@ namespace ValdeFen
                 PowerInkCanvas pc = string.IsNullOrEmpty(ph.XamlCanvas) ? null : XamlReader.Parse(effectErrorPrevent(ph.XamlCanvas)) as PowerInkCanvas;
                 if (pc == null)
                     continue;
+                pc.ReInitCustomStrokes();
                 double w = double.IsNaN(pc.Width) ? PowerInkWindow.SWidth() : pc.Width;
                 double h = double.IsNaN(pc.Height) ? PowerInkWindow.SHeight() : pc.Height;
                 FixedPage page = new FixedPage { Width = w, Height = h };
@@ -653,30 +712,38 @@ namespace ValdeFen
             string folder = PowerInkConfig.DataRootPath + Utils.SEPA + "Mail";
             Directory.CreateDirectory(folder);
             string file = Path.Combine(folder, "page_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".jpg");
-            SaveCanvasAsJpeg(PowerInkWindow.Instance.canvas, file);
+            SavePageImage(PowerInkWindow.Instance.CurSli, file);
             return file;
         }
 
-        private static void SaveCanvasAsJpeg(PowerInkCanvas pc, string file)
+        /// <summary>
+        /// Draws page ph as the exporters do (read back from its XAML, custom strokes restored, laid
+        /// out at its size, rendered) into file: a PNG by its name, else a JPEG.
+        /// </summary>
+        private static void SavePageImage(PageHolder ph, string file)
         {
+            PowerInkCanvas pc = ph == null || string.IsNullOrEmpty(ph.XamlCanvas) ? null : XamlReader.Parse(effectErrorPrevent(ph.XamlCanvas)) as PowerInkCanvas;
+            if (pc == null)
+                return;
+            pc.ReInitCustomStrokes();
             double w = double.IsNaN(pc.Width) || pc.Width <= 0 ? PowerInkWindow.SWidth() : pc.Width;
             double h = double.IsNaN(pc.Height) || pc.Height <= 0 ? PowerInkWindow.SHeight() : pc.Height;
-            if (!pc.IsLoaded)
-            {
-                // A page read back from its XAML has had no layout yet.
-                pc.Measure(new Size(w, h));
-                pc.Arrange(new Rect(0, 0, w, h));
-                pc.UpdateLayout();
-            }
+            pc.Measure(new Size(w, h));
+            pc.Arrange(new Rect(0, 0, w, h));
             System.Windows.Media.Imaging.RenderTargetBitmap bmp = new System.Windows.Media.Imaging.RenderTargetBitmap((int)Math.Ceiling(w), (int)Math.Ceiling(h), 96, 96, PixelFormats.Pbgra32);
-            DrawingVisual visual = new DrawingVisual();
-            using (DrawingContext dc = visual.RenderOpen())
-            {
-                dc.DrawRectangle(pc.Background ?? Brushes.White, null, new Rect(0, 0, w, h));
-                dc.DrawRectangle(new VisualBrush(pc), null, new Rect(0, 0, w, h));
-            }
-            bmp.Render(visual);
-            System.Windows.Media.Imaging.JpegBitmapEncoder encoder = new System.Windows.Media.Imaging.JpegBitmapEncoder();
+            // A see-through page is drawn on white (Render draws over what the bitmap holds).
+            DrawingVisual white = new DrawingVisual();
+            using (DrawingContext c = white.RenderOpen())
+                c.DrawRectangle(Brushes.White, null, new Rect(0, 0, w, h));
+            bmp.Render(white);
+            bmp.Render(pc);
+            SaveBitmap(bmp, file);
+        }
+
+        private static void SaveBitmap(System.Windows.Media.Imaging.BitmapSource bmp, string file)
+        {
+            System.Windows.Media.Imaging.BitmapEncoder encoder = file.EndsWith(".png", StringComparison.OrdinalIgnoreCase)
+                ? (System.Windows.Media.Imaging.BitmapEncoder)new System.Windows.Media.Imaging.PngBitmapEncoder() : new System.Windows.Media.Imaging.JpegBitmapEncoder();
             encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(bmp));
             using (FileStream fs = new FileStream(file, FileMode.Create))
                 encoder.Save(fs);
@@ -707,11 +774,13 @@ namespace ValdeFen
             return result;
         }
 
+        /// <summary>A link to one of the whiteboard file's media files is placed on the page as its videos are (a frame that opens it).</summary>
         private void DoIwbAProcess(ref PageHolder CurSli, ref PowerInkCanvas canvas, string a_id, string a_requiredExtensions, string a_href)
         {
-            if (canvas == null || string.IsNullOrEmpty(a_href))
+            if (canvas == null || string.IsNullOrEmpty(a_href) || a_href.Length <= iwb_dirfull.Length)
                 return;
-            ViewerAction.AddMedia(a_href);
+            if (ViewerAction.Media.Contains(a_href.Substring(iwb_dirfull.Length + 1).Replace(Utils.SEPA, "/")))
+                canvas.AddWebBrowserWithFlash("", a_href, a_id, a_requiredExtensions, "", "", "", "", "");
         }
 
         private void DoIwbCircleProcess(ref PageHolder CurSli, ref PowerInkCanvas canvas, string circle_cx, string circle_cy, string circle_fill, string circle_fill_opacity, string circle_id, string circle_r, string circle_stroke, string circle_stroke_dasharray, string circle_stroke_linecap, string circle_stroke_opacity, string circle_stroke_width, string circle_transform)
@@ -791,17 +860,21 @@ namespace ValdeFen
         }
 
         /// <summary>
-        /// Reads the unzipped whiteboard file's content (content.xml in iwb_dirfull) into pages: the folder
-        /// becomes the content's media folder and the pages read are left in sliList, the last in CurSli/canvas.
+        /// Reads the unzipped whiteboard file's content (content.xml in iwb_dirfull, or the cleaned
+        /// content2.xml) into pages: the folder becomes the content's media folder and the pages read
+        /// are left in sliList, the last in CurSli/canvas.
         /// </summary>
         private void getSelectedPage()
         {
-            string content = Path.Combine(iwb_dirfull, "content.xml");
-            string media = iwb_dirfull + "_FILES";
+            // resetIWBFileN reads "<base>.svg" beside a "<base>_TOOL" folder, with the media in "<base>_TOOL_FILES".
+            string tool = iwb_dirfull + "_TOOL";
+            string media = tool + "_FILES";
             if (!Directory.Exists(media))
                 Directory.Move(iwb_dirfull, media);
+            Directory.CreateDirectory(tool);
             string svgFile = iwb_dirfull + ".svg";
-            File.Copy(Path.Combine(media, "content.xml"), svgFile, true);
+            string content = Path.Combine(media, "content2.xml");
+            File.Copy(File.Exists(content) ? content : Path.Combine(media, "content.xml"), svgFile, true);
             onImportIWB = true;
             try
             {
@@ -841,23 +914,14 @@ namespace ValdeFen
         private readonly Dictionary<string, string> images = new Dictionary<string, string>();
 
         public void Add(string id, string path) { images[id] = path; }
-        public string Get(string id) { string p; return images.TryGetValue(id, out p) ? p : null; }
         public void Clear() { images.Clear(); }
     }
 
-    /// <summary>The windows opened by a whiteboard file's objects (web pages, media), closed together.</summary>
+    /// <summary>The windows opened by a whiteboard file's objects, closed before another file is read.</summary>
     internal class IwbObjWindowManager
     {
-        private readonly List<Window> windows = new List<Window>();
-
-        public void Add(Window w) { windows.Add(w); }
-
-        public void DeleteAll()
-        {
-            foreach (Window w in windows.ToArray())
-                w.Close();
-            windows.Clear();
-        }
+        /// <summary>The reader opens no window of its own (a media object opens in the program Windows has for it): nothing to close.</summary>
+        public void DeleteAll() { }
     }
 
     /// <summary>The media files of the whiteboard file being read (its _FILES folder), as the file names them.</summary>
