@@ -203,6 +203,9 @@ namespace ValdeFen
             PowerInkWindow mw = PowerInkWindow.Instance;
             if (ph == null || mw == null)
                 return;
+            // A selection held on the page shown goes back on it before the page is kept.
+            if (mw.canvas != null)
+                mw.preSelectedStrokeAndObjectRemove();
             if (mw.CurSli != null && mw.canvas != null && Pages.Children.Contains(mw.CurSli))
                 SaveCanvas(mw.CurSli, mw.canvas);
             foreach (PageHolder other in Pages.Children.OfType<PageHolder>())
