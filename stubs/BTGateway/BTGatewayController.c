@@ -1,6 +1,6 @@
 /*
  * Stand-in for the pen hub's native Bluetooth gateway AP\BTGatewayController.dll (a device, not
- * rebuilt). It keeps the callbacks that PenStation binds, answers Start and Stop, connects the pens
+ * rebuilt). It keeps the callbacks it raises, answers Start and Stop, connects the pens
  * of a scenario file and plays their strokes, and answers battery requests and factory resets.
  *
  * The scenario file is named by the environment variable BTGATEWAY_SCENARIO: lines
