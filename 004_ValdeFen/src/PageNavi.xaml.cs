@@ -777,11 +777,11 @@ namespace ValdeFen
                                     // the two can differ after the clamp below.
                                     pageCnt++;
 
-                                    // Adds a page at the current index, then advances it. Element
-                                    // n (starting at 1) targets holder n-1.
+                                    // Makes sure a page is at the current index (the first element
+                                    // takes the page made before the walk), then advances it.
+                                    // Element n (starting at 1) targets holder n-1.
                                     AddEmplyPage(pageIdx++);                                    
-                                    // The holder count can be lower than pageIdx. The index is
-                                    // clamped so the lookup below stays inside Children.
+                                    // The index is clamped so the lookup below stays inside Children.
                                     int wCount = ((WrapPanel)((scrollview).Content)).Children.Count;                                    
                                     if (wCount <= (pageIdx - 1))
                                     {

@@ -139,7 +139,7 @@ namespace ValdeFen
 
         /// <summary>The background images of the whiteboard file being read, by id.</summary>
         private static readonly IwbBackImageLoader static_IwbBackImageLoader = new IwbBackImageLoader();
-        /// <summary>The windows the whiteboard file's objects opened, closed before another file is read.</summary>
+        /// <summary>The windows of the whiteboard file's objects (none: see IwbObjWindowManager).</summary>
         internal static readonly IwbObjWindowManager static_IwbObjWindowManager = new IwbObjWindowManager();
         #endregion
 
@@ -889,8 +889,9 @@ namespace ValdeFen
             }
             if (sliList.Count == 0)
             {
-                AddEmplyPage(Pages.Children.Count);
-                PageHolder ph = (PageHolder)Pages.Children[Pages.Children.Count - 1];
+                // A file the reader refused (its message shown) keeps the one page it made first.
+                AddEmplyPage(0);
+                PageHolder ph = (PageHolder)Pages.Children[0];
                 ph.canvas = new PowerInkCanvas();
                 sliList.Add(ph);
             }
