@@ -116,7 +116,6 @@ namespace ValdeFen
             mainWindowPtr = HWND;
             ToBeWindowMode = CurrentWindowMode;
             isLoadCompleted = true;
-            bSkipCapture = true;
             cmdbGotoMode_Executed(null, null);
             if (mainBottomMenu2013.Content != null)
                 mainBottomMenu2013.procSbOnLoaded();
@@ -141,7 +140,6 @@ namespace ValdeFen
             else if (pageExplorer.ImportDocFile(new[] { Cmd.CmdOpen }, true) && CurrentWindowMode == MYBOARD_MODE.DESKTOP)
             {
                 ToBeWindowMode = MYBOARD_MODE.BOARD;
-                bSkipCapture = true;
                 cmdbGotoMode_Executed(null, null);
             }
         }
@@ -215,11 +213,8 @@ namespace ValdeFen
             bSkipCapture = false;
 
             SetEditionBoardMode(mode);
-            if (canvas != null)
-            {
-                canvas.IsHitTestVisible = mode != MYBOARD_MODE.DESKTOP;
-                canvas.Visibility = mode == MYBOARD_MODE.DESKTOP ? Visibility.Hidden : Visibility.Visible;
-            }
+            gridCanvas.IsHitTestVisible = mode != MYBOARD_MODE.DESKTOP;
+            gridCanvas.Visibility = mode == MYBOARD_MODE.DESKTOP ? Visibility.Hidden : Visibility.Visible;
             Background = mode == MYBOARD_MODE.DESKTOP ? Brushes.Transparent : Brushes.White;
             ApplyBoardModeToMenus(mode);
             if (mode == MYBOARD_MODE.PRESENTATION)
