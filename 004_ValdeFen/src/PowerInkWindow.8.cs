@@ -287,13 +287,19 @@ namespace ValdeFen
             SetEditionPageListMode(mode);
         }
 
-        /// <summary>The menus change the pen and the editing mode in RegHelperCom; the board follows.</summary>
+        /// <summary>
+        /// The menus change the pen and the editing mode in RegHelperCom; the board follows, putting a
+        /// held selection back first (one undo step) as the 2013 and EDGE menus' tools do.
+        /// </summary>
         private void RegHelperCom_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (canvas == null)
                 return;
             if (e.PropertyName == "EditingMode")
+            {
+                flushStrokesAll(null);
                 canvas.EditingMode = RegHelperCom.Instance.EditingMode;
+            }
             else if (e.PropertyName == "MainPaletteBrushType")
                 canvas.CurrentBrushType = RegHelperCom.MainPaletteBrushType;
         }
