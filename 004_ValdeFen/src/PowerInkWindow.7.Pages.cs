@@ -123,8 +123,8 @@ namespace ValdeFen
                     pptBoardStrokes = canvas.Strokes;
                     pptBoardBackground = canvas.Background;
                     pptBoardMode = CurrentWindowMode;
-                    canvas.Strokes = new StrokeCollection();
                 }
+                canvas.Strokes = new StrokeCollection();
                 pptPageStrokes.Clear();
                 ToBeWindowMode = MYBOARD_MODE.PRESENTATION;
                 bSkipCapture = true;
@@ -155,7 +155,7 @@ namespace ValdeFen
                 savePPTPageStroke(CPPTMake.Instance.CurrentShowPosition, true);
         }
 
-        /// <summary>The keyboard hook's slide turn: keeps the ink of the slide left and shows the next (step 1) or previous (-1) one.</summary>
+        /// <summary>The keyboard hook's and the navigator's slide turn: keeps the ink of the slide left and shows the next (step 1) or previous (-1) one.</summary>
         public void TurnSlide(int step)
         {
             try
