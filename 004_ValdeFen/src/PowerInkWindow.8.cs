@@ -84,7 +84,7 @@ namespace ValdeFen
                     mainBottomA03.DoNormalErase += () => SetEraserKind("2");
                     mainBottomA03.DoRealErase += ToggleVisualEraser;
                     mainBottomA03.DoStrokeErase += () => RegHelperCom.Instance.EditingMode = InkCanvasEditingMode.EraseByStroke;
-                    mainBottomA03.DoEraseAll += () => canvas.Strokes.Clear();
+                    mainBottomA03.DoEraseAll += () => { flushStrokesAll(null); canvas.Strokes.Clear(); };
                     mainBottomA03.DoColor_a += () => ApplyPresentationColor(1, false);
                     mainBottomA03.DoColor_b += () => ApplyPresentationColor(1, true);
                     mainBottomA03.DoColor_c += () => ApplyPresentationColor(2, false);
@@ -185,7 +185,7 @@ namespace ValdeFen
                 { "btnEraserGenuine", ToggleVisualEraser },
                 { "rdoEraserObject", () => SetEraserKind("4") },
                 { "rdoEraserSelect", () => RegHelperCom.Instance.EditingMode = InkCanvasEditingMode.Select },
-                { "btnEraserAll", () => canvas.Strokes.Clear() },
+                { "btnEraserAll", () => { flushStrokesAll(null); canvas.Strokes.Clear(); } },
                 { "btnFuncScreenBoard", ToggleScreenBoard },
                 { "btnBGBoardEducation", ShowEducationBG },
                 { "btnPTCapture", () => cmdbSnapshotDesktop_Executed(null, null) },

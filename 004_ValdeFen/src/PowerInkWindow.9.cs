@@ -27,7 +27,7 @@ namespace ValdeFen
             visualEraser.PositionChanged += (s, e) => canvas.Strokes.Erase(gridFloating.TransformToVisual(canvas).TransformBounds(e.Region));
             visualEraser.EraseStarted += (s, e) => canvas.CommandStack.BeginAction();
             visualEraser.EraseCompleted += (s, e) => canvas.CommandStack.EndAction();
-            visualEraser.BtnEraseAll += (s, e) => canvas.Strokes.Clear();
+            visualEraser.BtnEraseAll += (s, e) => { flushStrokesAll(null); canvas.Strokes.Clear(); };
             visualEraser.IsVisibleChanged += (s, e) => RegiHelperSrc.Instance.visualEraserVisible = visualEraser.Visibility;
             gridFloating.Children.Add(visualEraser);
             RegiHelperSrc.Instance.visualEraserVisible = visualEraser.Visibility;
