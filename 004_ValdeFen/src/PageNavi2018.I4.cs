@@ -414,7 +414,7 @@ namespace ValdeFen
         /// <summary>
         /// Opens each file as pages by its kind: board and whiteboard files replace the pages, documents and
         /// images are added, video and sound (the library's media kinds) go on the current page as a player.
-        /// With bSkipDocSelDialog the page range dialog is not shown (all pages, one page each). Returns
+        /// With bSkipDocSelDialog a PDF opens without the page range dialog (all pages, one page each). Returns
         /// whether any file was taken.
         /// </summary>
         public bool ImportDocFile(string[] files, bool bSkipDocSelDialog = false)
