@@ -206,6 +206,9 @@ namespace ValdeFen
             // A selection held on the page shown goes back on it before the page is kept.
             if (mw.canvas != null)
                 mw.preSelectedStrokeAndObjectRemove();
+            // A slide show over the page shown ends with it: the page gets back its own ink and background before it is kept.
+            if (CPPTMake.Instance != null)
+                mw.EndSlideShow();
             if (mw.CurSli != null && mw.canvas != null && Pages.Children.Contains(mw.CurSli))
                 SaveCanvas(mw.CurSli, mw.canvas);
             foreach (PageHolder other in Pages.Children.OfType<PageHolder>())
@@ -264,6 +267,9 @@ namespace ValdeFen
             sli.XamlCanvas = XamlWriter.Save(dc);
             if (PowerInkConfig.UseVisualBrushInPageExplorer || dc.ActualWidth <= 0 || dc.ActualHeight <= 0)
             {
+                // The picture lies above the brush: it goes, so the canvas shows.
+                if (sli.imgIcon != null)
+                    sli.imgIcon.Source = null;
                 sli.SetBrush(dc);
                 return;
             }
@@ -373,6 +379,8 @@ namespace ValdeFen
         private void SaveCurPage()
         {
             PowerInkWindow mw = PowerInkWindow.Instance;
+            // A held selection goes back on the page first, so it is saved with it.
+            mw.flushStrokesAll(null);
             if (mw.CurSli != null && mw.canvas != null)
                 SaveCanvas(mw.CurSli, mw.canvas);
         }
@@ -420,13 +428,6 @@ namespace ValdeFen
         public bool ImportDocFile(string[] files, bool bSkipDocSelDialog = false)
         {
             bool done = false;
-            if (bSkipDocSelDialog)
-            {
-                // Nothing of the last dialog's range or merge choice stays.
-                IsPdfPart = false;
-                PartFrom = 1;
-                IsCombineDocument = false;
-            }
             foreach (string file in files ?? new string[0])
             {
                 if (!File.Exists(file))
@@ -445,6 +446,13 @@ namespace ValdeFen
                             break;
                         case ".pdf":
                             bSkipPopupForPDF = bSkipDocSelDialog;
+                            if (bSkipDocSelDialog)
+                            {
+                                // Nothing of the last dialog's range or merge choice stays.
+                                IsPdfPart = false;
+                                PartFrom = 1;
+                                IsCombineDocument = false;
+                            }
                             ImportPdf(file, false);
                             break;
                         case ".xps":

@@ -699,6 +699,9 @@ namespace ValdeFen
                 xProc = PowerInkWindow.gifPlay_Program_Kill(xProc);
 
             PowerInkWindow.bSplashNotNeed = true;
+            // Nothing was written, and the failure is reported above: there is nothing to open.
+            if (!File.Exists(xpsFile))
+                return xpsFile;
 
             try
             {

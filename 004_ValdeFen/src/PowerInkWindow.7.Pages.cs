@@ -97,6 +97,9 @@ namespace ValdeFen
                 return;
             if (Array.IndexOf(SlideShowExtensions, Path.GetExtension(file).ToLowerInvariant()) > -1)
             {
+                // One show at a time: a show running ends before another starts.
+                if (CPPTMake.Instance != null)
+                    EndSlideShow();
                 CPPTMake show = CPPTMake.StartSlideShow(file);
                 if (show == null)
                     return;

@@ -25,7 +25,7 @@ namespace ValdeFen
             visualEraser = new VisualEraserControl();
             visualEraser.Visibility = Visibility.Hidden;
             visualEraser.PositionChanged += (s, e) => canvas.Strokes.Erase(gridFloating.TransformToVisual(canvas).TransformBounds(e.Region));
-            visualEraser.EraseStarted += (s, e) => canvas.CommandStack.BeginAction();
+            visualEraser.EraseStarted += (s, e) => { flushStrokesAll(null); canvas.CommandStack.BeginAction(); };
             visualEraser.EraseCompleted += (s, e) => canvas.CommandStack.EndAction();
             visualEraser.BtnEraseAll += (s, e) => { flushStrokesAll(null); canvas.Strokes.Clear(); };
             visualEraser.IsVisibleChanged += (s, e) => RegiHelperSrc.Instance.visualEraserVisible = visualEraser.Visibility;

@@ -464,6 +464,8 @@ namespace ValdeFen
             {
                 System.Windows.Forms.MessageBox.Show(ex.Message + "\n" + ex.StackTrace);
             }
+            rdoLandscapeWidth.IsChecked = RegiHelperSrc.Instance.IsLandscape == 1;
+            rdoLandscapeHeight.IsChecked = RegiHelperSrc.Instance.IsLandscape == 0;
 
             if (RegiHelperSrc.Instance.FtpSiteIDSave)
             {

@@ -181,6 +181,7 @@ namespace ValdeFen
                 {
                     lblUpdateConnecting.Visibility = Visibility.Hidden;
                     lblUpdateConnectFail.Visibility = Visibility.Hidden;
+                    lblLatestVerValue.Visibility = Visibility.Visible;
                     RegiHelperSrc.Instance.notifyProperty("UpdateIsLatestVer");
                     RegiHelperSrc.Instance.notifyProperty("UpdateLatestVersion");
                 }

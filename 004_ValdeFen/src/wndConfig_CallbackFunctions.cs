@@ -600,12 +600,16 @@ namespace ValdeFen
         }
 
         /// <summary>
-        /// Resets stored settings, then copies the default indexes back into the combo boxes.
+        /// Resets stored settings, then copies the defaults back into the controls that are not bound to them.
         /// </summary>
         private void btnSetDefault_Click(object sender, RoutedEventArgs e)
         {
             RegiHelperSrc.Instance.setDefault01();
             comboBox1.SelectedIndex = RegiHelperSrc.ProgramMainArray_Static;
+            // The controls the settings do not bind show the reset values too.
+            sliderScreenNavi.Value = RegiHelperSrc.Instance.ScreenNaviSpeed;
+            rdoLandscapeWidth.IsChecked = RegiHelperSrc.Instance.IsLandscape == 1;
+            rdoLandscapeHeight.IsChecked = RegiHelperSrc.Instance.IsLandscape == 0;
 
             // The dolPing product uses its own LiteA03 list. The Lite list is synced only when it
             // is on screen.

@@ -31,7 +31,7 @@ typedef int (__stdcall *TOnRemainingBatteryCapacity)(BSTR PenSerial, BYTE PenTyp
 typedef int (__stdcall *TOnFactoryResetReply)(BSTR PenSerial, BYTE Reply);
 
 /* The callbacks, as PenStation binds them; the bindings of the ones this stand-in never raises are
-   accepted and dropped (KEEP). */
+   accepted and dropped. */
 static TOnPenConnected onPenConnected;
 static TOnPenDisconnected onPenDisconnected;
 static TOnNewCoordinate onNewCoordinate;
@@ -40,7 +40,7 @@ static TOnPenUp onPenUp;
 static TOnRemainingBatteryCapacity onRemainingBatteryCapacity;
 static TOnFactoryResetReply onFactoryResetReply;
 
-#define KEEP(name) EXPORT void __stdcall Binding##name(void *cb) { }
+#define DROP_BINDING(name) EXPORT void __stdcall Binding##name(void *cb) { }
 #define BIND(name, type, var) EXPORT void __stdcall Binding##name(type cb) { var = cb; }
 
 BIND(OnPenConnected, TOnPenConnected, onPenConnected)
@@ -50,25 +50,25 @@ BIND(OnPenDown, TOnPenDown, onPenDown)
 BIND(OnPenUp, TOnPenUp, onPenUp)
 BIND(OnRemainingBatteryCapacity, TOnRemainingBatteryCapacity, onRemainingBatteryCapacity)
 BIND(OnFactoryResetReply, TOnFactoryResetReply, onFactoryResetReply)
-KEEP(OnPenInfo)
-KEEP(OnPenBatteryCritical)
-KEEP(OnPenBatteryWarning)
-KEEP(OnPenCongested)
-KEEP(OnPenDecodingStatus)
-KEEP(OnPenActionArea)
-KEEP(OnPenStarted)
-KEEP(OnPenStartSend)
-KEEP(OnBTDisconnected)
-KEEP(OnCameraRestarted)
-KEEP(OnPenError)
-KEEP(OnNewEraserCoordinate)
-KEEP(OnReportBufferStatus)
-KEEP(OnReportSequenceStatus)
-KEEP(OnMemoryFillLevel)
-KEEP(OnClearStrokesStatus)
-KEEP(OnHoverModeReply)
-KEEP(OnOperatingModeStatus)
-KEEP(OnSoundControlReply)
+DROP_BINDING(OnPenInfo)
+DROP_BINDING(OnPenBatteryCritical)
+DROP_BINDING(OnPenBatteryWarning)
+DROP_BINDING(OnPenCongested)
+DROP_BINDING(OnPenDecodingStatus)
+DROP_BINDING(OnPenActionArea)
+DROP_BINDING(OnPenStarted)
+DROP_BINDING(OnPenStartSend)
+DROP_BINDING(OnBTDisconnected)
+DROP_BINDING(OnCameraRestarted)
+DROP_BINDING(OnPenError)
+DROP_BINDING(OnNewEraserCoordinate)
+DROP_BINDING(OnReportBufferStatus)
+DROP_BINDING(OnReportSequenceStatus)
+DROP_BINDING(OnMemoryFillLevel)
+DROP_BINDING(OnClearStrokesStatus)
+DROP_BINDING(OnHoverModeReply)
+DROP_BINDING(OnOperatingModeStatus)
+DROP_BINDING(OnSoundControlReply)
 
 /* One run between Start and Stop. Stop only signals it: the playing thread may be inside a
    callback that waits for PenStation's window thread, which is itself waiting for Stop. */

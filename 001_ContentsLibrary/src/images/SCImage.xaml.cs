@@ -43,6 +43,8 @@ namespace ContentsLibrary.images
 
             _playTimerEx.Interval = TimeSpan.FromMilliseconds(500);
             _playTimerEx.Tick += new EventHandler(_playTimer_TickEx);
+            // An item taken off the page stops its timers: its closed media has no duration to show.
+            Unloaded += (s, e) => { _playTimerEx.Stop(); _playTimer.Stop(); };
 
             // Until SetImage runs, the mode is MK_NONE, so MouseEnter shows the media slider
             // rather than the image buttons.

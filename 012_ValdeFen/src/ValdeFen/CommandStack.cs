@@ -176,13 +176,13 @@ namespace ValdeFen
         }
 
         /// <summary>
-        /// Takes the changes of a following item of the same editing operation (no press on the canvas
-        /// between them) into this one.
+        /// Takes the changes of a following stroke item into this one (Merge asks for the same editing
+        /// operation first; a user action folds its changes whatever was pressed between them).
         /// </summary>
         public bool Fold(CommandItem newitem)
         {
             StrokesAddedOrRemovedCI next = newitem as StrokesAddedOrRemovedCI;
-            if (next == null || next._editingOperationCount != _editingOperationCount)
+            if (next == null)
                 return false;
             foreach (Stroke s in next._added)
                 _added.Add(s);
