@@ -432,6 +432,14 @@ namespace ValdeFen
             {
                 if (!File.Exists(file))
                     continue;
+                if (bSkipDocSelDialog)
+                {
+                    // Nothing of the last dialog's range or merge choice stays for this file (nor
+                    // for the PDF an Office export may fall back to).
+                    IsPdfPart = false;
+                    PartFrom = 1;
+                    IsCombineDocument = false;
+                }
                 openDocFile = file;
                 openDocExt = Path.GetExtension(file).ToLowerInvariant();
                 try
@@ -446,13 +454,6 @@ namespace ValdeFen
                             break;
                         case ".pdf":
                             bSkipPopupForPDF = bSkipDocSelDialog;
-                            if (bSkipDocSelDialog)
-                            {
-                                // Nothing of the last dialog's range or merge choice stays.
-                                IsPdfPart = false;
-                                PartFrom = 1;
-                                IsCombineDocument = false;
-                            }
                             ImportPdf(file, false);
                             break;
                         case ".xps":
