@@ -342,8 +342,9 @@ namespace ContentsLibrary
                     {
                        MessageBoxResult result;
 
-                       // Confirmation is asked only when the folder view lists at least one item.
-                       if (this.items.Items.Count >= 1)
+                       // Confirmation is asked only when the folder view lists at least one item
+                       // or the folder holds any entry on disk.
+                       if (this.items.Items.Count >= 1 || GetChildCount(new DirectoryInfo(this.fileTree.Selected.ID)) > 0)
                            result = MessageBox.Show("삭제하시겠습니까?", "경고", MessageBoxButton.OKCancel);
                        else
                            result = MessageBoxResult.OK;
@@ -367,7 +368,7 @@ namespace ContentsLibrary
                                {
                                    DirectoryInfo di = new DirectoryInfo(this.fileTree.Selected.ID);
 
-                                   if (this.items.Items.Count >= 1)
+                                   if (this.items.Items.Count >= 1 || GetChildCount(di) > 0)
                                        di.Delete(true);
                                    else
                                        di.Delete();
