@@ -671,7 +671,8 @@ namespace ContentsLibrary
             if ((DateTime.Now - mouseLastClick).TotalMilliseconds < 200)
             {
                 //2023.10.09 : My Image Delete Method
-                ElementDelete(sender);
+                if (MessageBox.Show("삭제하시겠습니까?", "경고", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                    LayoutRoot.Children.Remove(sender as UIElement);
                 //2023.10.05 : Reset Delay Timer ~ 
                 mouseLastClick = DateTime.Now.AddSeconds(-1);
                 return;
@@ -793,13 +794,9 @@ namespace ContentsLibrary
 
         public void PictureTimerSetting(System.IO.FileInfo fileInfo)
         {
-            // The file is stored before the timer starts, because the tick handler reads it one
-            // second later.
-            g_Picture_FileInfo = fileInfo;
-
             PictureTimer = new System.Windows.Threading.DispatcherTimer();
             PictureTimer.Interval = new System.TimeSpan(0, 0, 1);
-            PictureTimer.Tick += new EventHandler(PictureTimer_Tick);
+            PictureTimer.Tick += (s, ev) => { g_Picture_FileInfo = fileInfo; PictureTimer_Tick(s, ev); };
             PictureTimer.Start();
         }
 
@@ -808,8 +805,9 @@ namespace ContentsLibrary
         private void PictureTimer_Tick(object sender, EventArgs e)
         {
             // The timer is stopped first so NewFileEx runs only once per PictureTimerSetting call.
-            PictureTimer.Stop();
-            PictureTimer = null;
+            DispatcherTimer objTimer = (DispatcherTimer)sender;
+            objTimer.Stop();
+            if (PictureTimer == objTimer) PictureTimer = null;
             //2023.10.10 : more smoot~~~~
             NewFileEx(g_Picture_FileInfo);
         }
