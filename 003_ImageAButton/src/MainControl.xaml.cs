@@ -59,7 +59,7 @@ namespace ImageAButton
         public void SetImage(FileInfo file)
         {
             //拡張子
-            string ext = file.Extension;
+            string ext = file.Extension.ToLowerInvariant();
             // The file is stored before any decoding, so if opening or decoding throws,
             // GetImageFileInfo still returns this new file.
             fpFileInfo = file;
