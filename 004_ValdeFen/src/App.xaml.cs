@@ -740,11 +740,11 @@ namespace ValdeFen
 						if (null != strWindir && false == "".Equals(strWindir)) {
 							srot0 = strWindir + Utils.SEPA + "Temp" + Utils.SEPA
 										 + "_ErrorLog_DalteVex.exe.txt";
-							// The log file is created before the folder check, so when the Temp
-							// folder is missing the constructor throws and the rest of this
-							// handler is skipped.
-							file2 = new StreamWriter(srot0, false);
+							// The log file is created only after the folder check; a failure to
+							// write this copy is ignored so the second copy below is still written.
+							try {
 							if (Directory.Exists(strWindir + Utils.SEPA + "Temp")) {
+								file2 = new StreamWriter(srot0, false);
 								file2.WriteLine("BuildNumber" + ":" + RegiHelperSrc.Instance.OemBuildNumber);
 								file2.WriteLine(System.DateTime.Now.ToString());
 								file2.WriteLine(System.Reflection.Assembly.GetExecutingAssembly().Location);
@@ -758,6 +758,8 @@ namespace ValdeFen
 								addProcessMemoryInfo(file2);
 //
 								file2.Close();
+							}
+							} catch (Exception) {
 							}
 						}
 						// A second copy goes to the shared certificate folder so a log exists even
