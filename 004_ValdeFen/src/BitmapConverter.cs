@@ -134,7 +134,7 @@ namespace ValdeFen
                 try
                 {
                     var jpgEnc = new JpegBitmapEncoder();
-                    jpgEnc.FlipHorizontal = true;
+                    jpgEnc.FlipHorizontal = false;
                     jpgEnc.FlipVertical = false;
                     // 100 is the top of the 1 to 100 range, which means the least compression.
                     jpgEnc.QualityLevel = 100;
