@@ -93,10 +93,13 @@ namespace ValdeFen
             bool bRet = false;
             try
             {
-                // Each FromHbitmap call creates its own copy of the GDI bitmap; the copy made into
-                // a new Bitmap is what gets saved.
-                var bmp = new Bitmap(System.Drawing.Image.FromHbitmap(hBitmap), System.Drawing.Image.FromHbitmap(hBitmap).Width, System.Drawing.Image.FromHbitmap(hBitmap).Height);
-                bmp.Save(fileName, imageFormat);
+                // FromHbitmap copies the GDI bitmap; a new Bitmap made from that copy is what gets
+                // saved, and both are disposed here.
+                using (var src = System.Drawing.Image.FromHbitmap(hBitmap))
+                using (var bmp = new Bitmap(src, src.Width, src.Height))
+                {
+                    bmp.Save(fileName, imageFormat);
+                }
                 bRet = true;
             }
             catch (Exception ex)
