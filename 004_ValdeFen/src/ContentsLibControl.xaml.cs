@@ -53,6 +53,8 @@ namespace ValdeFen
     public partial class ContentsLibControl : UserControl
     {
          private string now_path;
+         private string now_path_Con;
+         private int clipLoadCount;
 
         #region Clip List Events
         public void TreeViewItem_Clip_Selected(Object sender, RoutedEventArgs e)
@@ -74,6 +76,7 @@ namespace ValdeFen
                     // now_path is set before the slow file loop starts, so the loop can tell
                     // whether a newer selection has taken over.
                     now_path = filePath;  
+                    int loadId = ++clipLoadCount;
                     if (target.Items.Count == 0)
                     {
                         PowerInkWindow.Instance.subDirectoryInspect(ref target, 1);
@@ -96,7 +99,7 @@ namespace ValdeFen
                             // change now_path, so this listing stops as soon as it no longer
                             // belongs to the selected folder. Without this check two folders'
                             // files would mix in one list.
-                            if (filePath != now_path)
+                            if (filePath != now_path || loadId != clipLoadCount)
                                 break;
                             
                             // The text after the last dot is taken as the extension. A file with
@@ -286,7 +289,7 @@ namespace ValdeFen
                 // clip-art handler has no such check and always clears and rebuilds.
                 if (filePath == listView.Tag as String) return;
 
-                now_path = filePath;
+                now_path_Con = filePath;
                 listView.Items.Clear();
                 listView.Tag = filePath;
                 // Loads subfolders only when the node has none yet. Otherwise the click toggles
@@ -309,8 +312,8 @@ namespace ValdeFen
                     foreach (String tempFilePath in listFile)
                     {
                         // Same check as in the clip listing: the pumped messages can start a new
-                        // selection, which resets now_path and ends this older loop.
-                        if (filePath != now_path)
+                        // selection, which resets now_path_Con and ends this older loop.
+                        if (filePath != now_path_Con)
                             break;
                         String[] extSplit = tempFilePath.Split('.');
                         ImageSource imgSrc = null;
