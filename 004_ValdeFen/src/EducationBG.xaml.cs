@@ -785,6 +785,7 @@ namespace ValdeFen
                                 {
                                     // Files that cannot be read as images are left out of the
                                     // list.
+                                    GridIndex--;
                                     continue;
                                 }
 
