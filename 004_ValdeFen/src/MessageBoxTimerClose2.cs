@@ -12,6 +12,8 @@ namespace ValdeFen
         private const int WM_CLOSE = 0x0010;
         private const int WM_DESTROY = 0x2;
         private const int WM_QUIT = 0x12;
+        private const int WM_COMMAND = 0x0111;
+        private const int IDYES = 6;
         System.Windows.MessageBoxResult diaResult2 = System.Windows.MessageBoxResult.OK;
 
         [DllImport("user32.dll", SetLastError = true)]
@@ -84,6 +86,7 @@ namespace ValdeFen
                 {
                     PostMessage(mbWnd, WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
                     PostMessage(mbWnd, WM_DESTROY, IntPtr.Zero, IntPtr.Zero);
+                    PostMessage(mbWnd, WM_COMMAND, (IntPtr)IDYES, IntPtr.Zero);
                 }
                 _timeoutTimer.Dispose();
 
