@@ -282,15 +282,15 @@ namespace ValdeFen
                     else
                     {
                         PowerInkCanvas newCanvas = PowerInkWindow.Instance.canvas;
-                        // Meant to clear old page backgrounds: untagged images and images tagged
-                        // as PAGE.
+                        // Clears old page backgrounds: untagged images and images tagged as PAGE.
                         for (int idx = 0; idx < newCanvas.Children.Count; idx++)
                         {
                             if (newCanvas.Children[idx] as Image != null)
                             {
                                 if (((Image)newCanvas.Children[idx]).Tag == null || ((ItemDesc)((Image)newCanvas.Children[idx]).Tag).ContentType == ItemDesc.CONTENT_TYPE.PAGE)
                                 {
-                                    newCanvas.Children.Remove(newCanvas.Children[0]);
+                                    newCanvas.Children.RemoveAt(idx);
+                                    idx--;
                                 }
                             }
                         }
