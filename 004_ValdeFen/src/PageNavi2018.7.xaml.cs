@@ -627,6 +627,12 @@ namespace ValdeFen
                     // closing, or the next print would register the same URI again.
                     Package package = Package.Open(printXPSTempPath, FileMode.Create);
                     Uri packageUri = new Uri("pack://TemporaryPackageUri.xps");
+                    Package stalePackage = PackageStore.GetPackage(packageUri);
+                    if (stalePackage != null)
+                    {
+                        stalePackage.Close();
+                        PackageStore.RemovePackage(packageUri);
+                    }
                     PackageStore.AddPackage(packageUri, package);
 
                     XpsDocument xpsDocument = new XpsDocument(package, CompressionOption.NotCompressed, packageUri.AbsoluteUri);
