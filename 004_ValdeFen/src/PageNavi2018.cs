@@ -97,6 +97,7 @@ namespace ValdeFen
             string pptToXpsPath = docPath;            
 
             Process gifprocess = null;
+            bool pptWasRunning = true;
             try
             {
 
@@ -194,6 +195,7 @@ namespace ValdeFen
                 }
 
                 Microsoft.Office.Interop.PowerPoint.Application PowerPnt;
+                pptWasRunning = Process.GetProcessesByName("POWERPNT").Length > 0;
                 PowerPnt = new Microsoft.Office.Interop.PowerPoint.Application();
 
                 Microsoft.Office.Interop.PowerPoint.Presentations objPresSet = null;
@@ -229,6 +231,18 @@ namespace ValdeFen
                             break;
                         default:
                             break;
+                    }
+
+                    // A PowerPoint that ran before this call may hold the user's work: it is only
+                    // released, not quit.
+                    try
+                    {
+                        if (!pptWasRunning)
+                            PowerPnt.Quit();
+                        Marshal.ReleaseComObject(PowerPnt);
+                    }
+                    catch (Exception)
+                    {
                     }
 
                     return "";
