@@ -430,8 +430,8 @@ namespace ValdeFen
                     StylusPointCollection strokePoints = new StylusPointCollection();
                     double x1 = CNativeWIN32.ToDouble(rect_x, 0) + transf.X;
                     double y1 = CNativeWIN32.ToDouble(rect_y, 0) + transf.Y;
-                    double x2 = CNativeWIN32.ToDouble(rect_width, 10) + x1 + transf.X;
-                    double y2 = CNativeWIN32.ToDouble(rect_height, 10) + y1 + transf.Y;
+                    double x2 = CNativeWIN32.ToDouble(rect_width, 10) + x1;
+                    double y2 = CNativeWIN32.ToDouble(rect_height, 10) + y1;
 
                     strokePoints.Add(new StylusPoint(x1, y1));
                     strokePoints.Add(new StylusPoint(x2, y1));
