@@ -35,6 +35,7 @@ namespace ValdeFen
 			// string.
 			string xfile = docPath;
 			Process ProcMark = null;
+			bool pptWasRunning = true;
 
 			try
 			{
@@ -122,6 +123,7 @@ namespace ValdeFen
                     }
                 }
 
+                pptWasRunning = Process.GetProcessesByName("POWERPNT").Length > 0;
                 Microsoft.Office.Interop.PowerPoint.ApplicationClass pptApplication = new Microsoft.Office.Interop.PowerPoint.ApplicationClass();
                 
                 Microsoft.Office.Interop.PowerPoint.Presentations multipresentations = null;
@@ -385,9 +387,10 @@ namespace ValdeFen
                 {
                     office2XpsErrorProcess(ex.Message);
                 }
-                // Any COM failure ends with the first PowerPoint process being killed and an empty
-                // result.
-                Kill_Presentation2();
+                // Any COM failure ends with an empty result. The first PowerPoint process is
+                // killed only when PowerPoint was not already running before this call.
+                if (!pptWasRunning)
+                    Kill_Presentation2();
                 xfile = "";
             }
 			finally
