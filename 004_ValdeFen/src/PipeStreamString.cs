@@ -18,6 +18,7 @@ namespace ValdeFen
         private readonly System.Text.UnicodeEncoding streamEncoding;
         private readonly System.IO.Stream ioStream;
         private readonly object ReadWriteLock;
+        private Task<int> pendingFirstRead;
 
         /// <summary>
         /// Static flags shared by every instance; they only feed console diagnostics and do not
@@ -33,6 +34,18 @@ namespace ValdeFen
            
         }
 
+        private void ReadFully(byte[] buffer, int count)
+        {
+            int offset = 0;
+            while (offset < count)
+            {
+                int n = ioStream.Read(buffer, offset, count - offset);
+                if (n <= 0)
+                    break;
+                offset += n;
+            }
+        }
+
         public string ReadString()
         {
             string outString = "";
@@ -43,7 +56,7 @@ namespace ValdeFen
                 CancellationToken ct = tokenSource.Token;
                 // The first byte is read on a worker task, so a silent peer makes ReadString give
                 // up after 10 seconds.
-                var task = Task.Factory.StartNew(() =>
+                var task = pendingFirstRead ?? Task.Factory.StartNew(() =>
                 {
                     if (bOnWrite || bOnRead)
                         Console.WriteLine("delemma AA");
@@ -55,11 +68,19 @@ namespace ValdeFen
                     }
 
                     bOnRead = false;
+                    return read;
                 }, tokenSource.Token);
+                pendingFirstRead = null;
                 // Cancelling only marks the token; the worker may still be blocked in ReadByte,
-                // and read stays -1, so "" is returned.
+                // and read stays -1, so "" is returned. The next call waits on that same worker
+                // instead of starting another, so the byte it reads is not lost.
                 if (!task.Wait(TimeSpan.FromSeconds(10))) { 
+                        pendingFirstRead = task;
                         tokenSource.Cancel();
+                }
+                else
+                {
+                    read = task.Result;
                 }
                 if (-1 != read)
                 {
@@ -76,9 +97,8 @@ namespace ValdeFen
                     {
                         len = len + ioStream.ReadByte();
                         inBuffer = new byte[len];
-                        // Read may return fewer than len bytes, in which case the rest of the
-                        // buffer stays zero.
-                        ioStream.Read(inBuffer, 0, len);
+                        // Reads until len bytes arrive or the stream ends.
+                        ReadFully(inBuffer, len);
                     }
                     bOnRead = false;
 
@@ -106,12 +126,13 @@ namespace ValdeFen
                 var outBuffer = streamEncoding.GetBytes(outString);
                 len = outBuffer.Length;
                 var outlen = len;
-                // The length header saturates at 65535, but the full buffer is still written, so
-                // longer payloads exceed their header.
+                // The length header saturates at 65535, and only that many bytes are written, so
+                // longer payloads are cut to their header.
                 if (outlen > UInt16.MaxValue)
                 {
                     outlen = (int)UInt16.MaxValue;
                 }
+                len = outlen;
                 ioStream.WriteByte((byte)(outlen >> 8));
                 ioStream.WriteByte((byte)(outlen & 0xFF));
                 ioStream.Write(outBuffer, 0, len);
@@ -154,7 +175,7 @@ namespace ValdeFen
                         if (-1 < len)
                         {
                             var inBuffer = new byte[len];
-                            ioStream.Read(inBuffer, 0, len);
+                            ReadFully(inBuffer, len);
                             BytesString = inBuffer;
                         }
                     }
@@ -209,6 +230,7 @@ namespace ValdeFen
             {
                 outlen = (int)UInt16.MaxValue;
             }
+            len = outlen;
             if (bOnRead || bOnWrite)
                 Console.WriteLine("delemma gg");
             bOnWrite = true;

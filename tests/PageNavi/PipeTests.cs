@@ -25,13 +25,33 @@ namespace Tests.PageNavi
         public void TooLongPayloadSaturatesTheLengthHeader()
         {
             MemoryStream ms = new MemoryStream();
+            PipeStreamString p = new PipeStreamString(ms);
             string longText = new string('x', 40000);
-            // 80000 bytes of UTF-16: the header says 65535 but the whole payload is written.
-            Assert.Equal(80002, new PipeStreamString(ms).WriteString(longText));
+            // 80000 bytes of UTF-16: the header says 65535 and only that many bytes are written,
+            // so the frame after it still reads.
+            Assert.Equal(65537, p.WriteString(longText));
+            p.WriteString("ok");
             byte[] all = ms.ToArray();
             Assert.Equal(0xFF, all[0]);
             Assert.Equal(0xFF, all[1]);
-            Assert.Equal(80002, all.Length);
+            Assert.Equal(65537 + 6, all.Length);
+            ms.Position = 0;
+            p.ReadString();
+            Assert.Equal("ok", p.ReadString());
+        }
+
+        [Fact]
+        public void FramesSurviveReadsThatReturnFewerBytes()
+        {
+            MemoryStream ms = new MemoryStream();
+            PipeStreamString w = new PipeStreamString(ms);
+            w.WriteString("Hello");
+            w.WriteBytes(new byte[] { 7, 8, 9, 10, 11 });
+            w.WriteString("World");
+            PipeStreamString r = new PipeStreamString(new ChunkedStream(ms.ToArray(), 3));
+            Assert.Equal("Hello", r.ReadString());
+            Assert.Equal(new byte[] { 7, 8, 9, 10, 11 }, r.ReadBytes());
+            Assert.Equal("World", r.ReadString());
         }
 
         [Fact]
@@ -46,6 +66,14 @@ namespace Tests.PageNavi
             Assert.Equal(new byte[] { 7, 8, 9 }, p.ReadBytes());
             Assert.Null(p.ReadBytes());
         }
+    }
+
+    /// <summary>A read-only stream that hands out at most chunk bytes a Read, as a pipe may.</summary>
+    internal class ChunkedStream : MemoryStream
+    {
+        private readonly int chunk;
+        public ChunkedStream(byte[] data, int chunk) : base(data, false) { this.chunk = chunk; }
+        public override int Read(byte[] buffer, int offset, int count) { return base.Read(buffer, offset, Math.Min(count, chunk)); }
     }
 
     internal static class SpanHelp
