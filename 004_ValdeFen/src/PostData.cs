@@ -88,12 +88,11 @@ namespace ValdeFen
         /// <returns></returns>
         private static void GetBytesUniToAnsi(string str, List<byte> retVal, bool isText)
         {
-            // Any exception is swallowed. A missing or unreadable file adds no bytes, and its part
-            // still gets its headers and closing CRLF.
+            // Any exception is passed on to the caller, so a missing or unreadable file stops the
+            // body from being built.
             try
             {
-                // Chars up to 255 become one byte. Higher chars become two bytes, high byte first:
-                // U+AC00 gives 0xAC, 0x00. This is neither UTF-8 nor code page 949.
+                // Chars up to 255 become one byte. Higher chars are written as UTF-8.
                 if (isText)
                 {
                     char[] te;
@@ -104,8 +103,8 @@ namespace ValdeFen
                         {
                             if (te[0] > 255)
                             {
-                                retVal.Add((byte)(te[0] >> 8));
-                                retVal.Add((byte)(te[0] & 0xff));
+                                string s = (char.IsHighSurrogate(te[0]) && i + 1 < str.Length) ? str.Substring(i++, 2) : str.Substring(i, 1);
+                                retVal.AddRange(Encoding.UTF8.GetBytes(s));
                             }
                             else
                             {
@@ -134,7 +133,7 @@ namespace ValdeFen
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 

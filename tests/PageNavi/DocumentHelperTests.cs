@@ -58,6 +58,24 @@ namespace Tests.PageNavi
         }
 
         [Fact]
+        public void FileNamesAreUtf8AndAMissingFileFails()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                PostData pd = new PostData();
+                pd.Params.Add(new PostDataParam("upload", "캡처.png", file, PostDataParamType.File));
+                Assert.Contains("filename=\"캡처.png\"", Encoding.UTF8.GetString(pd.GetPostData(true, true).ToArray()));
+                pd.Params[0].Value = file + ".missing";
+                Assert.Throws<FileNotFoundException>(() => pd.GetPostData(true, true));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void FormBodyJoinsPairsAndRefusesFiles()
         {
             PostData pd = new PostData();
