@@ -111,6 +111,7 @@ namespace ValdeFen
                 m_LongClickInterval = value;
                 if (m_LongClickInterval < LONGCLICKINTERVAL_MIN1500) m_LongClickInterval = LONGCLICKINTERVAL_MIN1500;
                 else if (LONGCLICKINTERVAL_MAX3000 < m_LongClickInterval) m_LongClickInterval = LONGCLICKINTERVAL_MAX3000;
+                m_LongClickSafeCoeff = null;
 
                 NotifyPropertyChanged("LongClickInterval");
                 NotifyPropertyChanged("LongClickSafeCoeff");
