@@ -627,7 +627,7 @@ namespace ValdeFen
                     RegistryKey rk = Registry.CurrentUser.OpenSubKey(strKey, true);
                     if (rk == null)
                         rk = Registry.CurrentUser.CreateSubKey(strKey);
-                    string val = (string)rk.GetValue("TouchIdleMiliSec", "");
+                    string val = Convert.ToString(rk.GetValue("TouchIdleMiliSec", ""));
 
                     if (val == "")
                     {
@@ -662,8 +662,8 @@ namespace ValdeFen
                 return this.mTouchIdleMiliSec;
             }
             // The setter does no range check, so a value outside -1..9 is stored and cached. The
-            // getter does not correct it while the cache is set. It is written as an integer, so a
-            // later cold read meets a non-string value.
+            // getter does not correct it while the cache is set. It is written as an integer, which
+            // a later cold read takes through Convert.ToString.
             set
             {
                 RegistryKey rk = Registry.CurrentUser.OpenSubKey(strKey, true);
@@ -689,7 +689,7 @@ namespace ValdeFen
                     RegistryKey rk = Registry.CurrentUser.OpenSubKey(strKey, true);
                     if (rk == null)
                         rk = Registry.CurrentUser.CreateSubKey(strKey);
-                    string val = (string)rk.GetValue("TouchLoadMiliSec1To100", "");
+                    string val = Convert.ToString(rk.GetValue("TouchLoadMiliSec1To100", ""));
                     if (val == "")
                     {
                         val = "2";
