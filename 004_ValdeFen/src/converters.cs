@@ -70,11 +70,11 @@ namespace ValdeFen
         {
             object result = null;
 
-            // The converted result is always null whichever value arrives; only a false input
-            // reads the multi-touch flag.
+            // The converted result is null for a true input; a false input yields the
+            // multi-touch flag.
             if (!System.Convert.ToBoolean(value))
             {
-                _ = PowerInkWindow.Instance.bMultiTouchEnable;
+                result = PowerInkWindow.Instance.bMultiTouchEnable;
             }
 
             return result;
