@@ -399,11 +399,11 @@ namespace ValdeFen
                 {
                     double width = designerItem.Width;
                     double height = designerItem.Height;
-                    // The 50 floor keeps originVectorWH non-zero. That avoids dividing by zero in
-                    // the scale, and it stops the CheckInitCondition call inside scalePoints from
-                    // running this block again.
-                    if (width < 50) width = 50;
-                    if (height < 50) height = 50;
+                    // Falling back to 50 for an empty size keeps originVectorWH non-zero. That avoids
+                    // dividing by zero in the scale, and it stops the CheckInitCondition call inside
+                    // scalePoints from running this block again.
+                    if (width <= 0) width = 50;
+                    if (height <= 0) height = 50;
                     originVectorWH = new Vector(width, height);
                     designerItem = this.DataContext as ContentControl;
                     {
