@@ -442,6 +442,7 @@ namespace ValdeFen
 			for(int i=0; i<allLen; ++i){
 				for(int j=0; j<searchLen && i<allLen; ++j, ++i){
 					if(allBytes[i] != searchs[j]){
+						i -= j;
 						break;
 					}else if(j == searchLen-1){
 						index = i;
