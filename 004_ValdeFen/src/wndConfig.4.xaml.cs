@@ -122,10 +122,9 @@ namespace ValdeFen
                             }
                         }
 
-                        // This is a separate if, not an else-if. After a ProSpacePen match its
-                        // else-chain still runs and replaces the ProSpacePen path with a
-                        // WritingSoftware 2017 manual.
-                        if (AppDomain.CurrentDomain.FriendlyName.IndexOf("PowerConference") > -1)
+                        // This is an else-if, so after a ProSpacePen match the else-chain is
+                        // skipped and the ProSpacePen path is kept.
+                        else if (AppDomain.CurrentDomain.FriendlyName.IndexOf("PowerConference") > -1)
                         {
                             if (strCulture == "ko-KR")
                             {
