@@ -15,8 +15,9 @@ namespace MyCtrlLib
         /// </summary>
         int IAMCameraControl.Get(CameraControlProperty Property, out int lValue, out CameraControlFlags Flags)
         {
-            IAMCameraControl iAMCamera = this;
-            return iAMCamera.Get(Property, out lValue, out Flags);
+            lValue = 0;
+            Flags = CameraControlFlags.None;
+            return unchecked((int)0x80004001); // E_NOTIMPL
         }
     }
 }
