@@ -10,6 +10,7 @@ using Drawing = System.Drawing;
 using DText = System.Globalization.NumberStyles;
 using DText2 = System.Globalization.CultureInfo;
 using System.Windows.Threading;
+using System.Runtime.InteropServices;
 
 namespace MyCtrlLib
 {
@@ -221,6 +222,9 @@ namespace MyCtrlLib
         {
             this.grdSnapShot.Fill = CreateBrushFromBitmap(m_snapshot2x);
         }
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         /// <summary>
         /// Systemドローイング型をXaml型に変換
         /// </summary>
@@ -230,11 +234,19 @@ namespace MyCtrlLib
         {
             // GetHbitmap creates a GDI bitmap handle from the System.Drawing bitmap, and
             // CreateBitmapSourceFromHBitmap copies it into a WPF BitmapSource for the brush.
-            return new ImageBrush(System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                    bmp.GetHbitmap(),
-                    IntPtr.Zero,
-                    Int32Rect.Empty,
-                    BitmapSizeOptions.FromEmptyOptions()));
+            IntPtr hBitmap = bmp.GetHbitmap();
+            try
+            {
+                return new ImageBrush(System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
+                        hBitmap,
+                        IntPtr.Zero,
+                        Int32Rect.Empty,
+                        BitmapSizeOptions.FromEmptyOptions()));
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
         /// <summary>
         /// 色を適用したTime
