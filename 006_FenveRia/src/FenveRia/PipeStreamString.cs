@@ -99,9 +99,8 @@ namespace FenveRia
                     byte[] inBuffer = new byte[len];
                     lock (ReadWriteLock)
                     {
-                        // A single Read may return fewer than len bytes; any unfilled tail stays
-                        // zero.
-                        pipeStream.Read(inBuffer, 0, len);
+                        // Reads until len bytes arrive or the stream ends.
+                        ReadFully(inBuffer, len);
                     }
                     // The payload is UTF-16 little-endian, matching the encoding used by
                     // WriteString.
@@ -114,6 +113,20 @@ namespace FenveRia
             // Any exception is swallowed, so failure and an empty message both return an empty
             // string.
             return outString;
+        }
+
+        private void ReadFully(byte[] buffer, int count)
+        {
+            int offset = 0;
+            while (offset < count)
+            {
+                int n = pipeStream.Read(buffer, offset, count - offset);
+                if (n <= 0)
+                {
+                    break;
+                }
+                offset += n;
+            }
         }
 
         public byte ReadByte()
@@ -165,7 +178,7 @@ namespace FenveRia
                     byte[] inBuffer = new byte[len];
                     lock (ReadWriteLock)
                     {
-                        pipeStream.Read(inBuffer, 0, len);
+                        ReadFully(inBuffer, len);
                     }
                     // Only the first payload byte is used; a zero-length frame throws on this
                     // index and the catch returns 0.
@@ -183,8 +196,8 @@ namespace FenveRia
             int len = outBuffer.Length;
             int len_hint = len;
             int rt_val;
-            // The header is clamped to 65535, but the full buffer is still written, so a longer
-            // payload leaves the header shorter than the data sent.
+            // The header is clamped to 65535, and only that many payload bytes are written so
+            // the header matches the data sent.
             if (len_hint > UInt16.MaxValue)
             {
                 len_hint = UInt16.MaxValue;
@@ -199,13 +212,13 @@ namespace FenveRia
                 PipeStreamString.bOnWriteBytes = true;
                 pipeStream.WriteByte((byte)(len_hint >> 8));
                 pipeStream.WriteByte((byte)(len_hint & 0xff));
-                pipeStream.Write(outBuffer, 0, len);
+                pipeStream.Write(outBuffer, 0, len_hint);
                 pipeStream.Flush();
                 beanWrite = true;
                 PipeStreamString.bOnWriteBytes = false;
             }
             // Counts the two header bytes plus the payload.
-            rt_val = len + 2;
+            rt_val = len_hint + 2;
             return rt_val;
         }
 
@@ -260,7 +273,7 @@ namespace FenveRia
                 PipeStreamString.bOnReadBytes = true;
                 len += pipeStream.ReadByte();
                 inBuffer = new byte[len];
-                pipeStream.Read(inBuffer, 0, len);
+                ReadFully(inBuffer, len);
                 PipeStreamString.bOnReadBytes = false;
             }
             return inBuffer;
@@ -305,7 +318,7 @@ namespace FenveRia
                 PipeStreamString.bOnReadBytes = true;
                 len += pipeStream.ReadByte();
                 inBuffer = new byte[len];
-                pipeStream.Read(inBuffer, 0, len);
+                ReadFully(inBuffer, len);
                 PipeStreamString.bOnReadBytes = false;
             }
             return inBuffer;
@@ -357,7 +370,7 @@ namespace FenveRia
                 lock (outString)
                 {
                     static_len_hint = len_hint;
-                    static_len_data = len;
+                    static_len_data = len_hint;
                     static_pipeStream = pipeStream;
 
                     // Waits until a previous SendWrite has cleared bWrite_core before replacing
@@ -378,7 +391,7 @@ namespace FenveRia
             }
             PipeStreamString.bOnWriteBytes = false;
             // Reports header plus payload length even when SendWrite swallowed an IOException.
-            return len + 2;
+            return len_hint + 2;
         }
         /// <summary>
         /// Sends the frame staged in the static fields by WriteBytes as a single Write call.
@@ -390,8 +403,8 @@ namespace FenveRia
                 PipeStreamString.bWrite = true;
                 bWrite_core = true;
                 WriteCnt++;
-                // Waits for any read in progress to finish before writing.
-                while (bOnReadBytes)
+                // Notes any read in progress before writing.
+                if (bOnReadBytes)
                 {
                     MainWindow.bSavedStatic_pipeClient_IsConnected = null;
                     Console.WriteLine("delemma L");
@@ -408,9 +421,8 @@ namespace FenveRia
                         arr_start_size[1] = (byte)(static_len_hint & 0xff);
                         if (static_outBuffer_2 == null)
                         {
-                            // Allocated once and reused; 65537 bytes is smaller than a full header
-                            // plus 65535-byte payload, so a payload over 65535 bytes overflows the
-                            // BlockCopy.
+                            // Allocated once and reused; 65537 bytes holds a full header plus the
+                            // largest payload the header can describe.
                             static_outBuffer_2 = new byte[UInt16.MaxValue + 1 + 1];
                         }
                         static_outBuffer_2[0] = arr_start_size[0];
