@@ -344,7 +344,10 @@ namespace FenveRia.ap
 		/// </summary>
 		~BTClientAPController()
 		{
-			this.RemoveAllEvents();
+			if (OnPenConnectedCallback != null && OnPenConnectedCallback.Target == this)
+			{
+				this.RemoveAllEvents();
+			}
 			Action action = () =>
 			{
 				if (this.started)
