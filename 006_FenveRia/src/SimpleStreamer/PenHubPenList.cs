@@ -272,7 +272,8 @@ namespace SimpleStreamer
                             strNotManagerID = FenveRia.MainWindow.globalPen[i].StrPenID;
                             FenveRia.MainWindow.globalPen[i].IsManager = false;
                         }
-                        else if (FenveRia.RegHelper.Instance.Mode == 1)
+                        else if (FenveRia.RegHelper.Instance.Mode == 1
+                                && FenveRia.MainWindow.globalPen[i].StrPenID != strStaticManagerID)
                         {
                             if (FenveRia.MainWindow.globalPen[i].SortOrder != 0)
                             {
@@ -567,8 +568,8 @@ namespace SimpleStreamer
                 }
                 else
                 {
-                    // This reads with the non-UTF-8 reader, then the StrPenNick setter writes the
-                    // same text back through the UTF-8 writer.
+                    // ReadValue takes the file as UTF-8 (or, for an older non-UTF-8 file, in the ANSI
+                    // code page); the StrPenNick setter then writes the same text back as UTF-8.
                     StrPenNick = IniFile.GetIniFile(PenStationInifile).ReadValue(m_StrPenID, "StrPenNick", m_StrPenID);
                     OkClass = false;
                 }
@@ -780,14 +781,26 @@ namespace SimpleStreamer
             {
                 // The colour index is 1 for black, 2 for red, 3 for green, 4 for blue (the
                 // default) and 5 for user-defined. staticPenID_ColorIdx caches "penID|index" for
-                // the last pen read or set. This getter only fills the cache when it is empty and
-                // otherwise answers from this instance's m_PenColorIdx.
+                // the last pen read or set. The cache is used only when it belongs to this pen.
                 lock (staticPenID_ColorIdx)
                 {
                     if (staticPenID_ColorIdx == "")
                     {
                         m_PenColorIdx = IniFile.GetIniFile(PenStationInifile).ReadValue_UTF8(StrPenID, "PenColorIdx", "4");
                         staticPenID_ColorIdx = StrPenID + "|" + m_PenColorIdx;
+                    }
+                    else
+                    {
+                        string[] arr = staticPenID_ColorIdx.Split(new char[] { '|' });
+                        if (arr[0] == StrPenID)
+                        {
+                            m_PenColorIdx = arr[1];
+                        }
+                        else
+                        {
+                            m_PenColorIdx = IniFile.GetIniFile(PenStationInifile).ReadValue_UTF8(StrPenID, "PenColorIdx", "4");
+                            staticPenID_ColorIdx = StrPenID + "|" + m_PenColorIdx;
+                        }
                     }
                 }
                 m_PenColorBlackY = m_PenColorIdx == "1";
