@@ -1800,7 +1800,7 @@ namespace PenTouch2016
                     x = this_WingWidth() * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2016 * -1;
                     break;
                 case 2:
-                    x = RegHelperCom.Instance.SWidth + (this_WingWidth() - this_ActualWidth()) * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2016 * -1;
+                    x = RegHelperCom.Instance.SWidth + (this_WingWidth() - this_ActualWidth()) * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2016;
                     break;
             }
 
