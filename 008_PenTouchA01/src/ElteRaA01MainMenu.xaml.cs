@@ -1134,7 +1134,7 @@ namespace PenTouchA01
             }
             else if (p == "rdoFuncPenHighlight")
             {
-                this.rdoFuncPenHighlight.IsChecked = v;
+                this.rdoFuncPenHighlight.IsThreeState = v;
                 if (RegHelperCom.MainPaletteBrushType == MyBrushTypes.DigitalPen &&
                     RegHelperCom.Instance.EditingMode == System.Windows.Controls.InkCanvasEditingMode.Ink)
 
