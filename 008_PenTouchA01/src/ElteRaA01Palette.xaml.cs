@@ -281,8 +281,9 @@ namespace PenTouchA01
             var ptMove = endMousePoint - this.startMousePoint;
             tt.X = ptMove.X + firstPos.X;
             tt.Y = ptMove.Y + firstPos.Y;
+            ShowAutoRange();
 
-            // The host gets the same mouse-derived offset that was written to the transform.
+            // The host gets the same clamped offset that was written to the transform.
             if (doMainArrayByPoint != null)
             {
                 doMainArrayByPoint(new Point(tt.X, tt.Y));
