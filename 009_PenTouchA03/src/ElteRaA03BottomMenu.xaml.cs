@@ -457,7 +457,7 @@ namespace PenTouchA03
 
         /// <summary>
         /// The first time the bar becomes visible, the scaling and docking pass runs once. Both
-        /// arguments are null because that handler does not read them.
+        /// arguments are null: that handler then releases no capture and does not read e.
         /// </summary>
         private void ElteRaA03BottomMenu_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
@@ -2610,8 +2610,8 @@ namespace PenTouchA03
 
         /// <summary>
         /// The flag blocks re-entry. Unforced calls run at most once per 1000 ms. AlignMode 3 is
-        /// kept; every other mode becomes 4. The drag pair then captures input and re-docks the
-        /// bar.
+        /// kept; every other mode becomes 4. The drag pair then takes the drag origin, re-docks the
+        /// bar and releases the input it captured.
         /// </summary>
         private void WingShowOneProcess(double xpos, bool force = false)
         {
@@ -2676,6 +2676,12 @@ namespace PenTouchA03
         /// </summary>
         private void dragThumb_DragCompleted(object sender, DragCompletedEventArgs e)
         {
+            UIElement element = sender as UIElement;
+            if (element != null)
+            {
+                element.ReleaseMouseCapture();
+                element.ReleaseStylusCapture();
+            }
             double screenWidth = RegHelperCom.getCurrentScreenWidth();
             if (screenWidth < MAIN_BODY_WIDTH1356)
             {
