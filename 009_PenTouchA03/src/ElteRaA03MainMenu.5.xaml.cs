@@ -110,11 +110,11 @@ namespace PenTouchA03
                 // right edge.
                 if (RegHelperCom.isResizeMode)
                 {
-                    trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH202 * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2018 * subScale;
+                    trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH202 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale;
                 }
                 else
                 {
-                    trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH202 * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - margin.Right;
+                    trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH202 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - margin.Right;
                 }
             }
         }
