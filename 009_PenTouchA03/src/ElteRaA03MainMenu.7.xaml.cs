@@ -73,7 +73,7 @@ namespace PenTouchA03
             switch (array)
             {
                 case 1: leftPos = this_WingWidth() * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2018 * -1; break;
-                case 2: leftPos = RegHelperCom.Instance.SWidth + (this_WingWidth() - this_ActualWidth()) * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2018 * -1; break;
+                case 2: leftPos = RegHelperCom.Instance.SWidth + (this_WingWidth() - this_ActualWidth()) * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2018; break;
             }
 
             fp = new Point(leftPos, topPos);
