@@ -61,6 +61,20 @@ namespace Tests.Libraries
         }
 
         [Fact]
+        public void OpenFailuresOfAnotherPortAndOfASendAreReportedNotThrown()
+        {
+            Utils.ComSend_Ready(44); // COM45 fails; the port object is kept
+            Utils.ComSend_Ready(45); // and is tried again under the new name
+            Assert.Equal("COM46", Utils._serialPort.PortName);
+            Assert.True(Utils.ErrorComIndex.ContainsKey(45));
+
+            Reset();
+            Utils.ComSendByte(43, new byte[] { 0x81, 0x01, 0x02, 0x03, 0x04 });
+            Assert.Equal("CommError", RegHelperCom.Instance.ComPortSummary);
+            Assert.True(Utils.ErrorComIndex.ContainsKey(43));
+        }
+
+        [Fact]
         public void PortTakesTheSavedBaudRateAndFallsBackTo9600()
         {
             RegHelperCom.Instance.ComBaudRateIndex = 2;

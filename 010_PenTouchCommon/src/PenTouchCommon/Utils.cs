@@ -245,9 +245,24 @@ namespace PenTouchCommon
                 }
             } else if (!_serialPort.IsOpen)
             {
-                // This Open has no catch, so a failure here throws to the caller.
-                _serialPort.Open();
-                pre_comname_idx = comanme_idx;
+                // The port name is refreshed from comname before reopening the existing object.
+                _serialPort.PortName = SetPortName(comname);
+                try
+                {
+                    _serialPort.Open();
+                    pre_comname_idx = comanme_idx;
+                }
+                catch (Exception er)
+                {
+                    RegHelperCom.Instance.ComPortError = er.Message;
+                    RegHelperCom.Instance.ComPortSummary = "CommError";
+                    if (ErrorComIndex == null) { ErrorComIndex = new Dictionary<int, int>(); }
+                    if (!ErrorComIndex.ContainsKey(comanme_idx))
+                    {
+                        ErrorComIndex.Add(comanme_idx, 0);
+                    }
+                    pre_comname_idx = -1;//次回必ず
+                }
             }
         }
 
@@ -350,9 +365,9 @@ namespace PenTouchCommon
 
                         _serialPort.ReadTimeout = 500;
                         _serialPort.WriteTimeout = 500;
-                        // A failure inside this inner try is only reported through RegHelperCom
-                        // and does not reach the outer catch, so the index is not added to
-                        // ErrorComIndex and the Write below runs on a closed port.
+                        // A failure inside this inner try is reported through RegHelperCom and
+                        // then passed on to the outer catch, which adds the index to
+                        // ErrorComIndex and skips the Write below.
                         try
                         {
                             _serialPort.Open();
@@ -364,6 +379,7 @@ namespace PenTouchCommon
                         {
                             RegHelperCom.Instance.ComPortSummary = "CommError";
                             RegHelperCom.Instance.ComPortError = er.Message;
+                            throw;
                         }
                     }
                 } else if (!_serialPort.IsOpen)
