@@ -50,10 +50,9 @@ namespace ValdeFen
     internal class AnimationStrokeRenderer : DynamicRenderer
     {
         /// <summary>
-        /// OnDraw uses myPen, so it depends on OnStylusDown having created it.
+        /// OnDraw builds its pen on the thread that draws with it.
         /// </summary>
         Point prevPoint;
-        Pen myPen;
 
 
         public AnimationStrokeRenderer()
@@ -64,7 +63,7 @@ namespace ValdeFen
                                        StylusPointCollection stylusPoints,
                                        Geometry geometry, Brush fillBrush)
         {
-            myPen.Brush = fillBrush;
+            Pen myPen = new Pen(fillBrush, DrawingAttributes.Width);
 
             for (int i = 0; i < stylusPoints.Count; ++i)
             {
@@ -81,7 +80,6 @@ namespace ValdeFen
         protected override void OnStylusDown(RawStylusInput rawStylusInput)
         {
             prevPoint = new Point(Double.NegativeInfinity, Double.NegativeInfinity);
-            myPen = new Pen(new SolidColorBrush(this.DrawingAttributes.Color), this.DrawingAttributes.Width);
             base.OnStylusDown(rawStylusInput);
         }
     }
