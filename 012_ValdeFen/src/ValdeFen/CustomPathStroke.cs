@@ -51,8 +51,9 @@ namespace ValdeFen
     }
 
     /// <summary>
-    /// Live version of CustomPathStroke. The pen is built on stylus down, so OnDraw depends on
-    /// OnStylusDown running first.
+    /// Live version of CustomPathStroke. The reference Path belongs to the UI thread that makes
+    /// the renderer, so its pen is read there and frozen; OnDraw builds its own pen from it on the
+    /// thread that draws.
     /// </summary>
     internal class CustomPathRenderer : DynamicRenderer
     {
@@ -60,18 +61,28 @@ namespace ValdeFen
 
         Path mRefPenPath;
 
-        Pen myPen;
+        Pen mRefPen;
 
 
         public CustomPathRenderer(Path path)
         {
             mRefPenPath = path;
+            if (mRefPenPath != null)
+            {
+                Pen myPen = new Pen(mRefPenPath.Stroke, mRefPenPath.StrokeThickness);
+                myPen.DashStyle = new System.Windows.Media.DashStyle();
+                myPen.DashStyle.Dashes = mRefPenPath.StrokeDashArray;
+                myPen.StartLineCap = mRefPenPath.StrokeStartLineCap;
+                myPen.EndLineCap = mRefPenPath.StrokeEndLineCap;
+                mRefPen = (Pen)myPen.GetCurrentValueAsFrozen();
+            }
         }
 
         protected override void OnDraw(DrawingContext drawingContext,
             StylusPointCollection stylusPoints,
             Geometry geometry, Brush fillBrush)
         {
+            Pen myPen = mRefPen != null ? mRefPen.Clone() : new Pen(null, DrawingAttributes.Width);
             // The renderer's fill brush replaces the path's brush for live drawing.
             myPen.Brush = fillBrush;
 
@@ -89,22 +100,6 @@ namespace ValdeFen
         protected override void OnStylusDown(RawStylusInput rawStylusInput)
         {
             prevPoint = new Point(Double.NegativeInfinity, Double.NegativeInfinity);
-
-            if (mRefPenPath != null)
-            {
-
-                myPen = new Pen(mRefPenPath.Stroke, mRefPenPath.StrokeThickness);
-                myPen.DashStyle = new System.Windows.Media.DashStyle();
-                myPen.DashStyle.Dashes = mRefPenPath.StrokeDashArray;
-                myPen.StartLineCap = mRefPenPath.StrokeStartLineCap;
-                myPen.EndLineCap = mRefPenPath.StrokeEndLineCap;
-            }
-            else
-            {
-                myPen = new Pen();
-                myPen.Brush = new System.Windows.Media.SolidColorBrush(this.DrawingAttributes.Color);
-                myPen.Thickness = this.DrawingAttributes.Width;
-            }
 
             base.OnStylusDown(rawStylusInput);
         }
