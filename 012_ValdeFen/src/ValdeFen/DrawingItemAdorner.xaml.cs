@@ -447,7 +447,7 @@ namespace ValdeFen
                 new ValidateValueCallback(validateItemTypes));
 
         public static readonly DependencyProperty MovieStateProperty =
-            DependencyProperty.Register("MovieStates",
+            DependencyProperty.Register("MovieState",
                 typeof(MovieStates), typeof(DrawingItemAdorner),
                 new PropertyMetadata(MovieStates.STOP),
                 null);
