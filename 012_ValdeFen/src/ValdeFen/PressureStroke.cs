@@ -448,6 +448,8 @@ namespace ValdeFen
                                        StylusPointCollection stylusPoints, 
                                        Geometry geometry, Brush fillBrush)
         {
+            if (double.IsNegativeInfinity(prevPoint.X) && stylusPoints.Count > 0)
+                prevPoint = (Point)stylusPoints[0];
             for (int i = 1 ; i < stylusPoints.Count ; ++i)
             {
                 Point pt = (Point)stylusPoints[i];
@@ -482,8 +484,8 @@ namespace ValdeFen
 
         protected override void OnStylusDown(System.Windows.Input.StylusPlugIns.RawStylusInput rawStylusInput)
         {
-            // A point at negative infinity makes the first distance test pass, so the first drawn
-            // line starts at that point.
+            // A point at negative infinity marks a new stroke, so OnDraw starts the first line at
+            // the first real point.
             prevPoint = new Point(Double.NegativeInfinity, Double.NegativeInfinity);
             prevRadius = this.DrawingAttributes.Width;
             base.OnStylusDown(rawStylusInput);
