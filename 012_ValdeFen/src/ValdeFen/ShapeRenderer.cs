@@ -152,9 +152,9 @@ namespace ValdeFen
         protected override void OnDraw(DrawingContext drawingContext,
             StylusPointCollection stylusPoints, Geometry geometry, Brush fillBrush)
         {
-            // Batches with one point or none are skipped, so there is always a point to read in
+            // Empty batches are skipped, so there is always a point to read in
             // DrawShapes.
-            if (stylusPoints.Count <= 1)
+            if (stylusPoints.Count < 1)
                 return;
             DrawShapes(drawingContext, stylusPoints);
         }
