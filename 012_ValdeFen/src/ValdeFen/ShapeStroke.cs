@@ -68,10 +68,11 @@ namespace ValdeFen
             {
                 savedLastPoint = pt[pt.Count - 1].ToPoint();
             }
-            // The geometry is rebuilt only when no drawing exists yet or the stroke's end point
-            // has moved, because DrawCore calls this on every render. An empty point collection
-            // would throw at the last-point lookup here.
-            if ((this.GeoDrawing == null || (this.savedLastPoint != pt[pt.Count - 1].ToPoint())))
+            // The geometry is rebuilt only when no drawing exists yet, its pen no longer matches
+            // the ink color or width, or the stroke's end point has moved, because DrawCore calls
+            // this on every render. An empty point collection would throw at the last-point
+            // lookup here.
+            if ((this.GeoDrawing == null || !penMatches(this.GeoDrawing) || (this.savedLastPoint != pt[pt.Count - 1].ToPoint())))
             {
                 savedLastPoint = pt[pt.Count - 1].ToPoint();
                 Vector delta;
@@ -512,6 +513,15 @@ namespace ValdeFen
             }
 
             return MyPathFigureCollection;
+        }
+
+        /// <summary>
+        /// 判断图形的画笔是否与当前笔墨的颜色和宽度一致
+        /// </summary>
+        private bool penMatches(GeometryDrawing drawing)
+        {
+            SolidColorBrush brush = drawing.Pen == null ? null : drawing.Pen.Brush as SolidColorBrush;
+            return brush != null && drawing.Pen.Thickness == DrawingAttributes.Width && brush.Color == DrawingAttributes.Color;
         }
 
         /// <summary>
