@@ -88,10 +88,28 @@ namespace ValdeFen
                 _col.Remove(_older);
             }
 
-            // Mirrors the chained Undo, but always redoes exactly one more item.
+            // Mirrors the chained Undo: the item on top of the redo stack is also redone if it
+            // belongs to the same erase-all.
             if (_eraseAll)
             {
-                CommandStack.Instance.Redo();
+                if (0 < CommandStack.Instance._redoStack.Count)
+                {
+                    CommandItem ci = CommandStack.Instance._redoStack.Peek();
+                    if (ci is TextBoxAddOrRemovedCI)
+                    {
+                        if (((TextBoxAddOrRemovedCI)ci)._eraseAll == true)
+                        {
+                            CommandStack.Instance.Redo();
+                        }
+                    }
+                    else if (ci is StrokesAddedOrRemovedCI)
+                    {
+                        if (((StrokesAddedOrRemovedCI)ci)._eraseAll == true)
+                        {
+                            CommandStack.Instance.Redo();
+                        }
+                    }
+                }
             }
 
         }
