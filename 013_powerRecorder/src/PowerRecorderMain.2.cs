@@ -893,8 +893,8 @@ namespace powerRecorder
             WaterMarkSettingAll();
             // The width and height are assigned again because the handlers above may have changed
             // the text boxes, then re-parsed into the record size.
-            this.txtInputWidth.Text = RegHelper.InputAreaWidth;
-            this.txtInputHeight.Text = RegHelper.InputAreaHeight;
+            this.txtInputWidth.Text = String.IsNullOrEmpty(RegHelper.InputAreaWidth) ? "" + ScreenPrimaryScreen.Width : RegHelper.InputAreaWidth;
+            this.txtInputHeight.Text = String.IsNullOrEmpty(RegHelper.InputAreaHeight) ? "" + ScreenPrimaryScreen.Height : RegHelper.InputAreaHeight;
 
             RecordSizeWidth  = ToInt(txtInputWidth.Text);
             RecordSizeHeight = ToInt(txtInputHeight.Text);
