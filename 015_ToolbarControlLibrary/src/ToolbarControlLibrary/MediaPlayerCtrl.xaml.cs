@@ -70,7 +70,7 @@ namespace ToolbarControlLibrary
 
         private void timer_Tick(object sender, EventArgs e)
         {
-            timer.Stop();
+            ((DispatcherTimer)sender).Stop();
             mediaElement.Pause();
         }
 
@@ -129,7 +129,8 @@ namespace ToolbarControlLibrary
         bool IsLoadOneTime = false;
         /// <summary>
         /// The guard makes the handlers get wired only on the first Loaded, because Loaded can fire
-        /// again after the control is re-parented.
+        /// again after the control is re-parented. The slider handler and sync timer released at
+        /// Unloaded are restored on later loads.
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
@@ -157,6 +158,14 @@ namespace ToolbarControlLibrary
                 mediaElement.Position = TimeSpan.FromMilliseconds(0);
                 this.PlayTmp();
             }
+            }
+            else
+            {
+                sliderPosition.ValueChanged += new RoutedPropertyChangedEventHandler<double>(sliderPosition_ValueChanged);
+                if (positionTimer == null && mediaElement.Source != null)
+                {
+                    mediaElement_MediaOpened(mediaElement, e);
+                }
             }
         }
 
@@ -191,6 +200,10 @@ namespace ToolbarControlLibrary
                 sliderPosition.Maximum = mediaElement.NaturalDuration.TimeSpan.TotalMilliseconds;
             }
             
+            if (positionTimer != null)
+            {
+                positionTimer.Stop();
+            }
             positionTimer = new DispatcherTimer();
             positionTimer.Tick += new EventHandler(positionTimer_Tick);
             // The slider is synced once per second.
