@@ -299,7 +299,7 @@ namespace ContentsLibrary
 
         public void NewFile(System.IO.FileInfo @file)
         {
-            string strPicExtName = @file.Extension;
+            string strPicExtName = @file.Extension.ToLowerInvariant();
 
             int xPos = (MonitorWidth - 300) / 2;
             int yPos = (MonitorHeight - 300) / 2;
@@ -309,8 +309,7 @@ namespace ContentsLibrary
             string strImageName = "Image" + Convert.ToString(ImageTotalCount++);
 
 
-            // Only exact lowercase extensions match. Any other file falls through every branch and
-            // nothing is added.
+            // Any other file falls through every branch and nothing is added.
             if (strPicExtName == ".jpg")
             {
                 BitmapImage objBitmapImage = new BitmapImage();
@@ -538,10 +537,9 @@ namespace ContentsLibrary
 
         public void NewFileEx(System.IO.FileInfo @file)
         {
-            string strPicExtName = @file.Extension;
+            string strPicExtName = @file.Extension.ToLowerInvariant();
 
-            // Extensions are compared case-sensitively, so ".JPG" is ignored here. Audio files
-            // (.wma, .mp3) are accepted by this path, unlike NewFile.
+            // Audio files (.wma, .mp3) are accepted by this path, unlike NewFile.
             if ((strPicExtName != ".jpg") && (strPicExtName != ".png") && (strPicExtName != ".gif") && (strPicExtName != ".bmp") &&
                (strPicExtName != ".wmv") && (strPicExtName != ".mp4") && (strPicExtName != ".wma") && (strPicExtName != ".mp3")) return;
 

@@ -219,16 +219,15 @@ namespace ContentsLibrary.images
 
         public void SetImage(FileInfo file)
         {
-            string _Etx = file.Extension;
+            string _Etx = file.Extension.ToLowerInvariant();
 
             fpFileInfo = file;
 
             LayoutRect.Visibility = System.Windows.Visibility.Collapsed;
             BackImage.Visibility = System.Windows.Visibility.Collapsed;
             mediaEx.Visibility = System.Windows.Visibility.Collapsed;
-            // The extension match is case-sensitive. An unmatched extension, such as ".JPG", loads
-            // nothing and falls into image mode with MK_SUB_NONE, showing whatever BackImage
-            // already held.
+            // An unmatched extension loads nothing and falls into image mode with MK_SUB_NONE,
+            // showing whatever BackImage already held.
             if (_Etx == ".jpg" || _Etx == ".png")
             {
                 BitmapImage bitmap = new BitmapImage();
