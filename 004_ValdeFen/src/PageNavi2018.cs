@@ -520,7 +520,10 @@ namespace ValdeFen
                     office2XpsErrorProcess(ex.Message);
                 }
 
-                Kill_Presentation2();
+                // The first PowerPoint process is killed only when PowerPoint was not already
+                // running before this call.
+                if (!pptWasRunning)
+                    Kill_Presentation2();
 
                 pptToXpsPath = "";
             }

@@ -152,6 +152,18 @@ namespace ValdeFen
                         PowerInkWindow.Instance.cmdbGotoMode_Executed(null, null);
                     }
 
+                    // A PowerPoint that ran before this call may hold the user's work: it is only
+                    // released, not quit.
+                    try
+                    {
+                        if (!pptWasRunning)
+                            pptApplication.Quit();
+                        Marshal.ReleaseComObject(pptApplication);
+                    }
+                    catch (Exception)
+                    {
+                    }
+
                     return "";
                 }
                 catch (Exception ex)
