@@ -1756,8 +1756,8 @@ namespace ValdeFen
                     double X, Y, W, H;
                     X = CNativeWIN32.ToDouble(rect_x, 0) + transg.X;
                     Y = CNativeWIN32.ToDouble(rect_y, 0) + transg.Y;
-                    W = CNativeWIN32.ToDouble(rect_width, 10) + X + transg.X;
-                    H = CNativeWIN32.ToDouble(rect_height, 10) + Y + transg.Y;
+                    W = CNativeWIN32.ToDouble(rect_width, 10) + X;
+                    H = CNativeWIN32.ToDouble(rect_height, 10) + Y;
 
 
                     StylusPointCollection stpc = new StylusPointCollection();
