@@ -1687,7 +1687,7 @@ namespace PenTouchA01
                     cXt = this_WingWidth() * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2016 * -1;
                     break;
                 case 2:
-                    cXt = RegHelperCom.Instance.SWidth + (this_WingWidth() -this_ActualWidth()) * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2016 * -1;
+                    cXt = RegHelperCom.Instance.SWidth + (this_WingWidth() -this_ActualWidth()) * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2016;
                     break;
             }
             return new Point(cXt, cY);

@@ -2527,8 +2527,8 @@ namespace PenTouchA03
         }
 
         /// <summary>
-        /// Y centres the 100-unit body vertically. Array 1 gives X = 0. Array 2 gives X = SWidth +
-        /// 1356 × scale × ratio, for example 1920 + 1356 = 3276.
+        /// Y centres the 100-unit body vertically. Array 1 gives X = 0. Array 2 gives X = SWidth -
+        /// 1356 × scale × ratio, for example 1920 - 1356 = 564.
         /// </summary>
         public Point getFirstArrangePoint(int array)
         {
@@ -2542,7 +2542,7 @@ namespace PenTouchA03
                     x = this_WingWidth() * scaleFactorH * reg.MenuSizeRatio2018 * -1d;
                     break;
                 case 2:
-                    x = reg.SWidth + (this_WingWidth() - this_ActualWidth()) * scaleFactorH * reg.MenuSizeRatio2018 * -1d;
+                    x = reg.SWidth + (this_WingWidth() - this_ActualWidth()) * scaleFactorH * reg.MenuSizeRatio2018;
                     break;
             }
             return new Point(x, y);

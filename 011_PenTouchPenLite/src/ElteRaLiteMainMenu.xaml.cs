@@ -1544,7 +1544,7 @@ namespace PenTouchPenLite
                     tmp_x = this_WingWidth() * scaleFactorH * PenTouchCommon.RegHelperCom.Instance.MenuSizeRatio_Lite * -1;
                     break;
                 case 2:
-                    tmp_x = PenTouchCommon.RegHelperCom.Instance.SWidth + (this_WingWidth() - this_ActualWidth()) * scaleFactorH * PenTouchCommon.RegHelperCom.Instance.MenuSizeRatio_Lite * -1;
+                    tmp_x = PenTouchCommon.RegHelperCom.Instance.SWidth + (this_WingWidth() - this_ActualWidth()) * scaleFactorH * PenTouchCommon.RegHelperCom.Instance.MenuSizeRatio_Lite;
                     break;
             }
 
