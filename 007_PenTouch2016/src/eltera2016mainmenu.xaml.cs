@@ -1121,7 +1121,7 @@ namespace PenTouch2016
                 }
                 else if (p == "rdoFuncPenHighlight")
                 {
-                    rdoFuncPenHighlight.IsChecked = v;
+                    rdoFuncPenHighlight.IsThreeState = v;
                     if (RegHelperCom.MainPaletteBrushType == MyBrushTypes.Highlighter)
                     {
                         if (RegHelperCom.Instance.EditingMode == InkCanvasEditingMode.Ink)

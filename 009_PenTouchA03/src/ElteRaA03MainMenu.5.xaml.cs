@@ -660,7 +660,7 @@ namespace PenTouchA03
             }
             else if(p == "rdoFuncPenHighlight")
             {
-                rdoFuncPenHighlight.IsChecked = v;
+                rdoFuncPenHighlight.IsThreeState = v;
                 if (v) eraseSelOff();
                 if (RegHelperCom.MainPaletteBrushType == MyBrushTypes.HighLight && RegHelperCom.Instance.EditingMode == InkCanvasEditingMode.Ink)
                 {

@@ -918,7 +918,7 @@ namespace PenTouchPenLite
             }
             else if (p == "rdoFuncPenHighlight")
             {
-                rdoFuncPenHighlight.IsChecked = v;
+                rdoFuncPenHighlight.IsThreeState = v;
                 if (RegHelperCom.MainPaletteBrushType == ValdeFen.MyBrushTypes.Highlight
                     && RegHelperCom.Instance.EditingMode == InkCanvasEditingMode.Ink)
                 {
