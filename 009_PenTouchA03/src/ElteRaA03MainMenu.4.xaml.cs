@@ -651,8 +651,8 @@ namespace PenTouchA03
             {
                 isFirstRenderCompleted = true;
 
-                // Called with a null sender and null arguments, so dragThumb_DragCompleted must
-                // not use them.
+                // Called with a null sender and null arguments, so dragThumb_DragCompleted releases
+                // no capture and reads no event args.
                 dragThumb_DragCompleted(null, null);
 
             }

@@ -13,6 +13,12 @@ namespace PenTouchA03
     {
         private void dragThumb_DragCompleted(object sender, DragCompletedEventArgs e)
         {
+            UIElement element = sender as UIElement;
+            if (element != null)
+            {
+                element.ReleaseMouseCapture();
+                element.ReleaseStylusCapture();
+            }
             calcSubScale();
         }
 
