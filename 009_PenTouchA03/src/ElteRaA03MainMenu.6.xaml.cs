@@ -754,7 +754,7 @@ namespace PenTouchA03
                     else
                     {
                         t.X = RegHelperCom.Instance.SWidth
-                            - MAIN_BODY_WIDTH202 * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - m_.Right;
+                            - MAIN_BODY_WIDTH202 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - m_.Right;
                     }
 
                     //表示時で一度も移動していない場合
@@ -830,7 +830,7 @@ namespace PenTouchA03
                     else
                     {
                         t.X = RegHelperCom.Instance.SWidth
-                        - MAIN_BODY_WIDTH202 * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - m_.Right;
+                        - MAIN_BODY_WIDTH202 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - m_.Right;
                     }
 
                     //起動時で一度も移動していない場合
