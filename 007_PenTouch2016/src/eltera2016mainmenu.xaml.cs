@@ -700,8 +700,8 @@ namespace PenTouch2016
         #region touchinfo
 
         /// <summary>
-        /// Clamps through ShowAutoRange, then sets the menu to the start offset plus the full
-        /// pointer movement and reports that point. The fold flags are decided from firstPos, where
+        /// Sets the menu to the start offset plus the full pointer movement, clamps it through
+        /// ShowAutoRange and reports the clamped point. The fold flags are decided from firstPos, where
         /// the drag began, not where it ended.
         /// </summary>
         private void dragThumb_DragCompleted(object sender, DragCompletedEventArgs e)
@@ -715,10 +715,7 @@ namespace PenTouch2016
             System.Windows.Vector v = p1 - startMousePoint;
             t.X = v.X + firstPos.X;
             t.Y = v.Y + firstPos.Y;
-            if (SetMainMenuLocation != null)
-            {
-                SetMainMenuLocation(new Point(v.X + firstPos.X, v.Y + firstPos.Y));
-            }
+            ShowAutoRange();
             WingShowOneProcess(t.X, true);//윙 메뉴 상황 설정
             if (DoMainArrayByPoint != null)
             {

@@ -811,7 +811,7 @@ namespace PenTouchA01
             Vector v = lastPosition - startMousePoint;
             dragPosition.X = v.X + firstPos.X;
             dragPosition.Y = v.Y + firstPos.Y;
-            if (SetMainMenuLocation != null) SetMainMenuLocation(new Point(v.X + firstPos.X, v.Y + firstPos.Y));
+            ShowAutoRange();
 
             WingShowOneProcess(dragPosition.X, true);
 

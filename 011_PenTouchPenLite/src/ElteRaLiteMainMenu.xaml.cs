@@ -579,10 +579,7 @@ namespace PenTouchPenLite
             transform.Y = vector.Y + firstPos.Y;
 #endif
 
-            if (SetMainMenuLocation != null)
-            {
-                SetMainMenuLocation(new Point(vector.X + firstPos.X, vector.Y + firstPos.Y));
-            }
+            ShowAutoRange();
 
             WingShowOneProcess(transform.X, true);
 
