@@ -450,7 +450,7 @@ namespace ValdeFen
         {
             if (double.IsNegativeInfinity(prevPoint.X) && stylusPoints.Count > 0)
                 prevPoint = (Point)stylusPoints[0];
-            for (int i = 1 ; i < stylusPoints.Count ; ++i)
+            for (int i = 0 ; i < stylusPoints.Count ; ++i)
             {
                 Point pt = (Point)stylusPoints[i];
 
