@@ -35,7 +35,8 @@ namespace ValdeFen
                 Point pt2 = (Point)StylusPoints[i];
                 if (Point.Subtract(prevPoint, pt2).Length > DrawingAttributes.Width * 2)
                 {
-                    drawingContext.DrawLine(myPen, prevPoint, pt2);
+                    if (!double.IsNegativeInfinity(prevPoint.X))
+                        drawingContext.DrawLine(myPen, prevPoint, pt2);
                     prevPoint = pt2;
                 }
             }
@@ -71,7 +72,8 @@ namespace ValdeFen
                 // Same spacing rule as Animationtroke, so the live ink matches the final stroke.
                 if (Point.Subtract(prevPoint, pt).Length > DrawingAttributes.Width * 2)
                 {
-                    drawingContext.DrawLine(myPen, prevPoint, pt);
+                    if (!double.IsNegativeInfinity(prevPoint.X))
+                        drawingContext.DrawLine(myPen, prevPoint, pt);
                     prevPoint = pt;
                 }
             }

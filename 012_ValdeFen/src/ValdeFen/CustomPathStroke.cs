@@ -43,7 +43,8 @@ namespace ValdeFen
                 Point pt2 = (Point)StylusPoints[i];
                 if (Point.Subtract(prevPoint, pt2).Length > drawingAttributes.Width * 2)
                 {
-                    drawingContext.DrawLine(myPen, prevPoint, pt2);
+                    if (!double.IsNegativeInfinity(prevPoint.X))
+                        drawingContext.DrawLine(myPen, prevPoint, pt2);
                     prevPoint = pt2;
                 }
             }
@@ -91,7 +92,8 @@ namespace ValdeFen
                 Point pt = (Point)stylusPoints[i];
                 if (Point.Subtract(prevPoint, pt).Length > DrawingAttributes.Width * 2)
                 {
-                    drawingContext.DrawLine(myPen, prevPoint, pt);
+                    if (!double.IsNegativeInfinity(prevPoint.X))
+                        drawingContext.DrawLine(myPen, prevPoint, pt);
                     prevPoint = pt;
                 }
             }
