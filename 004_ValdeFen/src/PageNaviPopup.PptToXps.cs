@@ -35,6 +35,7 @@ namespace ValdeFen
 			// string.
 			string xfile = docPath;
 			Process ProcMark = null;
+			bool pptWasRunning = true;
 
 			try
 			{
@@ -122,6 +123,7 @@ namespace ValdeFen
                     }
                 }
 
+                pptWasRunning = Process.GetProcessesByName("POWERPNT").Length > 0;
                 Microsoft.Office.Interop.PowerPoint.ApplicationClass pptApplication = new Microsoft.Office.Interop.PowerPoint.ApplicationClass();
                 
                 Microsoft.Office.Interop.PowerPoint.Presentations multipresentations = null;
@@ -148,6 +150,18 @@ namespace ValdeFen
                         // window mode.
                         PowerInkWindow.Instance.ToBeWindowMode = PenTouchCommon.MYBOARD_MODE.WINDOW;
                         PowerInkWindow.Instance.cmdbGotoMode_Executed(null, null);
+                    }
+
+                    // A PowerPoint that ran before this call may hold the user's work: it is only
+                    // released, not quit.
+                    try
+                    {
+                        if (!pptWasRunning)
+                            pptApplication.Quit();
+                        Marshal.ReleaseComObject(pptApplication);
+                    }
+                    catch (Exception)
+                    {
                     }
 
                     return "";
@@ -385,9 +399,10 @@ namespace ValdeFen
                 {
                     office2XpsErrorProcess(ex.Message);
                 }
-                // Any COM failure ends with the first PowerPoint process being killed and an empty
-                // result.
-                Kill_Presentation2();
+                // Any COM failure ends with an empty result. The first PowerPoint process is
+                // killed only when PowerPoint was not already running before this call.
+                if (!pptWasRunning)
+                    Kill_Presentation2();
                 xfile = "";
             }
 			finally

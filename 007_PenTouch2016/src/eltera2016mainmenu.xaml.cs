@@ -700,8 +700,8 @@ namespace PenTouch2016
         #region touchinfo
 
         /// <summary>
-        /// Clamps through ShowAutoRange, then sets the menu to the start offset plus the full
-        /// pointer movement and reports that point. The fold flags are decided from firstPos, where
+        /// Sets the menu to the start offset plus the full pointer movement, clamps it through
+        /// ShowAutoRange and reports the clamped point. The fold flags are decided from firstPos, where
         /// the drag began, not where it ended.
         /// </summary>
         private void dragThumb_DragCompleted(object sender, DragCompletedEventArgs e)
@@ -715,10 +715,7 @@ namespace PenTouch2016
             System.Windows.Vector v = p1 - startMousePoint;
             t.X = v.X + firstPos.X;
             t.Y = v.Y + firstPos.Y;
-            if (SetMainMenuLocation != null)
-            {
-                SetMainMenuLocation(new Point(v.X + firstPos.X, v.Y + firstPos.Y));
-            }
+            ShowAutoRange();
             WingShowOneProcess(t.X, true);//윙 메뉴 상황 설정
             if (DoMainArrayByPoint != null)
             {
@@ -1121,7 +1118,7 @@ namespace PenTouch2016
                 }
                 else if (p == "rdoFuncPenHighlight")
                 {
-                    rdoFuncPenHighlight.IsChecked = v;
+                    rdoFuncPenHighlight.IsThreeState = v;
                     if (RegHelperCom.MainPaletteBrushType == MyBrushTypes.Highlighter)
                     {
                         if (RegHelperCom.Instance.EditingMode == InkCanvasEditingMode.Ink)
@@ -1800,7 +1797,7 @@ namespace PenTouch2016
                     x = this_WingWidth() * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2016 * -1;
                     break;
                 case 2:
-                    x = RegHelperCom.Instance.SWidth + (this_WingWidth() - this_ActualWidth()) * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2016 * -1;
+                    x = RegHelperCom.Instance.SWidth + (this_WingWidth() - this_ActualWidth()) * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2016;
                     break;
             }
 

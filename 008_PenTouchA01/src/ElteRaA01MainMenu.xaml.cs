@@ -811,7 +811,7 @@ namespace PenTouchA01
             Vector v = lastPosition - startMousePoint;
             dragPosition.X = v.X + firstPos.X;
             dragPosition.Y = v.Y + firstPos.Y;
-            if (SetMainMenuLocation != null) SetMainMenuLocation(new Point(v.X + firstPos.X, v.Y + firstPos.Y));
+            ShowAutoRange();
 
             WingShowOneProcess(dragPosition.X, true);
 
@@ -1134,7 +1134,7 @@ namespace PenTouchA01
             }
             else if (p == "rdoFuncPenHighlight")
             {
-                this.rdoFuncPenHighlight.IsChecked = v;
+                this.rdoFuncPenHighlight.IsThreeState = v;
                 if (RegHelperCom.MainPaletteBrushType == MyBrushTypes.DigitalPen &&
                     RegHelperCom.Instance.EditingMode == System.Windows.Controls.InkCanvasEditingMode.Ink)
 
@@ -1687,7 +1687,7 @@ namespace PenTouchA01
                     cXt = this_WingWidth() * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2016 * -1;
                     break;
                 case 2:
-                    cXt = RegHelperCom.Instance.SWidth + (this_WingWidth() -this_ActualWidth()) * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2016 * -1;
+                    cXt = RegHelperCom.Instance.SWidth + (this_WingWidth() -this_ActualWidth()) * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2016;
                     break;
             }
             return new Point(cXt, cY);

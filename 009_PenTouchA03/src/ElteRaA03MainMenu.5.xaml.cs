@@ -13,6 +13,12 @@ namespace PenTouchA03
     {
         private void dragThumb_DragCompleted(object sender, DragCompletedEventArgs e)
         {
+            UIElement element = sender as UIElement;
+            if (element != null)
+            {
+                element.ReleaseMouseCapture();
+                element.ReleaseStylusCapture();
+            }
             calcSubScale();
         }
 
@@ -110,11 +116,11 @@ namespace PenTouchA03
                 // right edge.
                 if (RegHelperCom.isResizeMode)
                 {
-                    trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH202 * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2018 * subScale;
+                    trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH202 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale;
                 }
                 else
                 {
-                    trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH202 * scaleFactorH * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - margin.Right;
+                    trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH202 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - margin.Right;
                 }
             }
         }
@@ -660,7 +666,7 @@ namespace PenTouchA03
             }
             else if(p == "rdoFuncPenHighlight")
             {
-                rdoFuncPenHighlight.IsChecked = v;
+                rdoFuncPenHighlight.IsThreeState = v;
                 if (v) eraseSelOff();
                 if (RegHelperCom.MainPaletteBrushType == MyBrushTypes.HighLight && RegHelperCom.Instance.EditingMode == InkCanvasEditingMode.Ink)
                 {

@@ -579,10 +579,7 @@ namespace PenTouchPenLite
             transform.Y = vector.Y + firstPos.Y;
 #endif
 
-            if (SetMainMenuLocation != null)
-            {
-                SetMainMenuLocation(new Point(vector.X + firstPos.X, vector.Y + firstPos.Y));
-            }
+            ShowAutoRange();
 
             WingShowOneProcess(transform.X, true);
 
@@ -918,7 +915,7 @@ namespace PenTouchPenLite
             }
             else if (p == "rdoFuncPenHighlight")
             {
-                rdoFuncPenHighlight.IsChecked = v;
+                rdoFuncPenHighlight.IsThreeState = v;
                 if (RegHelperCom.MainPaletteBrushType == ValdeFen.MyBrushTypes.Highlight
                     && RegHelperCom.Instance.EditingMode == InkCanvasEditingMode.Ink)
                 {
@@ -1544,7 +1541,7 @@ namespace PenTouchPenLite
                     tmp_x = this_WingWidth() * scaleFactorH * PenTouchCommon.RegHelperCom.Instance.MenuSizeRatio_Lite * -1;
                     break;
                 case 2:
-                    tmp_x = PenTouchCommon.RegHelperCom.Instance.SWidth + (this_WingWidth() - this_ActualWidth()) * scaleFactorH * PenTouchCommon.RegHelperCom.Instance.MenuSizeRatio_Lite * -1;
+                    tmp_x = PenTouchCommon.RegHelperCom.Instance.SWidth + (this_WingWidth() - this_ActualWidth()) * scaleFactorH * PenTouchCommon.RegHelperCom.Instance.MenuSizeRatio_Lite;
                     break;
             }
 

@@ -35,7 +35,8 @@ namespace ValdeFen
                 Point pt2 = (Point)StylusPoints[i];
                 if (Point.Subtract(prevPoint, pt2).Length > DrawingAttributes.Width * 2)
                 {
-                    drawingContext.DrawLine(myPen, prevPoint, pt2);
+                    if (!double.IsNegativeInfinity(prevPoint.X))
+                        drawingContext.DrawLine(myPen, prevPoint, pt2);
                     prevPoint = pt2;
                 }
             }
@@ -50,10 +51,9 @@ namespace ValdeFen
     internal class AnimationStrokeRenderer : DynamicRenderer
     {
         /// <summary>
-        /// OnDraw uses myPen, so it depends on OnStylusDown having created it.
+        /// OnDraw builds its pen on the thread that draws with it.
         /// </summary>
         Point prevPoint;
-        Pen myPen;
 
 
         public AnimationStrokeRenderer()
@@ -64,7 +64,7 @@ namespace ValdeFen
                                        StylusPointCollection stylusPoints,
                                        Geometry geometry, Brush fillBrush)
         {
-            myPen.Brush = fillBrush;
+            Pen myPen = new Pen(fillBrush, DrawingAttributes.Width);
 
             for (int i = 0; i < stylusPoints.Count; ++i)
             {
@@ -72,7 +72,8 @@ namespace ValdeFen
                 // Same spacing rule as Animationtroke, so the live ink matches the final stroke.
                 if (Point.Subtract(prevPoint, pt).Length > DrawingAttributes.Width * 2)
                 {
-                    drawingContext.DrawLine(myPen, prevPoint, pt);
+                    if (!double.IsNegativeInfinity(prevPoint.X))
+                        drawingContext.DrawLine(myPen, prevPoint, pt);
                     prevPoint = pt;
                 }
             }
@@ -81,7 +82,6 @@ namespace ValdeFen
         protected override void OnStylusDown(RawStylusInput rawStylusInput)
         {
             prevPoint = new Point(Double.NegativeInfinity, Double.NegativeInfinity);
-            myPen = new Pen(new SolidColorBrush(this.DrawingAttributes.Color), this.DrawingAttributes.Width);
             base.OnStylusDown(rawStylusInput);
         }
     }
