@@ -91,7 +91,7 @@ namespace ValdeFen
         private int mTouchLoadMiliSec1To100 = 0;       // below 1: not read yet
         private bool? mRealTimeFitToCurve, mIsCheckedUnipen, mRealTimeAfterFitToCurve, mPressurePenRetouching,
             mAllowStylusLongClick, mStartAutoBoardMode, mUseBGImgOptimze, mUseGestureBGImgOptimze;
-        // RegiHelperSrc.2.cs
+        // RegiHelperSrc.PanelsAndAutoSave.cs
         private int? mMonitorIndex;
         private static int? mScrollbarsUse;
         private bool? mTestMode;
@@ -102,11 +102,11 @@ namespace ValdeFen
             m_screenRecVisible, m_screenNaviPopupVisible, m_screenBoardVisible, m_visualEraserVisible, m_magnifyVisible,
             m_spotlightVisible, m_paletteMenu0Visible, m_paletteMenu2013Visible, m_paletteMenuUDVisible;
         private bool m_bHasAnimation;
-        // RegiHelperSrc.4.cs
+        // RegiHelperSrc.DeviceAndServer.cs
         private int? m_EMREraserOpacity100, m_LongClickInterval, m_LongClickSafeCoeff, m_ComNameIndex,
             m_SK2019DrawParamIndex, m_SK2019VelocityParamIndex, m_StylusID;
         private bool? m_TaskbarAutoControl, m_UseWebRTC, m_DotPenUseBG, m_UseLandscapeDotNote;
-        // RegiHelperSrc.5.cs
+        // RegiHelperSrc.DotPen.cs
         private string m_DotPenBGImagePath;
         private int? m_DotPenMaxStudentWindows;
         private Brush m_GatherViewLayerBGBrush;
@@ -118,7 +118,7 @@ namespace ValdeFen
         private double m_CanvasGridScaleX = 1.0;
         private int m_CanvasGridScaleXPro = 100;
         private Visibility m_VisibilityGatherViewLayer = Visibility.Collapsed;
-        // RegiHelperSrc.3.cs
+        // RegiHelperSrc.PenAndBoardSize.cs
         private bool mIsRdoPen2013Normal, mIsRdoPen2013Pressure, mIsRdoPen2013Highlight, mMainPaletteIsMultiOn, m_PenTypeBtnActivate;
         private bool? mIsUseStrokeObjectMoveGesture, m_IsHColorMemoryUse;
         private System.Windows.Controls.InkCanvasEditingMode m_CanvasEditingMode = System.Windows.Controls.InkCanvasEditingMode.Ink;
@@ -343,7 +343,7 @@ namespace ValdeFen
         }
         private Visibility mWheneverVisibleIfWindowMode = Visibility.Hidden;
 
-        // Shown-state flags mirrored from the visibility properties of RegiHelperSrc.2.
+        // Shown-state flags mirrored from the visibility properties of RegiHelperSrc.PanelsAndAutoSave.
         public bool IsScreenRecVisible { get; set; }
         public bool IsMagnifyVisible { get; set; }
         public bool IsSpotlightVisible { get; set; }

@@ -6,7 +6,7 @@ using ValdeFen;
 namespace PenTouchCommon
 {
     /// <summary>
-    /// The settings window's shared values beside RegHelperCom.8: the two extra dynamic colours,
+    /// The settings window's shared values beside RegHelperCom.BoardState: the two extra dynamic colours,
     /// the A03 menu font size and the UClass agent's name.
     /// </summary>
     public partial class RegHelperCom

@@ -42,8 +42,8 @@ namespace ValdeFen
         }
 
         /// <summary>
-        /// The menus' events that the 2013 and EDGE menus carry out by calling the board members of
-        /// PowerInkWindow.7, joined to those same members: the selection's held strokes back on the
+        /// The menus' events that the 2013 and EDGE menus carry out by calling the window's board
+        /// members, joined to those same members: the selection's held strokes back on the
         /// board (flushStrokesAll), the special menu of the logo and special buttons (ShowSpecialMenu),
         /// the keyboard hook removed before closing (RemoveHookProcedure), the palette's stay-open
         /// state (MainPaletteIsActOn) and the PowerPoint slide show (OpenOfficeProxy).

@@ -15,7 +15,7 @@ namespace ValdeFen
 {
     /// <summary>
     /// Opening the settings window (wndConfig) from the menus, and what of the main window it alone
-    /// uses beside PowerInkWindow.6.cs.
+    /// uses beside PowerInkWindow.ConfigHelpers.cs.
     /// </summary>
     public partial class PowerInkWindow
     {
