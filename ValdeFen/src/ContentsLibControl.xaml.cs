@@ -53,7 +53,7 @@ namespace ValdeFen
     public partial class ContentsLibControl : UserControl
     {
          private string now_path;
-         private string now_path_Con;
+         private string now_path_Clip;
          private int clipLoadCount;
 
         #region Clip List Events
@@ -73,9 +73,9 @@ namespace ValdeFen
                 String filePath = target.Tag as string;
                 
                 if (filePath != null) {
-                    // now_path is set before the slow file loop starts, so the loop can tell
+                    // now_path_Clip is set before the slow file loop starts, so the loop can tell
                     // whether a newer selection has taken over.
-                    now_path = filePath;  
+                    now_path_Clip = filePath;  
                     int loadId = ++clipLoadCount;
                     if (target.Items.Count == 0)
                     {
@@ -96,10 +96,10 @@ namespace ValdeFen
                         foreach (String tempFilePath in listFile)
                         {
                             // DoEvents below lets another tree selection run inside this loop and
-                            // change now_path, so this listing stops as soon as it no longer
+                            // change now_path_Clip, so this listing stops as soon as it no longer
                             // belongs to the selected folder. Without this check two folders'
                             // files would mix in one list.
-                            if (filePath != now_path || loadId != clipLoadCount)
+                            if (filePath != now_path_Clip || loadId != clipLoadCount)
                                 break;
                             
                             // The text after the last dot is taken as the extension. A file with
@@ -289,7 +289,7 @@ namespace ValdeFen
                 // clip-art handler has no such check and always clears and rebuilds.
                 if (filePath == listView.Tag as String) return;
 
-                now_path_Con = filePath;
+                now_path = filePath;
                 listView.Items.Clear();
                 listView.Tag = filePath;
                 // Loads subfolders only when the node has none yet. Otherwise the click toggles
@@ -312,8 +312,8 @@ namespace ValdeFen
                     foreach (String tempFilePath in listFile)
                     {
                         // Same check as in the clip listing: the pumped messages can start a new
-                        // selection, which resets now_path_Con and ends this older loop.
-                        if (filePath != now_path_Con)
+                        // selection, which resets now_path and ends this older loop.
+                        if (filePath != now_path)
                             break;
                         String[] extSplit = tempFilePath.Split('.');
                         ImageSource imgSrc = null;

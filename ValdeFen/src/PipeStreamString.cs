@@ -86,7 +86,7 @@ namespace ValdeFen
                 {
                     // First byte is the high byte of the length: bytes 0x01 then 0x04 give 1*256+4
                     // = 260 bytes.
-                    int len = (int)read * 256;
+                    int len = read * 256;
 
                     if (bOnWrite || bOnRead)
                         Console.WriteLine("delemma bb");
@@ -130,7 +130,7 @@ namespace ValdeFen
                 // longer payloads are cut to their header.
                 if (outlen > UInt16.MaxValue)
                 {
-                    outlen = (int)UInt16.MaxValue;
+                    outlen = UInt16.MaxValue;
                 }
                 len = outlen;
                 ioStream.WriteByte((byte)(outlen >> 8));
@@ -162,7 +162,7 @@ namespace ValdeFen
                 bOnRead = false;
                 if (-1 != read)
                 {
-                    int len = (int)read * 256;
+                    int len = read * 256;
 
                     if (bOnWrite || bOnRead)
                         Console.WriteLine("delemma ee");
@@ -228,7 +228,7 @@ namespace ValdeFen
             int outlen = len;
             if (outlen > UInt16.MaxValue)
             {
-                outlen = (int)UInt16.MaxValue;
+                outlen = UInt16.MaxValue;
             }
             len = outlen;
             if (bOnRead || bOnWrite)
