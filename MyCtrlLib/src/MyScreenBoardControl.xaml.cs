@@ -1789,7 +1789,7 @@ namespace MyCtrlLib
         private double RATIO_FACTOR15 = 1.5;
         #region
         const int MAX35 = 35;
-        const int MAX250 = 200; // no_use
+        const int MAX200 = 200; // no_use
         #endregion
     }
 }

@@ -25,9 +25,9 @@ namespace PenTouchA01
     /// </summary>
     public partial class ElteRaA01MainMenu : System.Windows.Controls.UserControl
     {
-        public const double HEIGHT925 = 1008;//レイヤーの高さ
-        public const int MAIN_BODY_WIDTH202 = 190;
-        public const int WING_WIDTH65 = 64;
+        public const double HEIGHT1008 = 1008;//レイヤーの高さ
+        public const int MAIN_BODY_WIDTH190 = 190;
+        public const int WING_WIDTH64 = 64;
 
         /// <summary>
         /// Static, so these dock flags are shared by every instance and kept for the life of the
@@ -1627,7 +1627,7 @@ namespace PenTouchA01
         }
         double this_WingWidth()
         {
-            return WING_WIDTH65;
+            return WING_WIDTH64;
         }
 
         protected override void OnRender(System.Windows.Media.DrawingContext drawingContext)
@@ -1671,7 +1671,7 @@ namespace PenTouchA01
 
         int this_ActualHeight()
         {
-            return (int)HEIGHT925;
+            return (int)HEIGHT1008;
         }
 
         public Point getFirstArrangePoint(int array)

@@ -20,15 +20,15 @@ namespace PenTouchA01
         /// Must stay equal to the Height of the main body Grid in the XAML; ShowAutoRange, MoveTo
         /// and Show size from this, not from layout.
         /// </summary>
-        public const double HEIGHT925 = 449d;
+        public const double HEIGHT449 = 449d;
         /// <summary>
         /// Equals the Width of the main body Grid in the XAML.
         /// </summary>
-        public const int MAIN_BODY_WIDTH202 = 281;
+        public const int MAIN_BODY_WIDTH281 = 281;
         /// <summary>
         /// Equals the Width of StpWingLeft and StpWingRight in the XAML.
         /// </summary>
-        public const int WING_WIDTH65 = 124;
+        public const int WING_WIDTH124 = 124;
         #region フィールド部
 
         Point startMousePoint;
@@ -248,18 +248,18 @@ namespace PenTouchA01
             var ratio = RegHelperCom.Instance.MenuSizeRatio;
             // Keeps the offset inside a band larger than the screen: with ratio 1 and a 1920 by
             // 1080 screen, X ends in [-124, 1886] and Y in [-449, 1060].
-            if (tt.X < -WING_WIDTH65 * ratio)
+            if (tt.X < -WING_WIDTH124 * ratio)
             {
-                tt.X = -WING_WIDTH65 * ratio;
+                tt.X = -WING_WIDTH124 * ratio;
             }
             else if (RegHelperCom.Instance.SWidth - 34d * ratio < tt.X)
             {
                 tt.X = RegHelperCom.Instance.SWidth - 34d * ratio;
             }
 
-            if (tt.Y < -HEIGHT925 * ratio)
+            if (tt.Y < -HEIGHT449 * ratio)
             {
-                tt.Y = -HEIGHT925 * ratio;
+                tt.Y = -HEIGHT449 * ratio;
             }
             else if (RegHelperCom.Instance.SHeight - 20d * ratio < tt.Y)
             {
@@ -373,7 +373,7 @@ namespace PenTouchA01
         /// </summary>
         private double this_ActualWidth()
         {
-            return MAIN_BODY_WIDTH202 + 248;
+            return MAIN_BODY_WIDTH281 + 248;
         }
 
         /// <summary>
@@ -381,12 +381,12 @@ namespace PenTouchA01
         /// </summary>
         private int this_ActualHeight()
         {
-            return (int)HEIGHT925;
+            return (int)HEIGHT449;
         }
 
         double this_WingWidth()
         {
-            return WING_WIDTH65;
+            return WING_WIDTH124;
         }
 
         /// <summary>

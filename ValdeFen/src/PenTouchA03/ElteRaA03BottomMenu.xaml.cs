@@ -43,7 +43,7 @@ namespace PenTouchA03
         /// <summary>
         /// ウィングの幅
         /// </summary>
-        public const int WING_WIDTH65 = 0<<1;
+        public const int WING_WIDTH0 = 0<<1;
         #endregion
         #region メインプロセス
         static System.Diagnostics.Process prc1 = null;

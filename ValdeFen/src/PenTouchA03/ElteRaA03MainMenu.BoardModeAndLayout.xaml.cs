@@ -187,7 +187,7 @@ namespace PenTouchA03
                             // In resize mode the right margin is not subtracted, so the menu
                             // reaches the screen's right edge.
                             t.X = RegHelperCom.Instance.SWidth
-                                - MAIN_BODY_WIDTH202 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale;
+                                - MAIN_BODY_WIDTH398 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale;
                         }
                         else
                         {
@@ -195,7 +195,7 @@ namespace PenTouchA03
                             // right margin of 40 (38 after the 2 subtracted above), X = 1920 - 200
                             // - 38 = 1682.
                             t.X = RegHelperCom.Instance.SWidth
-                                - MAIN_BODY_WIDTH202 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - m.Right;
+                                - MAIN_BODY_WIDTH398 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - m.Right;
                         }
                     }
                     break;
@@ -754,7 +754,7 @@ namespace PenTouchA03
                     else
                     {
                         t.X = RegHelperCom.Instance.SWidth
-                            - MAIN_BODY_WIDTH202 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - m_.Right;
+                            - MAIN_BODY_WIDTH398 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - m_.Right;
                     }
 
                     //表示時で一度も移動していない場合
@@ -830,7 +830,7 @@ namespace PenTouchA03
                     else
                     {
                         t.X = RegHelperCom.Instance.SWidth
-                        - MAIN_BODY_WIDTH202 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - m_.Right;
+                        - MAIN_BODY_WIDTH398 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - m_.Right;
                     }
 
                     //起動時で一度も移動していない場合
@@ -947,7 +947,7 @@ namespace PenTouchA03
         {
             // Returns the constant body width whatever the rendered size, so the MoveTo bounds do
             // not depend on layout having run.
-            return MAIN_BODY_WIDTH202;
+            return MAIN_BODY_WIDTH398;
         }
 
         private double this_WingWidth()

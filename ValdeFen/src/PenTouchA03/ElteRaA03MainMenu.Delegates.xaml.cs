@@ -113,7 +113,7 @@ namespace PenTouchA03
         /// These are public static fields, not constants, so any code can change them at run time.
         /// </summary>
         public static double HEIGHT808 = 808;
-        public static int MAIN_BODY_WIDTH202 = 398;
+        public static int MAIN_BODY_WIDTH398 = 398;
         private static bool searchByProcessName = false;
     }
 

@@ -72,7 +72,7 @@ namespace PenTouchA03
             {
                 // Here m_Margin.Right is used as is, without the 2 px trim applied in
                 // setPoswithMargin.
-                trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH202 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - m_Margin.Right;
+                trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH398 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - m_Margin.Right;
             }
             return trans;
         }
@@ -116,11 +116,11 @@ namespace PenTouchA03
                 // right edge.
                 if (RegHelperCom.isResizeMode)
                 {
-                    trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH202 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale;
+                    trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH398 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale;
                 }
                 else
                 {
-                    trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH202 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - margin.Right;
+                    trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH398 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - margin.Right;
                 }
             }
         }
@@ -510,11 +510,11 @@ namespace PenTouchA03
 
                     if (RegHelperCom.isResizeMode)
                     {
-                        trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH202 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale;
+                        trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH398 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale;
                     }
                     else
                     {
-                        trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH202 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - margin.Right;
+                        trans.X = RegHelperCom.Instance.SWidth - MAIN_BODY_WIDTH398 * scaleFactorW * RegHelperCom.Instance.MenuSizeRatio2018 * subScale - margin.Right;
                     }
                 }
 

@@ -57,10 +57,9 @@ namespace PenTouchA03
         public const int N100 = 100;
         public const int N1500 = 1500;
         /// <summary>
-        /// The value is 0, so adding this constant to a width leaves the width unchanged, whatever
-        /// the digits in the name suggest.
+        /// The value is 0, so adding this constant to a width leaves the width unchanged.
         /// </summary>
-        public const int WING_WIDTH65 = 0;
+        public const int WING_WIDTH0 = 0;
 
         public bool local_conf_system_show = false;
 
