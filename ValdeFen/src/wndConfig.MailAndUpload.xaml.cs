@@ -341,8 +341,7 @@ namespace ValdeFen {
                 FileName = new string[1];
                 FileName[0] = PowerInkWindow.Instance.pageExplorer.ExportToJpegForMail();
 
-                // The export returns an empty string when it fails or is cancelled, and null for
-                // multi-page export. Either case stops the send.
+                // ExportToJpegForMail returns the saved page's path; an empty name stops the send.
                 if (FileName[0] == "") { return; }
                 PowerInkWindow.strMailCacheFileName = FileName[0];
             }
