@@ -75,7 +75,7 @@ namespace ValdeFen.Effect
                 typeof(GrayscaleEffect),
                 new UIPropertyMetadata(
                     System.Windows.Media.Color.FromArgb(255, 255, 255, 255),
-                    PixelShaderConstantCallback(0)));
+                    PixelShaderConstantCallback(1)));
 
         public System.Windows.Media.Color FilterColor
         {
