@@ -185,10 +185,6 @@ namespace ValdeFen
             {
                 e.Handled = true;
                 PowerInkWindow.Instance.bLongClickLock = true;
-                // ScrollChanged is detached while scrolling, and it is attached again only on
-                // release once the timer is stopped. An early return here leaves it detached until
-                // a later release reattaches it.
-                PowerInkWindow.Instance.zoomView.ScrollChanged -= PowerInkWindow.Instance.zoomView_ScrollChanged;
                 // No scrolling happens while zoomed, and none while this axis is locked by its
                 // checkbox.
                 if (PowerInkWindow.Instance.IsZoom)
@@ -196,6 +192,9 @@ namespace ValdeFen
                 
                 if (scrNaviMoveVChange.IsChecked == true && scrNaviMoveVChange.IsChecked != null)
                     return;
+                // ScrollChanged is detached while scrolling, and it is attached again on release
+                // once the timer is stopped.
+                PowerInkWindow.Instance.zoomView.ScrollChanged -= PowerInkWindow.Instance.zoomView_ScrollChanged;
 
                 PowerInkWindow.Instance.moveDx = 0;
                 // Up gives positive moveDy and Down negative, and Left gives positive moveDx and
@@ -273,12 +272,12 @@ namespace ValdeFen
             {
                 e.Handled = true;
                 PowerInkWindow.Instance.bLongClickLock = true; 
-                PowerInkWindow.Instance.zoomView.ScrollChanged -= PowerInkWindow.Instance.zoomView_ScrollChanged;
                 if (PowerInkWindow.Instance.IsZoom)
                     return;
                 
                 if (scrNaviMoveVChange.IsChecked == true && scrNaviMoveVChange.IsChecked != null)
                     return;
+                PowerInkWindow.Instance.zoomView.ScrollChanged -= PowerInkWindow.Instance.zoomView_ScrollChanged;
 
                 PowerInkWindow.Instance.moveDx = 0;
                 PowerInkWindow.Instance.moveDy = 0 - PowerInkWindow.Instance.nScreenNaviSpeed;
@@ -352,12 +351,12 @@ namespace ValdeFen
             {
                 e.Handled = true;
                 PowerInkWindow.Instance.bLongClickLock = true;
-                PowerInkWindow.Instance.zoomView.ScrollChanged -= PowerInkWindow.Instance.zoomView_ScrollChanged;
                 if (PowerInkWindow.Instance.IsZoom)
                     return;
                 
                 if (scrNaviMoveHChange.IsChecked == true && scrNaviMoveHChange.IsChecked != null)
                     return;
+                PowerInkWindow.Instance.zoomView.ScrollChanged -= PowerInkWindow.Instance.zoomView_ScrollChanged;
 
                 PowerInkWindow.Instance.moveDx = PowerInkWindow.Instance.nScreenNaviSpeed;
                 PowerInkWindow.Instance.moveDy = 0;
@@ -432,12 +431,12 @@ namespace ValdeFen
             {
                 e.Handled = true;
                 PowerInkWindow.Instance.bLongClickLock = true;
-                PowerInkWindow.Instance.zoomView.ScrollChanged -= PowerInkWindow.Instance.zoomView_ScrollChanged;
                 if (PowerInkWindow.Instance.IsZoom)
                     return;
                 
                 if (scrNaviMoveHChange.IsChecked == true && scrNaviMoveHChange.IsChecked != null)
                     return;
+                PowerInkWindow.Instance.zoomView.ScrollChanged -= PowerInkWindow.Instance.zoomView_ScrollChanged;
 
                 PowerInkWindow.Instance.moveDx = 0 - PowerInkWindow.Instance.nScreenNaviSpeed;
                 PowerInkWindow.Instance.moveDy = 0;
