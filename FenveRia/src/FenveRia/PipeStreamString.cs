@@ -33,6 +33,7 @@ namespace FenveRia
         public static bool isFirstConn = true;
         public delegate void QueFlushEventHandler(Queue<byte[]> q);
         public QueFlushEventHandler QueFlushEvent;
+        private Task<int> pendingFirstRead;
         public PipeStreamString(Stream p_pipeStream)
         {
             if (ReadWriteLock == null)
@@ -53,7 +54,7 @@ namespace FenveRia
             try
             {
                 CancellationToken token = source.Token;
-                Action _ret = () =>
+                Func<int> _ret = () =>
                 {
                     lock (ReadWriteLock)
                     {
@@ -68,17 +69,25 @@ namespace FenveRia
                         }
                         beanWrite = false;
                         PipeStreamString.bOnReadBytes = true;
-                        read = pipeStream.ReadByte();
+                        int firstByte = pipeStream.ReadByte();
                         PipeStreamString.bOnReadBytes = false;
+                        return firstByte;
                     }
                 };
 
-                var task = Task.Factory.StartNew(_ret, source.Token);
+                var task = pendingFirstRead ?? Task.Factory.StartNew(_ret, source.Token);
+                pendingFirstRead = null;
                 // After ten seconds the token is cancelled, but a blocked ReadByte is not
-                // interrupted; read stays -1, so an empty string is returned.
+                // interrupted; read stays -1, so an empty string is returned. The next read waits
+                // on that same task instead of starting another, so the byte it reads is not lost.
                 if (!task.Wait(TimeSpan.FromSeconds(10)))
                 {
+                    pendingFirstRead = task;
                     source.Cancel();
+                }
+                else
+                {
+                    read = task.Result;
                 }
                 if (-1 != read)
                 {
@@ -139,7 +148,7 @@ namespace FenveRia
             try
             {
                 CancellationToken token = source.Token;
-                Action _ret = () =>
+                Func<int> _ret = () =>
                 {
                     lock (ReadWriteLock)
                     {
@@ -152,15 +161,22 @@ namespace FenveRia
                         }
                         beanWrite = false;
                         PipeStreamString.bOnReadBytes = true;
-                        read = pipeStream.ReadByte();
+                        int firstByte = pipeStream.ReadByte();
                         PipeStreamString.bOnReadBytes = false;
+                        return firstByte;
                     }
                 };
 
-                var task = Task.Factory.StartNew(_ret, source.Token);
+                var task = pendingFirstRead ?? Task.Factory.StartNew(_ret, source.Token);
+                pendingFirstRead = null;
                 if (!task.Wait(TimeSpan.FromSeconds(10)))
                 {
+                    pendingFirstRead = task;
                     source.Cancel();
+                }
+                else
+                {
+                    read = task.Result;
                 }
                 if (-1 != read)
                 {
