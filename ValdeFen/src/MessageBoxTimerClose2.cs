@@ -38,7 +38,9 @@ namespace ValdeFen
 
         private int TICK200 = 200;
 
-        private MessageBoxTimerClose2(string text, string caption, int timeout, bool yes_no = false)
+        private MessageBoxTimerClose2(string text, string caption, int timeout, bool yes_no = false,
+            System.Windows.Forms.MessageBoxButtons buttons = System.Windows.Forms.MessageBoxButtons.YesNo,
+            System.Windows.Forms.MessageBoxIcon icon = System.Windows.Forms.MessageBoxIcon.Exclamation)
         {
             diaResult = System.Windows.Forms.DialogResult.None;
             ini_caption = caption;
@@ -50,8 +52,7 @@ namespace ValdeFen
             _timeoutTimer = new System.Threading.Timer(OnTimerElapsed_1sec, null, TICK200, System.Threading.Timeout.Infinite);
             if (yes_no)
             {
-                diaResult = System.Windows.Forms.MessageBox.Show(text, caption, System.Windows.Forms.MessageBoxButtons.YesNo,
-                  System.Windows.Forms.MessageBoxIcon.Exclamation);
+                diaResult = System.Windows.Forms.MessageBox.Show(text, caption, buttons, icon);
             }
             else
             {
@@ -112,12 +113,12 @@ namespace ValdeFen
         internal static System.Windows.Forms.DialogResult Show(string p, string p_2, System.Windows.Forms.MessageBoxButtons messageBoxButtons, System.Windows.Forms.MessageBoxIcon messageBoxIcon)
         {
             // Without an explicit timeout, the dialog closes after 3100 ms.
-            var result = new MessageBoxTimerClose2(p, p_2, 3100, true);
+            var result = new MessageBoxTimerClose2(p, p_2, 3100, true, messageBoxButtons, messageBoxIcon);
             return diaResult;
         }
         internal static System.Windows.Forms.DialogResult Show(string p, string p_2, System.Windows.Forms.MessageBoxButtons messageBoxButtons, System.Windows.Forms.MessageBoxIcon messageBoxIcon, int t)
         {
-            var result = new MessageBoxTimerClose2(p, p_2, t, true);
+            var result = new MessageBoxTimerClose2(p, p_2, t, true, messageBoxButtons, messageBoxIcon);
             return diaResult;
         }
     }
