@@ -111,7 +111,7 @@ namespace ValdeFen
             string iwbFileName;
             iwbFileName = Path.GetFileName(svgFile);
             // The temp folder for rendered PNGs is derived from the tool path by substituting
-            // "_tempsvg" for the file name.
+            // "_tempsvg" for the file name. Without a tool folder it is empty, and none is made.
             iwbImageTempDir = tool.Replace(iwbFileName, iwbImageTempDir);
 
             string[] filenum;
@@ -133,7 +133,7 @@ namespace ValdeFen
                     }
                 }
             }
-            else
+            else if (iwbImageTempDir != "")
             {
                 Directory.CreateDirectory(iwbImageTempDir);
             }
@@ -232,6 +232,7 @@ namespace ValdeFen
                 // page-walking logic below runs for it.
                 if (!xaml_text.Contains("pageset"))
                 {
+                    streamReader.Close();
                     LoadIWBXmlFromSvgText(xaml_text);
                     return;
                 }
