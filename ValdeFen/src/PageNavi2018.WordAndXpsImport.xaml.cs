@@ -59,6 +59,7 @@ namespace ValdeFen
             else IsCombineDocument = false;
             Process pr = null;
             pr = PowerInkWindow.playAniGif(pr);
+            Microsoft.Office.Interop.Word._Application winword = null;
             try
             {
                 string folder = PowerInkConfig.DataRootPath + Utils.SEPA + PageDocuFileSubFolder + Utils.SEPA + "Office";
@@ -78,7 +79,6 @@ namespace ValdeFen
                 // never overwrite an earlier XPS file.
                 string fileName = string.Format(@"{0}" + Utils.SEPA + "{1}_{2}.xps", folder, "doc", baseTime);
 
-                Microsoft.Office.Interop.Word._Application winword;
                 Object missing = System.Type.Missing;
 
                 winword = new Microsoft.Office.Interop.Word.ApplicationClass();
@@ -122,6 +122,7 @@ namespace ValdeFen
                 // Word is quit even when Open returned null, so a hidden Word process is not left
                 // behind.
                 winword.Quit(ref doNotSaveChanges, ref missing, ref missing);
+                winword = null;
 
 
                 // Loading starts only when the wait reports the previous page timer as gone.
@@ -199,6 +200,12 @@ namespace ValdeFen
             }
             finally
             {
+                // Word is quit when opening or exporting failed, so no hidden Word is left running.
+                if (winword != null)
+                {
+                    object doNotSaveChanges = false, missing = System.Type.Missing;
+                    try { winword.Quit(ref doNotSaveChanges, ref missing, ref missing); } catch (Exception) { }
+                }
                 if (pr != null)
                 {
                     pr = PowerInkWindow.gifPlay_Program_Kill(pr);

@@ -483,6 +483,7 @@ namespace ValdeFen
             Process xProc = null;
 
             xProc = PowerInkWindow.playAniGif(xProc);
+            Microsoft.Office.Interop.Word._Application winword = null;
 
             try
             {
@@ -500,8 +501,6 @@ namespace ValdeFen
                 // The output name uses ticks rather than the document name, so repeated imports of
                 // the same file do not collide.
                 xpsPath = string.Format("{0}" + Utils.SEPA + "{1}_{2}.xps", tp, "doc", baseTime);
-
-                Microsoft.Office.Interop.Word._Application winword = null;
 
                 winword = new Microsoft.Office.Interop.Word.ApplicationClass();
 
@@ -551,6 +550,7 @@ namespace ValdeFen
                 // Word is quit before the XPS file is opened, so the exported file is no longer
                 // held by Word.
                 winword.Quit(ref nullobj, ref nullobj, ref nullobj);
+                winword = null;
 
                 xpsFilePath = xpsPath;
                 xpsDoc = new XpsDocument(xpsFilePath, FileAccess.Read);
@@ -600,6 +600,12 @@ namespace ValdeFen
             }
             finally
             {
+                // Word is quit when opening or exporting failed, so no hidden Word is left running.
+                if (winword != null)
+                {
+                    object nullobj = System.Reflection.Missing.Value;
+                    try { winword.Quit(ref nullobj, ref nullobj, ref nullobj); } catch (Exception) { }
+                }
                 if (xProc != null)
                     xProc = PowerInkWindow.gifPlay_Program_Kill(xProc);
 

@@ -644,6 +644,7 @@ namespace ValdeFen
 
             Process p = null;
             p = PowerInkWindow.playAniGif(p);
+            _Application app = null;
             try
             {
                 string workPath = PowerInkConfig.DataRootPath + Utils.SEPA + PageDocuFileSubFolder + Utils.SEPA + "Office";
@@ -657,7 +658,6 @@ namespace ValdeFen
                 baseTime = String.Format("{0}", now.Ticks);
                 baseName = docPath.Substring(pos1 + 1, ext - pos1 - 1).Replace(".", "");
                 string xpsPath = String.Format("{0}" + Utils.SEPA + "{1}_{2}.xps", workPath, "doc", baseTime);
-                _Application app = null;
                 app = new Microsoft.Office.Interop.Word.ApplicationClass();
                 object fileName = docPath;
                 object optional = Type.Missing;
@@ -707,6 +707,7 @@ namespace ValdeFen
 
                 object exitVal = false;
                 app.Quit(ref exitVal, ref optional, ref optional);
+                app = null;
 
                 // Bails out if the previous import's timer is still busy. The finally block still
                 // stops the animation.
@@ -772,6 +773,12 @@ namespace ValdeFen
             }
             finally
             {
+                // Word is quit when opening or exporting failed, so no hidden Word is left running.
+                if (app != null)
+                {
+                    object exitVal = false, optional = Type.Missing;
+                    try { app.Quit(ref exitVal, ref optional, ref optional); } catch (Exception) { }
+                }
                 if (p != null) p = PowerInkWindow.gifPlay_Program_Kill(p);
                 PowerInkWindow.bSplashNotNeed = true;
             }

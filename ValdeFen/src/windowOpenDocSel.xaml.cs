@@ -139,19 +139,23 @@ namespace ValdeFen
 				object isVisible = false;
 
                 object strPath = PageNaviPopup.openDocFile;
-				objdoc = winword.Documents.Open(ref strPath, ref miss,
-					ref readOnly, ref miss, ref miss, ref miss, ref miss,
-					ref miss, ref miss, ref miss, ref miss, ref isVisible,
-					ref miss, ref miss, ref miss, ref miss);
-				Microsoft.Office.Interop.Word.WdStatistic Py = Microsoft.Office.Interop.Word.WdStatistic.wdStatisticPages;
-				// Word reports the page count from its own layout of the document.
-				pageCount = objdoc.ComputeStatistics(Py, ref miss);
-                object objFileSave = false;
-                // Closes without saving so the file on disk is left unchanged.
-                objdoc.Close(ref objFileSave, ref missing, ref missing);
-
-                object obj = false;
-				winword.Quit(ref obj, ref missing, ref missing);	// application exit
+				try {
+					objdoc = winword.Documents.Open(ref strPath, ref miss,
+						ref readOnly, ref miss, ref miss, ref miss, ref miss,
+						ref miss, ref miss, ref miss, ref miss, ref isVisible,
+						ref miss, ref miss, ref miss, ref miss);
+					Microsoft.Office.Interop.Word.WdStatistic Py = Microsoft.Office.Interop.Word.WdStatistic.wdStatisticPages;
+					// Word reports the page count from its own layout of the document.
+					pageCount = objdoc.ComputeStatistics(Py, ref miss);
+					object objFileSave = false;
+					// Closes without saving so the file on disk is left unchanged.
+					objdoc.Close(ref objFileSave, ref missing, ref missing);
+				}
+				finally {
+					// Word is quit even when the document cannot be opened or counted.
+					object obj = false;
+					winword.Quit(ref obj, ref missing, ref missing);	// application exit
+				}
 
 
 				MakeComboPageListItems( pageCount );
@@ -330,17 +334,21 @@ namespace ValdeFen
 				object isVisible = false;
 
                 object strPath = PageNavi2018.openDocFile;
-				objdoc = winword.Documents.Open(ref strPath, ref miss,
-					ref readOnly, ref miss, ref miss, ref miss, ref miss,
-					ref miss, ref miss, ref miss, ref miss, ref isVisible,
-					ref miss, ref miss, ref miss, ref miss);
-				Microsoft.Office.Interop.Word.WdStatistic Py = Microsoft.Office.Interop.Word.WdStatistic.wdStatisticPages;
-				pageCount = objdoc.ComputeStatistics(Py, ref miss);
-                object objFileSave = false;
-                objdoc.Close(ref objFileSave, ref missing, ref missing);
-
-                object obj = false;
-				winword.Quit(ref obj, ref missing, ref missing);	// application exit
+				try {
+					objdoc = winword.Documents.Open(ref strPath, ref miss,
+						ref readOnly, ref miss, ref miss, ref miss, ref miss,
+						ref miss, ref miss, ref miss, ref miss, ref isVisible,
+						ref miss, ref miss, ref miss, ref miss);
+					Microsoft.Office.Interop.Word.WdStatistic Py = Microsoft.Office.Interop.Word.WdStatistic.wdStatisticPages;
+					pageCount = objdoc.ComputeStatistics(Py, ref miss);
+					object objFileSave = false;
+					objdoc.Close(ref objFileSave, ref missing, ref missing);
+				}
+				finally {
+					// Word is quit even when the document cannot be opened or counted.
+					object obj = false;
+					winword.Quit(ref obj, ref missing, ref missing);	// application exit
+				}
 
 
 				MakeComboPageListItems( pageCount );
