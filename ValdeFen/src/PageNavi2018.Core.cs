@@ -770,12 +770,13 @@ namespace ValdeFen
             return c;
         }
 
-        /// <summary>An SVG stroke width ("3", "3px"), or def when there is none.</summary>
+        /// <summary>An SVG stroke width ("3", "3px"), or def when there is none or it is zero, so the line still shows.</summary>
         private static double iwbToWidth(string width, double def)
         {
             if (string.IsNullOrEmpty(width))
                 return def;
-            return CNativeWIN32.getPixelDouble(width);
+            double d = CNativeWIN32.getPixelDouble(width);
+            return d > 0 ? d : def;
         }
 
         private StylusPointCollection stringArr2StylusPointCollection(string[] points, ref Point transf, bool bClose)

@@ -607,6 +607,9 @@ namespace ValdeFen
                 strk = new Stroke(strokePoints);                
                 
             }
+            strk.DrawingAttributes.Height = iwbToWidth(line_stroke_width, 1);
+            strk.DrawingAttributes.Width = strk.DrawingAttributes.Height;
+            strk.DrawingAttributes.Color = rgb2Color(line_stroke, line_stroke_opacity);
             canvas.Strokes.Add(strk);
         }
 

@@ -1993,6 +1993,9 @@ namespace ValdeFen
                 strkd = new Stroke(stpc);
             }
 
+            strkd.DrawingAttributes.Height = iwbToWidth(line_stroke_width, 1);
+            strkd.DrawingAttributes.Width = strkd.DrawingAttributes.Height;
+            strkd.DrawingAttributes.Color = rgb2Color(line_stroke, line_stroke_opacity);
 
             canvas.Strokes.Add(strkd);
 
