@@ -302,8 +302,13 @@ namespace ValdeFen
             }
             catch (Exception ex)
             {
-                // Errors here are written only to the console, with no message box.
                 System.Console.Error.WriteLine(ex.Message + "\n" + ex.StackTrace);
+                if (aniGifExp != null)
+                {
+                    aniGifExp = PowerInkWindow.gifPlay_Program_Kill(aniGifExp);
+                }
+                PowerInkWindow.bSplashNotNeed = true;
+                Utils.MessageBoxShowError(ex);
             }
             finally
             {
